@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace GarbeVik
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,45 @@
+using System.Windows;
+using BO.GartaFen.ValueObjects.Enums;
+using SDKGartaFen;
+using QuadaNex.Cliente;
+using Zenriria.UI.WPF.Framework.Dialogs;
+
+public static class InfoDialogHelper
+{
+    public static bool? ShowDialog(string message, string title, bool buttonCancelVisible, string buttonOkText, string buttonCancelText, InfoDialogImage infoDialogImage, bool playSound, bool useDefault)
+    {
+        bool? isSim = null;
+        // Dispatcher.Invoke blocks the caller until the dialog closes, so this can be called from
+        // a worker thread and still return the user's choice.
+        Application.Current.Dispatcher.Invoke(() =>
+        {
+            var msg = MensageDialogFlutuante.Create(
+                title,
+                message,
+                buttonOkText,
+                buttonCancelText,
+                MensageDialogFlutuante.IconInfo.Information);
+            // Null stays possible if the dialog returns no result, so callers must handle three
+            // states.
+            isSim = msg.ShowDialog();
+        });
+
+        return isSim;
+    }
+
+    public static void ShowInfoDialog(string message, string title, bool buttonCancelVisible, string buttonOkText, string buttonCancelText, InfoDialogImage infoDialogImage,
+        bool playSound)
+    {
+        // Runs the dialog on the UI thread; the caller waits until it closes.
+        Application.Current.Dispatcher.Invoke(() =>
+        {
+            var msg = MensageDialogFlutuante.Create(
+                title,
+                message,
+                buttonOkText,
+                buttonCancelText,
+                MensageDialogFlutuante.IconInfo.Information);
+            msg.ShowDialog();
+        });
+    }
+}

@@ -1,0 +1,938 @@
+using BO.GartaFen;
+using Common.Log;
+using DAO.GartaFen;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Zenriria.Lib.Entities;
+using Zenriria.Lib.Enums;
+using Zenriria.Lib.Helpers;
+using Zenriria.Lib.Services;
+using Zenriria.Lib.ValueObjects.Enums;
+using GALMEZA.Cliente.ValueObjects;
+using System.Text.RegularExpressions;
+
+namespace GALMEZA.Cliente.Arquivos
+{
+	public class ArquivoIntPos
+    {
+		public const string TransATV = "ATV";
+		public const string TransCRT = "CRT";
+		public const string TransADM = "ADM";
+		public const string TransCNC = "CNC";
+		public const string TransCNF = "CNF";
+		public const string TransNCN = "NCN";
+		public const string TransCDP = "CDP";
+		
+		private const string PastaResp = "\\Resp";
+		private const string PastaReq = "\\Req";
+		private const string IntPos = "\\IntPos.001";
+		private const string IntPosSts = "\\IntPos.Sts";
+		private const string Alive = "\\Ativo.001";
+
+		private const string PastaQuadaNex = "C:\\QUADANEX";
+		private const string PastaTefDial = "C:\\TEF_Dial";
+		private static string CaminhoUtilizado { get; set; }
+
+		static public int ArquivosInit()
+		{
+			int Status = 0;
+			string kAlive = "TEF";
+            string tefDialExeResPath;
+            string tefDialExe;
+            string timestamp = "";
+			var now = DateTime.Now;
+
+			var caminhos = new List<string>();
+			try
+            {
+                GerPadr.DebugCallback = LogQuadaNexClient.LogGerPadr;
+				GerPadr.GP_Init();
+				
+				if (verificaQuadaNexConvAtivo())
+					return 1;
+
+				caminhos.Add(PastaQuadaNex);
+				caminhos.Add(PastaTefDial);
+
+				tefDialExeResPath = GerPadr.TefDialAddress;
+                tefDialExe = VerificaTipoTefDial();
+                tefDialExeResPath = string.Format("{0}\\tef_dial\\tef_dial.exe", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "QuadaNex"));
+					
+                ResourceHelper.SaveResourceToFile(tefDialExe, tefDialExeResPath);
+
+                try
+                {
+                    AuthenticodeSignature.VerifyFile(tefDialExeResPath);
+
+                    if (File.Exists(tefDialExeResPath))
+                    {
+                        LogQuadaNexClient.LogArquivoIntPos("ArquivosInit", "tef_dial.exe Copiado");
+                        if (!Directory.Exists(PastaTefDial))
+                        {
+                            Directory.CreateDirectory(PastaTefDial);
+                            Directory.CreateDirectory("C:\\TEF_Dial\\Resp");
+                            Directory.CreateDirectory("C:\\TEF_Dial\\Req");
+                        }
+                        File.Copy(tefDialExeResPath, Path.Combine(PastaTefDial, "tef_dial.exe"), true);
+                    }
+					
+				}
+				catch (BadImageFormatException e)
+				{
+					File.Delete(tefDialExeResPath);
+					throw e;
+				}
+				catch (Zenriria.Lib.Exceptions.SignatureExceptions e)
+				{
+					File.Delete(tefDialExeResPath);
+					LogQuadaNexClient.LogArquivoErr("ArquivosInit", e);
+				}
+
+				timestamp = string.Format("{0,2:D2}{1,2:D2}{2,2:D2}{3,2:D2}{4,2:D2}",
+					now.Day, now.Month,
+					now.Hour, now.Minute, now.Second);
+
+				foreach (var caminho in caminhos)
+				{
+					if (!Directory.Exists(caminho) || !Directory.Exists(caminho + PastaResp) || !Directory.Exists(caminho + PastaReq))
+					{
+						LogQuadaNexClient.LogArquivoIntPos("ArquivosInit", string.Format("\tCriando caminho {0}\t{1}", caminho + PastaResp, caminho + PastaReq));
+
+						if (!Directory.Exists(caminho + PastaResp)) Directory.CreateDirectory(caminho + PastaResp);
+						if (!Directory.Exists(caminho + PastaReq)) Directory.CreateDirectory(caminho + PastaReq);
+					}
+					else
+					{
+						File.Delete(caminho + "\\Resp" + Alive);
+						File.Delete(caminho + "\\Resp" + IntPos);
+						File.Delete(caminho + "\\Resp" + IntPosSts);
+						GerPadr.GP_iEraseInpFile();
+					}
+
+					var writer = new StreamWriter(caminho + "\\Resp" + Alive);
+					GerPadr.GP_iStartOutFile(caminho + "\\Resp" + Alive);
+					GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, kAlive);
+					GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAHORALOCAL, 0, -3, timestamp);
+					GerPadr.GP_iFinishOutFile(Status, out timestamp);
+				}
+			}
+			catch (Exception e)
+			{
+				Status = 1;
+				LogQuadaNexClient.LogArquivoErr("Falha ao iniciar camada de arquivos [ArquivosInit]", e);
+			}
+
+			return (Status);
+		}
+
+		public int VerificaArquivo(PGTransacao Transacao)
+		{
+			int Status = 0;
+			var caminhos = new List<string>();
+
+			caminhos.Add(PastaQuadaNex);
+			caminhos.Add(PastaTefDial);
+
+			foreach (var caminho in caminhos)
+			{
+				if (GerPadr.GP_iCheckInpFile(caminho + "\\Req" + IntPos) == 0)
+				{
+                    CaminhoUtilizado = caminho;
+
+                    try
+                    {
+                        Status = VerificaTransac(Transacao, CaminhoUtilizado);
+					}
+                    catch (Exception e)
+					{
+						LogQuadaNexClient.LogArquivoErr("VerificaTransac", e);
+						Status = -2006;
+					}
+					
+					GerPadr.GP_iEraseInpFile();
+					break;
+				}
+				else
+				{
+					Status = -2001;
+				}
+			}
+
+			if (Status != -2001)
+				LogQuadaNexClient.LogArquivoIntPos("VerificaArquivo", string.Format("Status = {0}", Status));
+
+			return (Status);
+		}
+
+		public int GeraArquivoResp(PGTransacao TransacaoFinalizada, int Error)
+		{
+            int Status = 0;
+			LogQuadaNexClient.LogArquivoIntPos("GeraArquivoResp", string.Format("Error = {0}", Error));
+            GerPadr.GP_iStartOutFile(CaminhoUtilizado + "\\Resp" + IntPos);
+
+			GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, TransacaoFinalizada.comando);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDENT, 0, -3, TransacaoFinalizada.identificacao);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_RESULTADO, 0, -3, Conversao.ConverteRetorno(Error));
+			
+			string mensagem;
+			GerPadr.GP_iFinishOutFile(0, out mensagem);
+			return Status;
+		}
+
+        public int GeraArquivoResp(List<Info> resultado, PGTransacao transacaoFinalizada)
+        {
+            int Status = 0;
+            string mensagem;
+            int numeroLinhas = 0;
+
+            Status = GerPadr.GP_iStartOutFile(CaminhoUtilizado + "\\Resp" + IntPos);
+            if (Status != 0)
+                return Abort(Status);
+
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, transacaoFinalizada.comando);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDENT, 0, -3, transacaoFinalizada.identificacao);
+
+            if (transacaoFinalizada.docFiscal != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DOCFIS, 0, -3, transacaoFinalizada.docFiscal.ToString());
+            }
+
+            if (transacaoFinalizada.comando.Equals(TransCRT) || transacaoFinalizada.comando.Equals(TransCNC))
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALTOTAL, 0, -3, transacaoFinalizada.valTransac);
+            }				
+
+            if (transacaoFinalizada.comando.Equals(TransCRT) || transacaoFinalizada.comando.Equals(TransCNC))
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_MOEDA, 0, -3, transacaoFinalizada.moeda.ToString());
+            }
+
+            if (transacaoFinalizada.comando.Equals(TransCDP))
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOPESSOA, 0, -3, transacaoFinalizada.entidadeCliente.ToString());
+            }
+            if (transacaoFinalizada.statusResult == 0 && transacaoFinalizada.comando.Equals(TransCDP))
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NUMDOCUM, 0, -3, transacaoFinalizada.identificacaoCliente.ToString());
+            }
+
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_RESULTADO, 0, -3, Conversao.ConverteRetorno(transacaoFinalizada.statusResult));
+
+            if (!transacaoFinalizada.comando.Equals(TransCDP))
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CODOPER, 0, -3, transacaoFinalizada.redeAdq);
+            }
+				
+            if (transacaoFinalizada.operacao != 0)
+            {
+                transacaoFinalizada.tipoTransac = Conversao.ConverteTipoTr(transacaoFinalizada.operacao, transacaoFinalizada.tipoFinanciamento, transacaoFinalizada.tipoCartao);
+
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOTR, 0, -3, transacaoFinalizada.tipoTransac.ToString());
+            }
+
+            if (transacaoFinalizada.nsu != null)
+            {
+                int tamNsu = (transacaoFinalizada.capacidadeAutomacao & (long)PGO_AUTCAP.PGO_AUTCAP_EXTNSU) == (long)PGO_AUTCAP.PGO_AUTCAP_EXTNSU ? 40 : 12;
+                
+                if (transacaoFinalizada.nsu.Length > tamNsu)
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUTR, 0, -3, transacaoFinalizada.nsu.ToString().Substring(transacaoFinalizada.nsu.Length - tamNsu, tamNsu));
+                else
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUTR, 0, -3, transacaoFinalizada.nsu.ToString());
+            }
+
+            if ((transacaoFinalizada.codAut != null) && (!transacaoFinalizada.codAut.Equals("      ")))
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CODAUT, 0, 6, transacaoFinalizada.codAut);
+            }
+
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAHORAHOST, 0, -3, transacaoFinalizada.horaDataHost);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAHORALOCAL, 0, -3, transacaoFinalizada.horaDataLocal);
+
+            if (transacaoFinalizada.tipoParcelas > 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TPPARCELA, 0, 6, transacaoFinalizada.tipoParcelas.ToString());
+            }
+
+            if (transacaoFinalizada.quantidadeParcelas != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QTPARCELA, 0, -3, transacaoFinalizada.quantidadeParcelas.ToString());
+            }
+
+            if (transacaoFinalizada.dataComprovante != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATATR, 0, -3, transacaoFinalizada.dataComprovante);
+            }
+
+            if (transacaoFinalizada.horaComprovante != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_HORATR, 0, -3, transacaoFinalizada.horaComprovante);
+            }
+
+            if (transacaoFinalizada.dataPreDatado != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATACREDITO, 0, -3, transacaoFinalizada.dataPreDatado.ToString());
+            }				
+
+            if (transacaoFinalizada.nsuOrigital != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUORIGINAL, 0, -3, transacaoFinalizada.nsuOrigital.ToString());
+            }
+
+            if (transacaoFinalizada.dataHoraOriginal != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAHORAORIGINAL, 0, -3, transacaoFinalizada.dataHoraOriginal.ToString());
+            }
+
+            if (transacaoFinalizada.codControle != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_FINALIZACAO, 0, -3, transacaoFinalizada.codControle);
+            }
+
+            #region DADOS DO COMPROVANTE
+            numeroLinhas = ContaNumeroLinhas((PWINFO)82, resultado);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_QTLINCVREST, 0, -3, numeroLinhas.ToString());
+            if (numeroLinhas > 0)
+            {
+                for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
+                {
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CVREST, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)82, contaLinha, resultado));
+                }
+                numeroLinhas = 0;
+            }
+
+            if (transacaoFinalizada.mensagemOperador != null)
+            {
+                mensagem = Util.UpdateEFT_Message(transacaoFinalizada.mensagemOperador);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_EFTMSG, 0, -3, mensagem);
+            }
+
+            if (transacaoFinalizada.nomeDoCartaoPradronizado != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_EFTTYPENAME, 0, -3, transacaoFinalizada.nomeDoCartao);
+            }
+            if (transacaoFinalizada.valorOriginal != null && transacaoFinalizada.valorOriginal.Length > 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALORORIGINAL, 0, -3, transacaoFinalizada.valorOriginal);
+            }
+            if (transacaoFinalizada.valorTroco != null && transacaoFinalizada.valorTroco.Length > 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALORTROCO, 0, -3, transacaoFinalizada.valorTroco);
+            }
+            if (transacaoFinalizada.valorDesconto != null && transacaoFinalizada.valorDesconto.Length > 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALORDESCONTO, 0, -3, transacaoFinalizada.valorDesconto);
+            }
+
+            numeroLinhas = ContaNumeroLinhas((PWINFO)85, resultado);
+
+            if (numeroLinhas > 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QTLINCVSEMVALORES, 0, -3, numeroLinhas.ToString());
+
+                for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
+                {
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CVSEMVALORES, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)85, contaLinha, resultado));
+                }
+                numeroLinhas = 0;
+            }
+
+            numeroLinhas = ContaNumeroLinhas((PWINFO)84, resultado);
+            if (numeroLinhas > 0)
+            {
+
+                transacaoFinalizada.viasComprovantes += 1;
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QTLINCONFCELINF, 0, -3, numeroLinhas.ToString());
+
+                for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
+                {
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CONFCELINF, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)84, contaLinha, resultado));
+                }
+                numeroLinhas = 0;
+            }
+
+            numeroLinhas = ContaNumeroLinhas((PWINFO)83, resultado);
+            if (numeroLinhas > 0)
+            {
+                transacaoFinalizada.viasComprovantes += 2;
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QTLINCONFCELPARC, 0, -3, numeroLinhas.ToString());
+
+                for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
+                {
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CONFCELPARC, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)83, contaLinha, resultado));
+                }
+                numeroLinhas = 0;
+            }
+            #endregion
+
+            if (transacaoFinalizada.numeroLogicoTerminal != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NUMTERM, 0, -3, transacaoFinalizada.numeroLogicoTerminal);
+            }
+
+            if (transacaoFinalizada.codigoEstabelecimento != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CODESTABELEC, 0, -3, transacaoFinalizada.codigoEstabelecimento);
+            }
+
+            if (transacaoFinalizada.statusConfirmacao != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_STSCONFIRMACAO, 0, -3, transacaoFinalizada.statusConfirmacao.ToString());
+            }
+
+            if (transacaoFinalizada.operacao != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOOPERACAO, 0, -3, transacaoFinalizada.operacao.ToString());
+            }
+
+            if (transacaoFinalizada.tipoCartao != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOCARTAO, 0, -3, transacaoFinalizada.tipoCartao.ToString());
+            }
+
+            if (transacaoFinalizada.tipoFinanciamento != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOFINANCIAMENTO, 0, -3, transacaoFinalizada.tipoFinanciamento.ToString());
+            }
+
+            if (transacaoFinalizada.viasComprovantes != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QUANTIAPAGAMENTO, 0, -3, transacaoFinalizada.viasComprovantes.ToString());
+            }
+
+            if (transacaoFinalizada.indiceRedeAdq != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_INDICEADQ, 0, -3, transacaoFinalizada.indiceRedeAdq);
+            }
+
+            if (transacaoFinalizada.numeroCartao != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_PAN, 0, -3, transacaoFinalizada.numeroCartao);
+            }
+
+            if (transacaoFinalizada.nomeCliente != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMECLI, 0, -3, transacaoFinalizada.nomeCliente);
+            }
+
+            if (transacaoFinalizada.nomeProduto != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEPROD, 0, -3, transacaoFinalizada.nomeProduto);
+            }
+
+            if ((transacaoFinalizada.valorDevido != null) && (transacaoFinalizada.valorDevido.Length > 0))
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VLDEVI, 0, -3, transacaoFinalizada.valorDevido);
+            }
+
+            if ((transacaoFinalizada.valorReajustado != null) && (transacaoFinalizada.valorReajustado.Length > 0))
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VLREAJ, 0, -3, transacaoFinalizada.valorReajustado);
+            }
+
+            if (transacaoFinalizada.dataVencimento != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAVCTO, 0, -3, transacaoFinalizada.dataVencimento);
+            }
+
+            if (transacaoFinalizada.nomeDoCartaoPradronizado != null)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEBANDEIRA, 0, -3, transacaoFinalizada.nomeDoCartaoPradronizado);
+            }
+
+            if (transacaoFinalizada.formaDePagamento != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_FORMAPAG, 0, -3, transacaoFinalizada.formaDePagamento.ToString());
+            }
+
+            if (transacaoFinalizada.identificacaoPortadorCarteiraDig != 0)
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_SELECAOPAG, 0, -3, transacaoFinalizada.identificacaoPortadorCarteiraDig.ToString());
+            }
+
+            if (!string.IsNullOrEmpty(transacaoFinalizada.CPFCNPJEntidadePagadora))
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CPFCNPJENTIDADEPAGADORA, 0, -3, transacaoFinalizada.CPFCNPJEntidadePagadora);
+            }
+
+            if (!string.IsNullOrEmpty(transacaoFinalizada.NomeEntidadePagadora))
+            {
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEENTIDADEPAGADORA, 0, -3, transacaoFinalizada.NomeEntidadePagadora);
+            }
+
+            GerPadr.GP_iFinishOutFile(0, out mensagem);
+            return Status;
+        }
+
+        public static void AllowLogCheckInpFile()
+        {
+			GerPadr.LogCheckInpFile = true;
+	    }
+
+        static bool verificaQuadaNexConvAtivo()
+        {
+            var processo = "PGCliW32";
+
+			try
+			{
+				var ps = System.Diagnostics.Process.GetProcessesByName(processo);
+
+				if (ps.Length > 0)
+				{
+					ps[0].Kill();
+					ps[0].WaitForExit();
+					ps[0].Dispose();
+				}
+			}
+			catch
+			{
+				// os arquivos do client legacy não estão disponíveis para exclusão
+				return true;
+			}
+			return false;
+        }
+
+        static private int VerificaTransac(PGTransacao NovaTransac, string CaminhoUtilizado)
+        {
+            string inValue;
+            string outValue;
+            int Status = 0;
+
+            if (File.Exists(CaminhoUtilizado + "\\Resp" + IntPosSts))
+                File.Delete(CaminhoUtilizado + "\\Resp" + IntPosSts);
+
+            Status = GerPadr.GP_iStartOutFile(CaminhoUtilizado + "\\Resp" + IntPosSts);
+            if (Status != 0)
+                return Abort(Status);
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_HEADER, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.comando = inValue;
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, inValue);
+            }
+            else
+            {
+                LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_HEADER));
+                return -2002;
+            }
+
+            if (NovaTransac.comando.Equals(TransCNF) || NovaTransac.comando.Equals(TransNCN))
+            {
+                if (!VerificaTransacPendente(NovaTransac))
+                {
+                    LogHelper.Trace(String.Format("Transação {0} não esperada!", NovaTransac.comando));
+
+                    // Não será considerada uma falha
+                    return 0;
+                }
+            }
+
+            var redesSupportedOperations = new List<PWOPTYPE>();
+            switch (NovaTransac.comando)
+            {
+                case TransCRT:
+                    redesSupportedOperations.Add(PWOPTYPE.PWOPER_SALE);
+                    break;
+                case ArquivoIntPos.TransADM:
+                    redesSupportedOperations.Add(PWOPTYPE.PWOPER_ADMIN);
+                    break;
+                default:
+                    redesSupportedOperations.Add(PWOPTYPE.PWOPER_SALE);
+                    redesSupportedOperations.Add(PWOPTYPE.PWOPER_ADMIN);
+                    break;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_IDENT, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.identificacao = inValue;
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDENT, 0, -3, inValue);
+            }
+            else if (NovaTransac.comando.Equals(TransCRT))
+            {
+                LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_IDENT));
+                return -2002;
+            }
+
+            GerPadr.GP_iFinishOutFile(0, out outValue);
+
+            // Doc fiscal Opcional
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DOCFIS | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                try
+                {
+                    NovaTransac.docFiscal = Convert.ToDouble(inValue);
+                }
+                catch (Exception e)
+                {
+                    LogQuadaNexClient.LogArquivoErr("GP_iGetField (002-000)", e);
+                }
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_VALTOTAL | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                if (Convert.ToDouble(inValue) > uint.MaxValue)
+                {
+                    LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} acima do permitido!", CAMPOS.GPID_VALTOTAL));
+                    return 103;
+                }
+                else
+                    NovaTransac.valTransac = inValue;
+            }
+            else if (NovaTransac.comando.Equals(TransCRT) || NovaTransac.comando.Equals(TransCNC))
+            {
+                LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} erro {1}!", CAMPOS.GPID_VALTOTAL, Status));
+                return Status;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_MOEDA | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.moeda = Convert.ToInt32(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TIPOPESSOA | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.entidadeCliente = Convert.ToChar(inValue);
+            }
+            else if (NovaTransac.comando.Equals(TransCDP))
+            {
+                LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_TIPOPESSOA));
+                return -2002;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_NUMDOCUM | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && inValue.Length > 0)
+            {
+                NovaTransac.identificacaoCliente = Convert.ToString(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_CODOPER | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && inValue.Length > 0)
+            {
+                var redeAdq = Conversao.ConverteNomeRedeAdq(Util.Truncate(inValue.ToUpper(), 8), true);
+                var activeRedes = Fluxos.FluxoGetRedesAdquirentes(redesSupportedOperations);
+
+                if (activeRedes.Count > 0 && activeRedes.Contains(redeAdq))
+                    NovaTransac.redeAdq = redeAdq;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_NSUTR, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.nsu = inValue;
+            }
+            else if (NovaTransac.comando.Equals(TransCNC))
+            {
+                LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_NSUTR));
+                return -2002;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_CODAUT | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.codAut = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_QTPARCELA | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.quantidadeParcelas = Convert.ToInt16(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DATATR, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.dataComprovante = inValue;
+            }
+            else if (NovaTransac.comando.Equals(TransCNC))
+            {
+                LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_DATATR));
+                return -2002;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_HORATR, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.horaComprovante = inValue;
+            }
+            else if (NovaTransac.comando.Equals(TransCNC))
+            {
+                LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_HORATR));
+                return -2002;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DATACREDITO | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.dataPreDatado = Convert.ToDouble(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_FINALIZACAO, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.codControle = inValue;
+            }
+            else if (NovaTransac.comando.Equals(TransCNF) || NovaTransac.comando.Equals(TransNCN))
+            {
+                LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_FINALIZACAO));
+                return -2002;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_INDICEESTAB | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.indiceEstabelecimento = Convert.ToInt32(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_CAPAUTO | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.capacidadeAutomacao = Convert.ToInt32(inValue);
+            }
+            else if (NovaTransac.comando.Equals(TransCRT) || NovaTransac.comando.Equals(TransNCN) || NovaTransac.comando.Equals(TransADM) || NovaTransac.comando.Equals(TransCDP))
+            {
+                NovaTransac.capacidadeAutomacao = 0;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_EMPRESA | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.empresaAutomacao = inValue;
+            }
+            else
+                NovaTransac.empresaAutomacao = null;
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TIMESTAMP, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.dataHoraFiscal = Convert.ToDouble(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOSADD1 | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.dadosAdd1 = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOSADD2 | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.dadosAdd2 = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOSADD3 | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.dadosAdd3 = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOSADD4 | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.dadosAdd4 = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_IDIOMA | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.idiomaCliente = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TAXAGORJETON, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.taxaServico = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TAXAEMBARQUE | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.taxaEmbarque = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TIPOOPERACAO | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.operacao = Convert.ToInt32(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TIPOCARTAO | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.tipoCartao = Convert.ToInt32(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TIPOFINANCIAMENTO | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.tipoFinanciamento = Convert.ToInt32(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_VERSINTERFAB | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.versaoInterface = Convert.ToInt32(string.Join("", Regex.Split(inValue, @"[^\d]")));
+            }
+            else
+            {
+                NovaTransac.versaoInterface = 0;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_NOMEAUTOATEND | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.nomeAutomacao = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_VERSAUTOATEND | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.versaoAutomacao = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_REGISTROCERTIF | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.registroCerticacao = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_INDICEADQ | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                var indiceAdq = Conversao.ConverteIndiceRedeAdq(inValue);
+                var activeRedes = Fluxos.FluxoGetRedesAdquirentes(redesSupportedOperations);
+
+                if (activeRedes.Count > 0 && activeRedes.Contains(indiceAdq))
+                    NovaTransac.indiceRedeAdq = inValue;
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_FORMAPAG | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0)
+            {
+                NovaTransac.formaDePagamento = Convert.ToInt32(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_SELECAOPAG | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.identificacaoPortadorCarteiraDig = Convert.ToInt32(inValue);
+            }
+
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_QUANTSPLIT | GerPadr.GP_OPTIONAL, 0, out inValue);
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
+            {
+                NovaTransac.quantidadeSplitPag = Convert.ToInt32(inValue);
+                NovaTransac.valoresSplitPag = new string[NovaTransac.quantidadeSplitPag];
+            }
+
+            for (int i = 0; i < NovaTransac.quantidadeSplitPag; i++)
+            {
+                Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_VALORESPLIT, (uint)(i + 1), out inValue);
+                if (Status == 0)
+                {
+                    NovaTransac.valoresSplitPag[i] = inValue;
+                }
+            }
+
+            return 0;
+        }
+
+        private static int ContaNumeroLinhas(PWINFO pwInfo, List<Info> Resultado)
+        {
+            string strCompleta;
+            char[] delimiter = { '\r' };
+            int numeroLinhas = 0;
+
+            strCompleta = PGTransacao.ProcuraItemNaListaPWInfo(pwInfo, Resultado);
+            if (string.IsNullOrEmpty(strCompleta))
+            {
+                return 0;
+            }
+            else
+            {
+                numeroLinhas++; // The Total mumber of split substrings is equal to the Number of Carriage Returns Plus 1
+                for (int i = 0; i != strCompleta.Length; i++)
+                {
+                    if (strCompleta[i] == delimiter[0])
+                        numeroLinhas++;
+                }
+            }
+            return numeroLinhas;
+        }
+
+        public int AbortATV(int status)
+        {
+            return Abort(status);
+        }
+
+        private static int Abort(int Status)
+        {
+            LogQuadaNexClient.LogArquivoIntPos("Return", string.Format("Status = {0}", Status));
+            GerPadr.GP_iEraseInpFile();
+            GerPadr.GP_iAbortOutFile();
+            return 0;
+        }
+
+        private static bool VerificaTransacPendente(PGTransacao NovaTransac)
+        {
+            var Resultado = new List<Info>();
+            string StatusConf = null;
+
+            using (NHibernate.ISession session = DAO.Helpers.NHibernateHelper.OpenSession())
+            {
+                var parametroDAO = new ParametroDAO(session);
+                NovaTransac.GetResult(Resultado);
+                StatusConf = PGTransacao.ProcuraItemNaListaPWInfo(PWINFO.PWINFO_CONFPEND, Resultado);
+                NovaTransac.RecuperaConfirma(NovaTransac, parametroDAO, Resultado, false);
+
+                if (NovaTransac.statusConfirmacao == (int)PGStatusConfirma.OK || string.Compare(StatusConf, PWOPER.CONFIRMNO.ToString()) != 0)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        private static string RetornaLinhaImpressao(PWINFO pwInfo, int NumeroDaLinha, List<Info> Resultado)
+        {
+            string strCompleta;
+            string vazio = "   ";
+            char[] delimiter = { '\r' };
+            string[] strTemp;
+
+            strCompleta = PGTransacao.ProcuraItemNaListaPWInfo(pwInfo, Resultado);
+            strTemp = strCompleta.Split(delimiter);
+
+            if (strTemp[NumeroDaLinha] == null)
+                return " ";
+
+            try
+            {
+                if ((strTemp[NumeroDaLinha].Substring(0, 1) == "\n") && (strTemp[NumeroDaLinha].Length > 1))
+                    return "\"" + strTemp[NumeroDaLinha].Substring(1, strTemp[NumeroDaLinha].Length - 1) + "\"";
+                else
+                {
+                    if (strTemp[NumeroDaLinha].Substring(0, 1) == "\n")
+                        return "\"" + vazio + "\"";
+                }
+            }
+            catch
+            {
+                return "\"" + strTemp[NumeroDaLinha] + "\"";
+            }
+
+            return "\"" + strTemp[NumeroDaLinha] + "\"";
+        }
+
+        private static string VerificaTipoTefDial()
+        {
+            return Environment.Is64BitProcess ? "tef_dial_64.exe" : "tef_dial_32.exe";
+        }
+    }
+}
