@@ -9,7 +9,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using GarbeVik.Helpers;
-using GarbeVik.ValueObjects.Enums;
+using static GarbeVik.ValueObjects.Enums;
 
 namespace GarbeVik
 {
