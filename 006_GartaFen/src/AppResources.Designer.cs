@@ -39,4 +39,11 @@ internal sealed class AppResources
         object obj = GetResourceManager().GetObject("Icon", resourceCulture);
         return ((Icon)(obj));
     }
+
+    // Texts of the updater window; no resource file ships with the code, so each name comes back as its own text.
+    internal static string TextDetails => nameof(TextDetails);
+    internal static string TextErrorOccured => nameof(TextErrorOccured);
+    internal static string TextExceptionInitializingPGWebLib => nameof(TextExceptionInitializingPGWebLib);
+    internal static string TextOk => nameof(TextOk);
+    internal static string TextPGWebLibTimerStarted => nameof(TextPGWebLibTimerStarted);
 }

@@ -1,7 +1,7 @@
 using BO.GartaFen.DAO;
 using BO.GartaFen.Entities;
 using BO.GartaFen.Services;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common.Log;
 using GartaFen.Views;
 using DAO.GartaFen;

@@ -1,6 +1,6 @@
 using App.Presentation;
 using BO.GartaFen.Services;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common.Log;
 using Zenriria.Lib.ValueObjects.Capturas;
 using Zenriria.Lib.ValueObjects.Structs;

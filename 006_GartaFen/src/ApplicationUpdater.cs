@@ -2,7 +2,7 @@ using AtualizadorPGWebLib;
 using BO.GartaFen.DAO;
 using BO.GartaFen.Entities;
 using BO.GartaFen.Services;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common;
 using Common.Crypto;
 using Common.Extensions;

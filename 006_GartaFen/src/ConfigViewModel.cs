@@ -1,6 +1,6 @@
 using BO.GartaFen.Entities;
 using BO.GartaFen.Services;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using BO.Exceptions;
 using Common.Log;
 using Common.Util;

@@ -10,7 +10,7 @@ using Common.Log;
 using DAO.GartaFen;
 using DAO.Helpers;
 using QuadaNex;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using DAO;
 using Newtonsoft.Json;
 

@@ -1,12 +1,12 @@
 using System.Windows;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using SDKGartaFen;
 using QuadaNex.Cliente;
 using Zenriria.UI.WPF.Framework.Dialogs;
 
 public static class InfoDialogHelper
 {
-    public static bool? ShowDialog(string message, string title, bool buttonCancelVisible, string buttonOkText, string buttonCancelText, InfoDialogImage infoDialogImage, bool playSound, bool useDefault)
+    public static bool? ShowDialog(string title, string message, bool buttonCancelVisible, string buttonOkText, string buttonCancelText, InfoDialogImage infoDialogImage, bool playSound, bool useDefault)
     {
         bool? isSim = null;
         // Dispatcher.Invoke blocks the caller until the dialog closes, so this can be called from
@@ -17,7 +17,7 @@ public static class InfoDialogHelper
                 title,
                 message,
                 buttonOkText,
-                buttonCancelText,
+                buttonCancelVisible ? buttonCancelText : null,
                 MensageDialogFlutuante.IconInfo.Information);
             // Null stays possible if the dialog returns no result, so callers must handle three
             // states.
@@ -27,8 +27,8 @@ public static class InfoDialogHelper
         return isSim;
     }
 
-    public static void ShowInfoDialog(string message, string title, bool buttonCancelVisible, string buttonOkText, string buttonCancelText, InfoDialogImage infoDialogImage,
-        bool playSound)
+    public static void ShowInfoDialog(string title, string message, bool buttonCancelVisible = false, string buttonOkText = "OK", string buttonCancelText = null, InfoDialogImage type = InfoDialogImage.Information,
+        bool playSound = false)
     {
         // Runs the dialog on the UI thread; the caller waits until it closes.
         Application.Current.Dispatcher.Invoke(() =>
@@ -37,7 +37,7 @@ public static class InfoDialogHelper
                 title,
                 message,
                 buttonOkText,
-                buttonCancelText,
+                buttonCancelVisible ? buttonCancelText : null,
                 MensageDialogFlutuante.IconInfo.Information);
             msg.ShowDialog();
         });

@@ -1,5 +1,5 @@
 using BO.GartaFen.Entities;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common.Extensions;
 using Common.Log;
 using Common.Util;

@@ -17,7 +17,7 @@ using DAO.GartaFen;
 using SDKGartaFen.ValueObjects;
 using SDKGartaFen.ValueObjects.Enums;
 using DAO.Helpers;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using GALMEZA.Cliente;
 using AtualizadorPGWebLib;
 using Zenriria.Lib.ValueObjects.Enums;

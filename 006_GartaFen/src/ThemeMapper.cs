@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 using SDKGartaFen.Entities;
 using BO.GartaFen.Entities;
 using BO.GartaFen.Services;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 
 public static class ThemeMapper
 {

@@ -1,6 +1,6 @@
 using BO.GartaFen.DAO;
 using BO.GartaFen.Services;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common.Log;
 using DAO.GartaFen;
 using DAO.Helpers;

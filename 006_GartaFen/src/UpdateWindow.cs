@@ -7,7 +7,7 @@ using BO.GartaFen;
 using BO.GartaFen.DAO;
 using BO.GartaFen.Entities;
 using BO.GartaFen.Services;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common.Log;
 using DAO.GartaFen;
 using DAO.Helpers;
@@ -16,7 +16,7 @@ using Zenriria.Lib.Services;
 using ReactiveUI;
 using SDKGartaFen;
 using SDKGartaFen.Entities;
-using SDKGartaFen.ValueObjects.GartaFenEnums;
+using static SDKGartaFen.ValueObjects.GartaFenEnums;
 
 internal sealed class UpdateWindow : ConfigViewModel {
 	private System.Timers.Timer _periodicTimer;
@@ -88,8 +88,8 @@ internal sealed class UpdateWindow : ConfigViewModel {
 		LogHelper.Trace(new String[]{"Add taskbar notification"});
 		
 		ApplicationUpdater.HandleInstallLoop();
-		UpdateState.aee(RefreshVersion);
-		UpdateState.bcv();
+		UpdateState.InitParametros(RefreshVersion);
+		UpdateState.MigrarBanco();
 		
 		ExecuteStartupSequence();
 		
@@ -181,7 +181,7 @@ internal sealed class UpdateWindow : ConfigViewModel {
 			InfoDialogHelper.ShowInfoDialog(Aplicacao.NomeVersao, "Não foi possível verificar as atualizações.", false, AppResources.TextDetails, AppResources.TextOk, InfoDialogImage.Error, false);
 		}
 
-		ee.aeq();
+		UpdateState.Refresh();
 		DependencyInstaller.DeleteOldLogs();
 		
 		StartPeriodicTimer(false);	
@@ -216,7 +216,7 @@ internal sealed class UpdateWindow : ConfigViewModel {
 				StartProcessoInicial();
 			}
 
-			ee.aeq();
+			UpdateState.Refresh();
 			DependencyInstaller.DeleteOldLogs();
 		}
 

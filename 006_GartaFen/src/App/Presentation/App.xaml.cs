@@ -15,7 +15,7 @@ using static Common.Log.LogHelper;
 
 using BO.GartaFen;
 using BO.GartaFen.Entities;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using DAO.Helpers;
 using Common.Windows;
 using BO.GartaFen.DAO;

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using GartaFen.Base.Helpers;
 using Zenriria.Lib.Helpers;
 using Zenriria.Lib.Services;

@@ -6,7 +6,7 @@ namespace GartaFen.Views
     using System.Windows.Input;
     using BO.GartaFen.Entities;
     using BO.GartaFen.Services;
-    using BO.GartaFen.ValueObjects.Enums;
+    using static BO.GartaFen.ValueObjects.Enums;
     using Common;
     using Common.Log;
     using DAO.Helpers;

@@ -3,7 +3,7 @@ namespace GartaFen.Views
     using System;
     using System.Windows;
     using BO.GartaFen.ValueObjects;
-    using BO.GartaFen.ValueObjects.Enums;
+    using static BO.GartaFen.ValueObjects.Enums;
     using Common;
     using Common.Log;
     using Estatistica;

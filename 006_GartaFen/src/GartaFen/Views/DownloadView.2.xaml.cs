@@ -1,5 +1,5 @@
 using System.Windows;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common.Log;
 
 namespace GartaFen.Views

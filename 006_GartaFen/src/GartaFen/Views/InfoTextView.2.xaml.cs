@@ -2,7 +2,7 @@
 
 using System;
 using System.Windows.Controls;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common.Log;
 
 using Estatistica;

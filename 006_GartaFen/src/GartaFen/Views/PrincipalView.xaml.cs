@@ -8,7 +8,7 @@ using System.Windows.Media;
 using Common.Log;
 using BO.GartaFen.Entities;
 using BO.GartaFen.Services;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Forms = System.Windows.Forms;
 using Resources = GartaFen.Properties.Resources;
 using System.Windows.Controls;
@@ -127,8 +127,8 @@ namespace GartaFen.Views
             _notifyIcon.DoubleClick += (s, args) => NotifyIconShowWindow();
             _notifyIcon.Icon = ToIcon(Icon);
             _notifyIcon.ContextMenuStrip = new Forms.ContextMenuStrip();
-            _notifyIcon.ContextMenuStrip.Items.Add(Resources.PrincipalNotifyIconShow).Click += (sender, e) => NotifyIconShowWindow();
-            _notifyIcon.ContextMenuStrip.Items.Add(Resources.PrincipalNotifyIconExit).Click += (sender, e) => NotifyIconExit();
+            _notifyIcon.ContextMenuStrip.Items.Add(Properties.Resources.PrincipalNotifyIconShow).Click += (sender, e) => NotifyIconShowWindow();
+            _notifyIcon.ContextMenuStrip.Items.Add(Properties.Resources.PrincipalNotifyIconExit).Click += (sender, e) => NotifyIconExit();
             _notifyIcon.Visible = true;
 
             // The handle of the converted icon is released after it has been assigned to the tray
@@ -192,7 +192,7 @@ namespace GartaFen.Views
         /// <remarks>This method call ends the application framework.</remarks>
         private void NotifyIconExit()
         {
-            InfoDialogView window = new InfoDialogView(Aplicacao.NomeVersao, Resources.PrincipalNotifyQuestionNotifyIconExit, true, Resources.YesAnswer, Resources.NoAnswer, InfoDialogImage.Warning, false, true);
+            InfoDialogView window = new InfoDialogView(Aplicacao.NomeVersao, Properties.Resources.PrincipalNotifyQuestionNotifyIconExit, true, Properties.Resources.YesAnswer, Properties.Resources.NoAnswer, InfoDialogImage.Warning, false, true);
             window.ShowDialog();
 
             // A dialog closed without a result (null) is treated as consent to exit; only an

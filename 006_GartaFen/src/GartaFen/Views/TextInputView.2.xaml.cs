@@ -1,6 +1,6 @@
 using System;
 using Common.Log;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 
 
 namespace GartaFen.Views

@@ -1,4 +1,4 @@
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Estatistica;
 using System;
 using System.DirectoryServices;

@@ -1,0 +1,28 @@
+using System;
+
+/// <summary>
+/// Values an installer leaves in the user's environment for an automatic start. A value that is
+/// missing or cannot be read comes back empty.
+/// </summary>
+internal static class AmbienteDefaults
+{
+    public static void PreferenciaCodigoAferidoPeriodo(out string codigo) => codigo = Le("PDV_ID");
+
+    public static void SincStatus(out string idLegado) => idLegado = Le("PDV_ID");
+
+    public static void GetGARTAFEN_AMBIENTE(out string ambiente) => ambiente = Le("GARTAFEN_AMBIENTE");
+
+    public static void GetToken(out string token) => token = Le("GARTAFEN_TOKEN");
+
+    private static string Le(string nome)
+    {
+        try
+        {
+            return Environment.GetEnvironmentVariable(nome, EnvironmentVariableTarget.User) ?? string.Empty;
+        }
+        catch (System.Security.SecurityException)
+        {
+            return string.Empty;
+        }
+    }
+}

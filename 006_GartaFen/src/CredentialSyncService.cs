@@ -1,0 +1,21 @@
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+
+/// <summary>
+/// Automatic activation with the credentials found in the user's environment: the installation
+/// id, password and CPF/CNPJ go through the same command as the activation screen.
+/// </summary>
+internal static class CredentialSyncService
+{
+    public static async Task SyncAsync(string usuario, string senha, string empresa)
+    {
+        var ativacao = new TerminalActivationViewModel(string.Empty)
+        {
+            InstalacaoId = usuario,
+            Senha = senha,
+            CpfCnpj = empresa,
+            TerminalAtivadoAsyncFunc = PaymentTerminalManager.ShowPrincipalViewAsync,
+        };
+        await ativacao.AtivarCmd.Execute();
+    }
+}
