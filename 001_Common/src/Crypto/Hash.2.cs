@@ -35,7 +35,8 @@ namespace Common.Crypto
 			/// <summary>
 			/// MD5
 			/// </summary>
-			MD5 = 4
+			MD5 = 4,
+			MD5CryptoServiceProvider = MD5
 		}
 
 		HashAlgorithm hashProvider;

@@ -14,6 +14,10 @@ namespace Common.Windows
         VersionPrevious45 = 0,
         [System.ComponentModel.Description("4.5")]
         Version45 = 378389,
+        [System.ComponentModel.Description("4.5")]
+        Net45_Full = Version45,
+        [System.ComponentModel.Description("4.5")]
+        NET_4_5 = Version45,
         [System.ComponentModel.Description("4.5.1")]
         Version451 = 378675,
         [System.ComponentModel.Description("4.5.2")]
