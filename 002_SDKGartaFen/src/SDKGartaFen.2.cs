@@ -78,13 +78,18 @@ namespace SDKGartaFen
             switch (ambiente)
             {
                 case GARTAFEN_AMBIENTE.Producao:
+                case GARTAFEN_AMBIENTE.CPAY_AMBIENTE_WHITELABEL:
+                case GARTAFEN_AMBIENTE.CPAY_AMBIENTE_GARTAFEN_BRASIL:
                     return "https://api.gartafen.com.br";
                 case GARTAFEN_AMBIENTE.Demonstracao:
                     return "https://demo.gartafen.com.br";
                 case GARTAFEN_AMBIENTE.Certificacao:
+                case GARTAFEN_AMBIENTE.UAT:
                     return "https://homolog.gartafen.com.br";
                 case GARTAFEN_AMBIENTE.Debug:
                 case GARTAFEN_AMBIENTE.Desenvolvimento:
+                case GARTAFEN_AMBIENTE.DEV01:
+                case GARTAFEN_AMBIENTE.DEV02:
                     return "https://qg.gartafen.com.br";
                 default:
                     return string.Empty;

@@ -316,7 +316,16 @@ namespace SDKGartaFen.ValueObjects
             /// Proteção Inativa
             /// </summary>
             [Description("Proteção Inativa")]
-            ProtecaoInativa = 20
+            ProtecaoInativa = 20,
+
+            // Status enviados pelo terminal como texto (TerminalFisicoInsertRequest.status = nome)
+            ATIVO = 25,
+            BLOQUEADO = 30,
+            Desativado = 35,
+            Error = 40,
+            Suspenso = 45,
+            Ativo = 50,
+            Bloqueado = 55
         }
 
         /// <summary>

@@ -47,7 +47,51 @@ namespace SDKGartaFen.ValueObjects.Enums
         /// Ambiente Content de Test
         /// </summary>
         [Description("TESTESETIS")]
-        TesteTalrarel = 6
-        
+        TesteTalrarel = 6,
+
+        // Outros nomes dos mesmos ambientes, usados pelas aplicações (mesmo valor, mesma Url)
+        PROD = Producao,
+        CERT = Certificacao,
+        DEV = Desenvolvimento,
+        Sandbox = Demonstracao,
+        HOMOLOG = Demonstracao,
+        HOMOLOGACAO = Demonstracao,
+        INTEGRACAO = Demonstracao,
+        CPAY_AMBIENTE_GARTAFEN = Producao,
+        CPAY_AMBIENTE_TESTE = Demonstracao,
+        CPAY_AMBIENTE_DESENVOLVIMENTO = Desenvolvimento,
+
+        /// <summary>
+        /// Ambiente de aceite (Url da homologação)
+        /// </summary>
+        [Description("UAT")]
+        UAT = 7,
+
+        /// <summary>
+        /// Ambientes dev (Url do desenvolvimento)
+        /// </summary>
+        [Description("DEV01")]
+        DEV01 = 8,
+
+        [Description("DEV02")]
+        DEV02 = 9,
+
+        /// <summary>
+        /// Marcas servidas pela produção
+        /// </summary>
+        [Description("WHITELABEL")]
+        CPAY_AMBIENTE_WHITELABEL = 10,
+
+        [Description("GARTAFEN_BRASIL")]
+        CPAY_AMBIENTE_GARTAFEN_BRASIL = 11,
+
+        /// <summary>
+        /// Sem Url configurada
+        /// </summary>
+        [Description("PROVISORIO")]
+        CPAY_AMBIENTE_PROVISORIO = 12,
+
+        [Description("DESCONHECIDO")]
+        CPAY_AMBIENTE_DESCONHECIDO = 13
     }
 }
