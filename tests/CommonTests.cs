@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text;
 using Common.Crypto;
+using Common.Util;
 using Common.Windows;
 using Xunit;
 
@@ -45,6 +46,22 @@ namespace Tests
             // Off Windows the WMI values are empty, so only the name is hashed.
             if (!System.OperatingSystem.IsWindows())
                 Assert.Equal(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes("GartaFen")), HardwareInfo.GetUIDInBytes(uid));
+        }
+
+        [Fact]
+        public void VerifyFile_RefusesAnUnsignedFileAndDeletesIt()
+        {
+            string arquivo = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".dll");
+            File.Copy(typeof(Util).Assembly.Location, arquivo);
+            try
+            {
+                Assert.ThrowsAny<System.Exception>(() => AuthenticodeSignature.VerifyFile(arquivo));
+                Assert.False(File.Exists(arquivo));
+            }
+            finally
+            {
+                File.Delete(arquivo);
+            }
         }
     }
 }
