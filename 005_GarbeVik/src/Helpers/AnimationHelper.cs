@@ -108,8 +108,8 @@ namespace GarbeVik.Helpers
         }
 
         /// <summary>
-        /// The Y path needs the element's RenderTransform to be a TranslateTransform, and this
-        /// method does not set one.
+        /// The Y path needs the element's RenderTransform to be a TranslateTransform; MainWindow.xaml
+        /// gives the option buttons one.
         /// </summary>
         private static void AnimateButtonIn(UIElement element)
         {
