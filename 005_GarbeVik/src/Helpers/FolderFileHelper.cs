@@ -104,9 +104,8 @@ namespace GarbeVik.Helpers
                     return false;
 
                 var i = 1;
-                // "hh" is a 12-hour clock, so a morning and an evening run can get the same stamp.
                 // The index i keeps names distinct within one run, e.g. stamp_2_PGLogs_001.zip.
-                var timeStamp = DateTime.Now.ToString("yyyyMMdd-hhmmss");
+                var timeStamp = DateTime.Now.ToString("yyyyMMdd-HHmmss");
 
                 foreach (var file in files)
                 {

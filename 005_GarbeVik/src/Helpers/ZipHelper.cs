@@ -83,6 +83,7 @@ namespace GarbeVik.Helpers
                             // Se ultrapassou o limite definido, inicia um novo arquivo zip
                             zipCounter++;
                             currentZipPath = Path.Combine(outputFolder, $"{baseZipName}_{zipCounter:D3}.zip");
+                            FolderFileHelper.CheckAndDeleteFile(currentZipPath);
                         }
 
                         // Reabre o archive no modo de atualização para continuar adicionando arquivos
