@@ -16,7 +16,7 @@ internal sealed class ApplicationController
     {
         // Initialize must run before RegisterCallbacks, and both run once per controller because
         // the instance is shared.
-        CaptureWindow.GetInstance().Initialize(null);
+        CaptureWindow.GetInstance().SetTimeout(null);
         CaptureWindow.GetInstance().RegisterCallbacks();
     }
 

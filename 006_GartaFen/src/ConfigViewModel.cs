@@ -204,7 +204,7 @@ internal partial class ConfigViewModel : AppViewModel
         {
             if (!Aplicacao.TerminalFisicoIsGartaFen)
             {
-                TefStatusTransacao = string.Format("{0} em uso", EnumHelper.GetDescription(TerminalFisicoTipo.ZenririaPG));
+                TefStatusTransacao = string.Format("{0} em uso", EnumHelper.GetDescription(TerminalFisicoTipo.QuadaNex));
                 return StringResources.GetString(-1863666532);
             }
 
@@ -265,7 +265,7 @@ internal partial class ConfigViewModel : AppViewModel
         {
             if (!Aplicacao.TerminalFisicoIsGartaFen)
             {
-                TefStatusTransacao = string.Format("{0} em uso", EnumHelper.GetDescription(TerminalFisicoTipo.ZenririaPG));
+                TefStatusTransacao = string.Format("{0} em uso", EnumHelper.GetDescription(TerminalFisicoTipo.QuadaNex));
                 return StringResources.GetString(-1863666532);
             }
 
@@ -350,7 +350,7 @@ internal partial class ConfigViewModel : AppViewModel
     {
         get
         {
-            if (Aplicacao.PinpadAtivo)
+            if (Aplicacao.PinpadAtivo == true)
             {
                 PinpadStatusDescricao = "Em Uso";
                 return StringResources.GetString(-1863666608);
@@ -407,9 +407,9 @@ internal partial class ConfigViewModel : AppViewModel
             {
                 // None gives no URL, CustomUrl gives the theme's whitelabel URL (null without a
                 // theme), and any other value gives the default portal address.
-                case RedirectButtonUrl.None: return null;
-                case RedirectButtonUrl.CustomUrl: return Aplicacao.Tema?.WhitelabelUrl;
-                case RedirectButtonUrl.GartaFenSite:
+                case RedirectButtonUrl.Inexistent: return null;
+                case RedirectButtonUrl.WhitelabelUrl: return Aplicacao.Tema?.WhitelabelUrl;
+                case RedirectButtonUrl.QuadaNex:
                 default: return "https://www.payments-portal.example";
             }
         }
@@ -422,7 +422,7 @@ internal partial class ConfigViewModel : AppViewModel
         {
             return Aplicacao.RedirectUrl switch
             {
-                RedirectButtonUrl.None => false,
+                RedirectButtonUrl.Inexistent => false,
                 _ => true,
             };
         }
@@ -705,7 +705,7 @@ internal partial class ConfigViewModel : AppViewModel
             }
 
             var intencaoImpressaoDao = new IntencaoImpressaoDAO(session);
-            IntencaoImpressao intencaoImpressao = intencaoImpressaoDao.GetByStatus(IntencaoImpressaoStatus.EM_IMPRESSAO);
+            IntencaoImpressao intencaoImpressao = intencaoImpressaoDao.GetByStatus(BO.GartaFen.ValueObjects.Enums.IntencaoImpressaoStatus.Imprimindo);
             // While a local print intent is still EM_IMPRESSAO, the new message is not completed.
             // With PeekLock it becomes available again once its lock expires, so receipts are
             // printed one at a time.

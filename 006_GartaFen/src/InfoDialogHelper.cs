@@ -1,7 +1,6 @@
 using System.Windows;
 using static BO.GartaFen.ValueObjects.Enums;
 using SDKGartaFen;
-using QuadaNex.Cliente;
 using Zenriria.UI.WPF.Framework.Dialogs;
 
 public static class InfoDialogHelper

@@ -252,7 +252,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
     {
         switch (IntervaloPermitido)
         {
-            case IntervaloAgendamento.Semanal:
+            case IntervaloAgendamento.SemanaUma:
                 // DateTime.Now is read separately for each bound, so the two limits can differ by
                 // a few ticks.
                 if (data < DateTime.Now || data > DateTime.Now.AddDays(7))
@@ -262,7 +262,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
 
                 break;
 
-            case IntervaloAgendamento.DoisEmDoisDias:
+            case IntervaloAgendamento.DiasTres:
                 if (data < DateTime.Now || data > DateTime.Now.AddDays(3))
                 {
                     return false;
@@ -270,7 +270,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
 
                 break;
 
-            case IntervaloAgendamento.UmEmUmDia:
+            case IntervaloAgendamento.DiasDois:
                 if (data < DateTime.Now || data > DateTime.Now.AddDays(2))
                 {
                     return false;
@@ -278,7 +278,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
 
                 break;
 
-            case IntervaloAgendamento.Diario:
+            case IntervaloAgendamento.DiasUm:
                 if (data < DateTime.Now || data > DateTime.Now.AddDays(1))
                 {
                     return false;
@@ -286,7 +286,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
 
                 break;
 
-            case IntervaloAgendamento.Vezes_12h:
+            case IntervaloAgendamento.HorasDoze:
                 if (data < DateTime.Now || data > DateTime.Now.AddHours(12))
                 {
                     return false;
@@ -294,7 +294,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
 
                 break;
 
-            case IntervaloAgendamento.Vezes_6h:
+            case IntervaloAgendamento.HorasSeis:
                 if (data < DateTime.Now || data > DateTime.Now.AddHours(6))
                 {
                     return false;
@@ -302,7 +302,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
 
                 break;
 
-            case IntervaloAgendamento.Vezes_3h:
+            case IntervaloAgendamento.HorasTres:
                 if (data < DateTime.Now || data > DateTime.Now.AddHours(3))
                 {
                     return false;
@@ -310,7 +310,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
 
                 break;
 
-            case IntervaloAgendamento.Vezes_1h:
+            case IntervaloAgendamento.HorasUma:
                 if (data < DateTime.Now || data > DateTime.Now.AddHours(1))
                 {
                     return false;
@@ -318,7 +318,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
 
                 break;
 
-            case IntervaloAgendamento.Vezes_30m:
+            case IntervaloAgendamento.MinutosTrinta:
                 if (data < DateTime.Now || data > DateTime.Now.AddMinutes(30))
                 {
                     return false;
@@ -326,9 +326,9 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
 
                 break;
 
-            // Indefinido and unknown values have no upper bound here; only the 4-minute lead in
+            // Inexistente and unknown values have no upper bound here; only the 4-minute lead in
             // Save still applies.
-            case IntervaloAgendamento.Indefinido:
+            case IntervaloAgendamento.Inexistente:
             default:
                 break;
         }

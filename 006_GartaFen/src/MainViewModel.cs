@@ -158,7 +158,7 @@ public sealed class MainViewModel : ViewModelBase
 
                 // The response must be applied to Aplicacao before reading Aplicacao.PessoaId,
                 // TerminalFisicoKey and the other values used below.
-                Aplicacao.PopulateInitialValues(null, null, instalaLegadoRequest, instalaResponse, PopulateInitialValuesType.UseInstalaLegadoRequest, false);
+                Aplicacao.PopulateInitialValues(null, null, instalaLegadoRequest, instalaResponse, PopulateInitialValuesType.Legado, false);
 
                 if (instalaResponse.terminalFisico.Tema != null)
                 {

@@ -1,5 +1,6 @@
 using BO.GartaFen.Services;
 using static BO.GartaFen.ValueObjects.Enums;
+using PagamentoExternoStatus = BO.GartaFen.ValueObjects.Enums.PagamentoExternoStatus;
 using Common.Log;
 using DAO;
 using DAO.GartaFen;
@@ -44,7 +45,7 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
 
         // The screen opens with only new payments listed, which matches the checkbox state since
         // _exibeTransacoesEmOperacao starts false.
-        Next_BuscaPagamentoExterno(new PagamentoExternoStatus[] { PagamentoExternoStatus.Novo });
+        Next_BuscaPagamentoExterno(new PagamentoExternoStatus[] { PagamentoExternoStatus.Pendente });
     }
 
     public GartaFenPagamentoExterno SelectedCustomer
@@ -100,11 +101,11 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
 
             if (_exibeTransacoesEmOperacao)
             {
-                Next_BuscaPagamentoExterno(new PagamentoExternoStatus[] { PagamentoExternoStatus.Novo, PagamentoExternoStatus.Enviado });
+                Next_BuscaPagamentoExterno(new PagamentoExternoStatus[] { PagamentoExternoStatus.Pendente, PagamentoExternoStatus.EmOperacao });
                 return;
             }
 
-            Next_BuscaPagamentoExterno(new PagamentoExternoStatus[] { PagamentoExternoStatus.Novo });
+            Next_BuscaPagamentoExterno(new PagamentoExternoStatus[] { PagamentoExternoStatus.Pendente });
 
         }
     }
@@ -132,11 +133,11 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
         // on.
         if (_exibeTransacoesEmOperacao)
         {
-            Next_BuscaPagamentoExterno(new PagamentoExternoStatus[] { PagamentoExternoStatus.Novo, PagamentoExternoStatus.Enviado });
+            Next_BuscaPagamentoExterno(new PagamentoExternoStatus[] { PagamentoExternoStatus.Pendente, PagamentoExternoStatus.EmOperacao });
             return;
         }
 
-        Next_BuscaPagamentoExterno(new PagamentoExternoStatus[] { PagamentoExternoStatus.Novo });
+        Next_BuscaPagamentoExterno(new PagamentoExternoStatus[] { PagamentoExternoStatus.Pendente });
     }
 
     private void NextContinuarCmdOnExecute()
@@ -237,10 +238,10 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
                 // other status keep what Create set.
                 switch (objModalPayload.pagamentoExternoStatus.id)
                 {
-                    case (int)PagamentoExternoStatus.Novo:
+                    case (int)PagamentoExternoStatus.Pendente:
                         break;
-                    case (int)PagamentoExternoStatus.Enviado:
-                        newPagamento.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatus.Cancelado;
+                    case (int)PagamentoExternoStatus.EmOperacao:
+                        newPagamento.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.End;
                         break;
                     default:
                         break;
@@ -270,8 +271,8 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
         PagamentoExternoStatus[] statusArray = statusList;
         PagamentoExternoOrigem[] origemArray = new PagamentoExternoOrigem[2]
         {
-                PagamentoExternoOrigem.GartaFen_API,
-                PagamentoExternoOrigem.GartaFen_WEB
+                PagamentoExternoOrigem.TEF,
+                PagamentoExternoOrigem.TEFWeb
         };
         PagamentoExternoRequestFilter requestFilter = new PagamentoExternoRequestFilter()
         {

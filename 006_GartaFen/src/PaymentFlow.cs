@@ -65,7 +65,7 @@ public sealed class PaymentFlow
     /// </summary>
     internal static void RunWithTerminal(Action ExecutarPGWebLib)
     {
-        CaptureWindow.GetInstance().SetCaptureTimeout(BO.GartaFen.Services.Aplicacao.CapturaTimeOut);
+        CaptureWindow.GetInstance().SetTimeout(BO.GartaFen.Services.Aplicacao.CapturaTimeOut);
         CaptureWindow.GetInstance().RegisterCallbacks();
         ExecutarPGWebLib();
         CaptureWindow.GetInstance().SuspendCapture();
@@ -81,7 +81,7 @@ public sealed class PaymentFlow
             // are registered for it.
             if (PWOper != PWOPER.ObterConfiguracoesPOS)
             {
-                CaptureWindow.GetInstance().SetCaptureTimeout(BO.GartaFen.Services.Aplicacao.CapturaTimeOut);
+                CaptureWindow.GetInstance().SetTimeout(BO.GartaFen.Services.Aplicacao.CapturaTimeOut);
                 CaptureWindow.GetInstance().RegisterCallbacks();
             }
             

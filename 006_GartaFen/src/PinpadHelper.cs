@@ -38,7 +38,7 @@ public static class PinpadHelper
 
     public static bool IsPinpadActive()
     {
-        return Aplicacao.PinpadAtivo;
+        return Aplicacao.PinpadAtivo == true;
     }
 
     /// <summary>

@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using ReactiveUI;
 using GartaFen.Base.ViewModels;
-using QuadaNex.Base;
 using Zenriria.Lib.Services;
 using BO.GartaFen.Services;
 using DAO.GartaFen;
@@ -198,7 +197,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
             if (response.StatusCode == 200)
             {
                 // Exactly one of request and requestPGWebLib is non-null, depending on the mode.
-                Aplicacao.PopulateInitialValues(request, requestPGWebLib, null, response, PopulateInitialValuesType.Instala, _isAtivaPGWebLib);
+                Aplicacao.PopulateInitialValues(request, requestPGWebLib, null, response, PopulateInitialValuesType.QuadaNexWindows, _isAtivaPGWebLib);
                 
                 if (response.terminalFisico.Tema != null)
                 {
@@ -206,9 +205,9 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                     // When the theme asks for a whitelabel URL but gives none, the redirect falls
                     // back to TefDial. The other two activation paths never set RedirectUrl.
                     if (Aplicacao.Tema.ShouldUseWhitelabelUrl)
-                        Aplicacao.RedirectUrl = string.IsNullOrEmpty(Aplicacao.Tema.WhitelabelUrl) ? RedirectButtonUrl.TefDial : RedirectButtonUrl.Whitelabel;
+                        Aplicacao.RedirectUrl = string.IsNullOrEmpty(Aplicacao.Tema.WhitelabelUrl) ? RedirectButtonUrl.QuadaNex : RedirectButtonUrl.WhitelabelUrl;
                     else
-                        Aplicacao.RedirectUrl = RedirectButtonUrl.TefDialTransparency;
+                        Aplicacao.RedirectUrl = RedirectButtonUrl.QuadaNex;
                 }
                 if (response.terminalFisico.ControleUsuarios != null)
                     Aplicacao.ControleUsuario = ControleUsuarios.Create(response.terminalFisico.ControleUsuarios);

@@ -33,8 +33,8 @@ public static class ThemeMapper
 			      // Whitelabel on with an empty URL gives Default, with a URL gives CustomURL; no
 			      // theme or flag off gives the default page.
 			      if ((Aplicacao.Tema != null) && Aplicacao.Tema.ShouldUseWhitelabelUrl)
-			    			    		Aplicacao.RedirectUrl = string.IsNullOrEmpty(Aplicacao.Tema.WhitelabelUrl) ? RedirectButtonUrl.Default : RedirectButtonUrl.CustomURL;
+			    			    		Aplicacao.RedirectUrl = string.IsNullOrEmpty(Aplicacao.Tema.WhitelabelUrl) ? RedirectButtonUrl.QuadaNex : RedirectButtonUrl.WhitelabelUrl;
 			      else
-			    			    		Aplicacao.RedirectUrl = RedirectButtonUrl.RedirectToDefaultQuadaNexPage;
+			    			    		Aplicacao.RedirectUrl = RedirectButtonUrl.QuadaNex;
 		}
 }

@@ -226,7 +226,7 @@ internal sealed class UpdateWindow : ConfigViewModel {
 	private void StartProcessoInicial() {
 		LogHelper.Trace(new String[]{"ProcessoInicial: agendado"});
 		// Runs the check off the calling thread; the task is stored in a shared static field.
-		ConfigViewModel.amq = Task.Factory.StartNew(new Action(ProcessoInicialOperation));
+		ConfigViewModel.paymentTask = Task.Factory.StartNew(new Action(ProcessoInicialOperation));
 	}
 
 	private void InsereTerminalFisico() {
@@ -237,7 +237,7 @@ internal sealed class UpdateWindow : ConfigViewModel {
 			nome = Aplicacao.TerminalFisicoNome,
 			obs = "Atualização",
 			AtualizacaoStatus = true,
-			status = (Aplicacao.BloqueadaProtecao ? TerminalFisicoStatus.Bloqueado : TerminalFisicoStatus.Ativo).ToString(),
+			status = (Aplicacao.BloqueadaProtecao ? SDKGartaFen.ValueObjects.GartaFenEnums.TerminalFisicoStatus.Bloqueado : SDKGartaFen.ValueObjects.GartaFenEnums.TerminalFisicoStatus.Ativo).ToString(),
 			usaPinPad = Aplicacao.TerminalFisicoUsaPinPad?.ToString(),
 			habilitaAcataDesfazimento = Aplicacao.TerminalFisicoHabilitaAcataDesfazimento?.ToString(),
 			habTecladoVirtual = Aplicacao.TerminalFisicoHabTecladoVirtual?.ToString()

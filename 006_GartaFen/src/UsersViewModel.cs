@@ -135,7 +135,7 @@ sealed partial class UsersViewModel : AppViewModel
         UsuariosDAO daoUsuario = new UsuariosDAO(session);
 
         //se não existir nenhum user na base aplica o padrão
-        List<Usuarios> userLista = daoUsuario.GetAll();
+        IList<Usuarios> userLista = daoUsuario.GetAll();
         if (userLista.Count == 0)
         {
             foreach (Usuarios x in usuarios)

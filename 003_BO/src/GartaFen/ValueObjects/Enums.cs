@@ -20,7 +20,21 @@ namespace BO.GartaFen.ValueObjects
         {
             Error,
             Success,
-            Warning
+            Warning,
+            Information,
+            Question,
+            QuestionYesNo,
+            SemImagem,
+            // Other names the 006 screens use for the same images
+            Excl = Warning,
+            Alert = Warning,
+            Alerta = Warning,
+            INFO = Information,
+            OK = Success,
+            Ok = Success,
+            Aceito = Success,
+            NOK = Error,
+            Erro = Error
         }
         /// <summary>
         /// Valores possiveis para tipo de temas no GartaFen
@@ -115,7 +129,13 @@ namespace BO.GartaFen.ValueObjects
             [Description("Ethernet")]
             Ethernet,
             [Description("Windows")]
-            Windows
+            Windows,
+            // Other names the 006 settings and print queue use for the same types
+            USB = Serial,
+            SERIAL = Serial,
+            EtherNet = Ethernet,
+            REDE = Ethernet,
+            WINDOWS = Windows
         }
         /// <summary>
         /// Os valores possiveis que identificam uma impressão
@@ -216,7 +236,12 @@ namespace BO.GartaFen.ValueObjects
             [Description("Finalizar")]
             PEFinalizar = 25,
             [Description("TEF Confirm")]
-            TEFConfirm = 35
+            TEFConfirm = 35,
+            // Other names the 006 payment engine uses for the same steps
+            SETOPERACAO = PESetOperacao,
+            PROCESSAMENTO = TEFTransaction,
+            FINALIZAR = PEFinalizar,
+            CONFIRMACAO = TEFConfirm
         }
 
         /// <summary>
@@ -344,7 +369,9 @@ namespace BO.GartaFen.ValueObjects
             [Description("Tela de loading")]
             LoadingGifView,
             [Description("Tela Offline")]
-            OffLineView
+            OffLineView,
+            // Name the 006 settings screen uses for itself
+            ApplicationConfiguration = ConfiguracaoView
         }
 
         public enum RedirectButtonUrl

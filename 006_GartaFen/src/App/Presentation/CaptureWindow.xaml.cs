@@ -45,7 +45,7 @@ namespace App.Presentation
 
         public static CaptureWindow GetInstance()
         {
-            return UiThreadInvoker.GetInstance().RunByUiThread(() => new CaptureWindow());
+            return UiThreadInvoker.GetInstance().RunByUiThread(() => instance ?? (instance = new CaptureWindow()));
         }
 
         public void SetBusy(bool e) => isBusy = e;

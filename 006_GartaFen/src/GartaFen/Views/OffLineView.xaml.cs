@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Media;
-using BO.GartaFen.DatabaseModel;
 using BO.GartaFen.Services;
 using Common.Log;
 using DAO.GartaFen;
