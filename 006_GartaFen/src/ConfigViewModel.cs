@@ -39,6 +39,10 @@ internal partial class ConfigViewModel : AppViewModel
     /// These are static, so every instance shares the same payment task and timers.
     /// </summary>
     public static Task paymentTask;
+    // Payment device and listener of the payment library; the update check releases them when it
+    // finds no new version.
+    public static IDisposable PaymentDevice;
+    public static IDisposable Listener;
     public static System.Timers.Timer startupTimer;
     public static System.Timers.Timer pingTimer;
 
@@ -475,6 +479,13 @@ internal partial class ConfigViewModel : AppViewModel
         await StartTefQueueAsync();
         await StartImpressaoQueueAsync();
     }
+
+    /// <summary>
+    /// The settings screen keeps the main window busy while a test or an installation runs.
+    /// </summary>
+    internal void BloquearTela() => IsBusy = true;
+
+    internal void LiberarTela() => IsBusy = false;
 
     private bool CanStartPayment()
     {

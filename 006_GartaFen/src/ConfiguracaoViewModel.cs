@@ -254,7 +254,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
     {
         var estatistica = new Estatistica.LogicaEstatistica();
         estatistica.AdicionaEvento(33);
-        var viewPassword = new GartaFen.Views.DialogView(oMain.Properties.Resources.AlterarSenhaLojista, oMain.Properties.Resources.InformeSenhaAtual, isScreenPassword: true, isUsedOnClosing: true, oMain.Properties.Resources.BuscandoSenhaLojista);
+        var viewPassword = new GartaFen.Views.DialogView(oMain.Properties.Resources.AlterarSenhaLojista, oMain.Properties.Resources.InformeSenhaAtual, mandatory: false, isPassword: true, oMain.Properties.Resources.BuscandoSenhaLojista);
         if (viewPassword.ShowDialog() == true)
         {
             if (viewPassword.Answer != Aplicacao.SenhaLojista)
@@ -263,7 +263,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
                 return;
             }
 
-            var viewAlteraSenha = new GartaFen.Views.TextInputView(oMain.Properties.Resources.InformeSenhaAtual, oMain.Properties.Resources.InformeNovaSenhaLojista, isScreenPassword: true);
+            var viewAlteraSenha = new GartaFen.Views.TextInputView(oMain.Properties.Resources.InformeSenhaAtual, oMain.Properties.Resources.InformeNovaSenhaLojista, isPasswordChange: true);
             viewAlteraSenha.ShowDialog();
         }
     }
@@ -413,7 +413,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
 
                 // Runs after both the success and the failure paths of the inner try, but not
                 // after an early validation return.
-                await _mainWindow.AtualizarAsync();
+                await _mainWindow.StartQueuesAsync();
             }
             finally
             {
@@ -678,7 +678,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
 
         try
         {
-            await _mainWindow.AtualizarAsync();
+            await _mainWindow.StartQueuesAsync();
         }
         finally
         {
@@ -912,7 +912,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
         try
         {
             IsBusy = true;
-            await _mainWindow.AtualizarAsync();
+            await _mainWindow.StartQueuesAsync();
         }
         finally
         {
@@ -932,7 +932,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
         estatistica.AdicionaEvento(36);
         estatistica.TempoInicio = DateTime.UtcNow;
 
-        var viewPassword = new GartaFen.Views.DialogView(oMain.Properties.Resources.InformeSenha, string.Empty, isScreenPassword: true, isUsedOnClosing: true, oMain.Properties.Resources.ValidandoSenha);
+        var viewPassword = new GartaFen.Views.DialogView(oMain.Properties.Resources.InformeSenha, string.Empty, mandatory: false, isPassword: true, oMain.Properties.Resources.ValidandoSenha);
         if (viewPassword.ShowDialog() != true)
         {
             return;
@@ -950,7 +950,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
         }
 
         estatistica.TempoInicio = DateTime.UtcNow;
-        var viewInputText = new GartaFen.Views.DialogView(oMain.Properties.Resources.ZeroTerminalMotive, string.Empty, isScreenPassword: true, isUsedOnClosing: false, oMain.Properties.Resources.LOGO_OK, false);
+        var viewInputText = new GartaFen.Views.DialogView(oMain.Properties.Resources.ZeroTerminalMotive, string.Empty, mandatory: false, isPassword: true, oMain.Properties.Resources.LOGO_OK, false);
         // Only an explicit false aborts here. A null dialog result continues with the reset.
         if (viewInputText.ShowDialog() == false)
         {
@@ -1031,7 +1031,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
     /// </summary>
     private bool? InteracaoComView_Confirm()
     {
-        var dialoconfig = new GartaFen.Views.DialogView(oMain.Properties.Resources.InformeSenha, string.Empty, isScreenPassword: true, isUsedOnClosing: true, oMain.Properties.Resources.ConfirmandoSenha);
+        var dialoconfig = new GartaFen.Views.DialogView(oMain.Properties.Resources.InformeSenha, string.Empty, mandatory: false, isPassword: true, oMain.Properties.Resources.ConfirmandoSenha);
         dialoconfig.ShowDialog();
         return dialoconfig.Answer != ConfigurationManager.AppSettings["LOGO_Senha"] ? new bool?(false) : new bool?(true);
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows;
 
@@ -26,5 +27,29 @@ public static class WindowHelper
 	{
 		// Requires an exact type match, so windows of subclasses of T are skipped.
 		return Application.Current.Windows.OfType<T>().FirstOrDefault((T window) => window.GetType().FullName.Equals(typeof(T).FullName));
+	}
+	/// <summary>
+	/// Brings the open window of type T to the front, or makes it with the factory, owned by the
+	/// given window, and shows it.
+	/// </summary>
+	public static void CreateChildView<T>(Window owner, Func<T> factory) where T : Window
+	{
+		T window = FindWindow<T>();
+		if (window == null)
+		{
+			window = factory();
+			window.Owner = owner;
+		}
+		window.BringToFront();
+	}
+
+	/// <summary>
+	/// Makes the window with the factory, owned by the given window, and waits until it closes.
+	/// </summary>
+	public static void ShowModal<T>(Window owner, Func<T> factory) where T : Window
+	{
+		T window = factory();
+		window.Owner = owner;
+		window.ShowDialog();
 	}
 }

@@ -2,13 +2,13 @@ using System;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-namespace App.Controls
+namespace App.Presentation
 {
-	public sealed partial class PasswordToggleView : UserControl
+	public sealed partial class PasswordField : UserControl
 	{
 		private EventHandler passwordChanged;
 
-		public PasswordToggleView()
+		public PasswordField()
 		{
 			InitializeComponent();
 		}

@@ -50,7 +50,7 @@ namespace GartaFen.Views
 
             // The password is not bound. Each change is copied into the view model by hand in
             // TxtSenha_PasswordChanged.
-            this.txtSenha.PasswordChanged += this.TxtSenha_PasswordChanged;
+            this.txtSenha.AddPasswordChanged(this.TxtSenha_PasswordChanged);
         }
 
         private void PGWebLibAtivoCheckBox_Checked(object sender, RoutedEventArgs e)
@@ -141,7 +141,7 @@ namespace GartaFen.Views
 
         private void TxtSenha_PasswordChanged(object sender, EventArgs e)
         {
-            ((TerminalActivationViewModel)this.DataContext).Senha = this.txtSenha.Password;
+            ((TerminalActivationViewModel)this.DataContext).Senha = this.txtSenha.GetPassword();
         }
 
         public void CloseWindow(object sender, EventArgs e)

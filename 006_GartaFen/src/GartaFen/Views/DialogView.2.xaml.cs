@@ -43,7 +43,7 @@ namespace GartaFen.Views
             WindowVisibilityHelper.SetViewsVisibility(true);
 
             // eventos do password
-            DialogPasswordBox.AddPasswordChangedHandler(new EventHandler(passwordBoxChanged));
+            DialogPasswordBox.AddPasswordChanged(new EventHandler(passwordBoxChanged));
 
             // Assigned after the password handler is registered; passwordBoxChanged ignores events
             // while this is false.
@@ -61,7 +61,7 @@ namespace GartaFen.Views
             Activate();
             if (_isPassword)
             {
-                DialogPasswordBox.InnerPasswordBox.Focus();
+                DialogPasswordBox.PasswordInput.Focus();
             }
             else
             {

@@ -46,8 +46,8 @@ namespace GartaFen.Views
             // Controls exist only after InitializeComponent, so the password handlers and
             // visibility changes must follow it.
             InitializeComponent();
-            PasswordBoxNovaSenha.PasswordChanged += NewPasswordBoxChanged;
-            PasswordBoxRepetirSenha.PasswordChanged += NewPasswordRepeatedBoxChanged;
+            PasswordBoxNovaSenha.AddPasswordChanged(NewPasswordBoxChanged);
+            PasswordBoxRepetirSenha.AddPasswordChanged(NewPasswordRepeatedBoxChanged);
 
             // Password mode shows the two password fields and hides the text box; text mode does
             // the reverse. Focus goes to the first visible field.
@@ -92,7 +92,7 @@ namespace GartaFen.Views
             // model by hand, only in password mode.
             if (_isPasswordChange)
             {
-                ((InputDialogViewModel)DataContext).NewPassword = PasswordBoxNovaSenha.Password;
+                ((InputDialogViewModel)DataContext).NewPassword = PasswordBoxNovaSenha.GetPassword();
             }
         }
 
@@ -103,7 +103,7 @@ namespace GartaFen.Views
         {
             if (_isPasswordChange)
             {
-                ((InputDialogViewModel)DataContext).NewPasswordRepeated = PasswordBoxRepetirSenha.Password;
+                ((InputDialogViewModel)DataContext).NewPasswordRepeated = PasswordBoxRepetirSenha.GetPassword();
             }
         }
         #endregion Eventos
