@@ -15,10 +15,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
 
-public static class AppUpdater2
+public static class AppUpdateInstaller
 {
 	/// <summary>
-	/// Evaluated once, when AppUpdater2 is first used. Later changes to
+	/// Evaluated once, when AppUpdateInstaller is first used. Later changes to
 	/// Aplicacao.NomeAplicativoParaInstalar, such as in SetPendingInstall, do not change this path.
 	/// </summary>
 	public static string InstallerPath = Path.Combine(Aplicacao.DiretorioAtualizacoes, Aplicacao.NomeAplicativoParaInstalar);
@@ -27,7 +27,7 @@ public static class AppUpdater2
 	/// async void: callers cannot await this or see when it ends, and the work keeps running after
 	/// the call returns.
 	/// </summary>
-	public static async void DownloadPGWebLibAsync(AtualizacaoAppResponse e)
+	public static async void UpdatePGWebLibSilently(AtualizacaoAppResponse e)
 	{
 		LogHelper.Trace("Iniciando download das atualizações");
 		string text = "PGWebLibX64.exe";
@@ -43,12 +43,12 @@ public static class AppUpdater2
 			string fileName = Path.GetFileName(path);
 			string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, fileName);
 			string caminhoAtualizacaoX64 = Path.Combine(Aplicacao.DiretorioAtualizacoes_x64, fileName);
-			FileHelper.DeleteFilesOfDirectory(caminhoAtualizacao);
-			FileHelper.DeleteFilesOfDirectory(caminhoAtualizacaoX64);
+			DependencyInstaller.DeleteFile(caminhoAtualizacao);
+			DependencyInstaller.DeleteFile(caminhoAtualizacaoX64);
 			HttpResponseMessage result = await Aplicacao.ApplicationHttpClient.GetAsync(path);
 			// Reads the current install locations before anything new is written, so CaminhoApp
 			// points at what is installed now.
-			PGWebLib.PW_FileIsExist(out string caminhoApp, out string caminhoAppX64, true);
+			string caminhoApp = Aplicacao.PGWebLib.CaminhoApp, caminhoAppX64 = Aplicacao.PGWebLib.CaminhoApp_x64;
 			using (FileStream fileStream = new FileStream(caminhoAtualizacao, FileMode.Create))
 			{
 				await result.Content.CopyToAsync(fileStream);
@@ -71,8 +71,8 @@ public static class AppUpdater2
 				ExisteAtualizacao = true
 			};
 			LogHelper.Trace("Download da nova versão da PGWebLib (" + e.Aplicativo.Versao + ") concluída!");
-			AppUpdater.ApplyPGWebLibUpdate();
-			AtualizadorViewModel.RefreshVersions();
+			ApplicationUpdater.ConfigurePGWebLib();
+			UpdateState.Refresh();
 		}
 		catch (Exception ex2)
 		{
@@ -96,10 +96,10 @@ public static class AppUpdater2
 			return;
 		}
 		LogHelper.Trace("Download de arquivos para atualização não concluído. Havendo falhas, tente realizar o download novamente!");
-		MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, "Ocorreu um problema fazer o download de um ou mais arquivos para atualizações. Havendo falhas, tente realizar o download novamente!", false, "Sim", "Não", InfoDialogImage.Warning, false);
+		InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema fazer o download de um ou mais arquivos para atualizações. Havendo falhas, tente realizar o download novamente!", false, "Sim", "Não", InfoDialogImage.Warning, false);
 	}
 
-	public static async void DownloadAppAsync(AtualizacaoAppResponse e, Action i)
+	public static async void DownloadUpdateSilently(AtualizacaoAppResponse e, Action i)
 	{
 		LogHelper.Trace("Iniciando download das atualizações");
 		bool concluido = false;
@@ -109,7 +109,7 @@ public static class AppUpdater2
 		{
 			LogHelper.Trace("Baixando nova versão do Painel de Atualização (" + e.Aplicativo.Versao + ")...");
 			string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, fileName);
-			FileHelper.DeleteFilesOfDirectory(caminhoAtualizacao);
+			DependencyInstaller.DeleteFile(caminhoAtualizacao);
 			HttpResponseMessage result = await Aplicacao.ApplicationHttpClient.GetAsync(path);
 			using (FileStream fileStream = new FileStream(caminhoAtualizacao, FileMode.Create))
 			{
@@ -136,7 +136,7 @@ public static class AppUpdater2
 				// message is shown.
 				if (!NHibernateHelper.ExisteBanco(Aplicacao.DiretorioData + val.Connection.DataSource + ".db"))
 				{
-					MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, string.Format("Base de dados não encontrada, o aplicativo será fechado.", Array.Empty<object>()), false, "Sim", "Não", InfoDialogImage.Warning, false);
+					InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, string.Format("Base de dados não encontrada, o aplicativo será fechado.", Array.Empty<object>()), false, "Sim", "Não", InfoDialogImage.Warning, false);
 					LogHelper.Trace("Base de dados não encontrada, o aplicativo será fechado.");
 				}
 				else
@@ -148,33 +148,33 @@ public static class AppUpdater2
 		// Reached only after the finally has run, and only when the file was fully written.
 		if (concluido)
 		{
-			CheckPendingInstall(i);
+			InstallUpdate(e, i);
 		}
 	}
 
-	public static void ConfirmAndDownloadApp(AtualizacaoAppResponse e, Action i)
+	public static void DownloadUpdate(AtualizacaoAppResponse e, Action i)
 	{
 		string messageBody = "Existe uma versão mais recente da interface do Painel de Atualização." + Environment.NewLine + Environment.NewLine + "Deseja prosseguir? Caso não queira a atualização não será possível utilizar o painel.";
-		MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, messageBody, false, "Sim", "Não", InfoDialogImage.Warning, false);
+		InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, messageBody, false, "Sim", "Não", InfoDialogImage.Warning, false);
 		LogHelper.Trace("Iniciando download das atualizações");
 		if (new DownloadView(e.Aplicativo.Path, null, false, false).ShowDialog().GetValueOrDefault())
 		{
 			LogHelper.Trace("Download de arquivos para atualização concluído!");
-			CheckPendingInstall(i);
+			InstallUpdate(e, i);
 			return;
 		}
 		LogHelper.Trace("Download das atualizações não concluído. Havendo falhas, tente realizar o download novamente!");
-		MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, "Ocorreu um problema fazer o download de um ou mais arquivos para atualizações. Havendo falhas, tente realizar o download novamente!", false, "Sim", "Não", InfoDialogImage.Warning, false);
+		InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema fazer o download de um ou mais arquivos para atualizações. Havendo falhas, tente realizar o download novamente!", false, "Sim", "Não", InfoDialogImage.Warning, false);
 	}
 
-	public static void DownloadPGWebLib(AtualizacaoAppResponse e, Action i)
+	public static void UpdatePGWebLib(AtualizacaoAppResponse e, Action i)
 	{
 		string text = "PGWebLibX64.exe";
 		string path = string.Format("{0}{1}", e.PGWebLibFile.Path.Remove(e.PGWebLibFile.Path.Length - text.Length), text);
 		// The x64 download goes to its own directory, which has to exist first. Creating it is a
 		// no-op if it is already there.
 		Directory.CreateDirectory(Aplicacao.DiretorioAtualizacoes_x64);
-		PGWebLib.PW_FileIsExist(out var bizCaminho, out var bizCaminho2, true);
+		string bizCaminho = Aplicacao.PGWebLib.CaminhoApp, bizCaminho2 = Aplicacao.PGWebLib.CaminhoApp_x64;
 		DownloadView by = new DownloadView(e.PGWebLibFile.Path, Aplicacao.DiretorioAtualizacoes, true, true);
 		by.ShowDialog();
 		by.Close();
@@ -201,10 +201,10 @@ public static class AppUpdater2
 			CaminhoAtualizacao_x64 = caminhoAtualizacaoX64,
 			ExisteAtualizacao = true
 		};
-		AppUpdater.ApplyPGWebLibUpdate();
+		ApplicationUpdater.ConfigurePGWebLib();
 	}
 
-	public static void SetPendingInstall(string e, string i, int s, bool x, bool y)
+	public static void SavePendingUpdate(string e, string i, int s, bool x, bool y)
 	{
 		Aplicacao.PathAplicativoParaInstalar = e;
 		Aplicacao.NomeAplicativoParaInstalar = i;
@@ -226,7 +226,7 @@ public static class AppUpdater2
 		Aplicacao.Save(new ParametroDAO(s2));
 	}
 
-	public static void CheckPendingInstall(Action e)
+	public static void InstallUpdate(AtualizacaoAppResponse resposta, Action e)
 	{
 		LogHelper.Trace("Instalado o executável do aplicativo de atualizações...");
 		// CanInstall runs first so the reason for postponing is logged even when nothing is
@@ -253,16 +253,16 @@ public static class AppUpdater2
 			{
 				LogHelper.Trace("Existe agendamento");
 				// A schedule whose time has not come shows nothing and returns.
-				if (DateTimeHelper.IsTimePassed(Aplicacao.DataHoraAgendamento, DateTime.Now))
+				if (DateHelper.IsNotAfter(Aplicacao.DataHoraAgendamento, DateTime.Now))
 				{
 					LogHelper.Trace($"Hora do agendamento chegou - {Aplicacao.DataHoraAgendamento}");
 					text = "Qual ação quer realizar?";
-					flag = MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
+					flag = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 					LogHelper.Trace($"Resultado do questionamento sobre se vai disparar a atualização ou reagendar - {flag}");
 					if (flag.HasValue && !flag.Value)
 					{
 						text = "Tem certeza que deseja atualizar o painel?";
-						flag = MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
+						flag = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 						LogHelper.Trace($"Resultado do 2o questionamento sobre se vai disparar a atualização ou reagendar - {flag}");
 						if (flag.HasValue && flag.Value)
 						{
@@ -270,24 +270,24 @@ public static class AppUpdater2
 							{
 								return;
 							}
-							MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, "Ocorreu um problema ao tentar fazer a atualização do painel.", false, "Sim", "Não", InfoDialogImage.Warning, false);
+							InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema ao tentar fazer a atualização do painel.", false, "Sim", "Não", InfoDialogImage.Warning, false);
 							LogHelper.Trace("Disparar a atualização agora");
 							InstallUpdate(e);
-							AppUpdater.ExitApplication();
+							ApplicationUpdater.ExitApplication();
 						}
 						else
 						{
 							if (Aplicacao.ExisteAtualizacaoObrigatoria)
 							{
 								text = "Essa versão do painel é obrigatória, para continuar é necessário atualizá-la. Deseja instalar a versão agora?";
-								flag = MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
+								flag = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 								LogHelper.Trace($"Resultado do 3o questionamento sobre se vai disparar a atualização ou reagendar - {flag}");
 								if (flag.HasValue && !flag.Value)
 								{
-									AppUpdater.ExitApplication();
+									ApplicationUpdater.ExitApplication();
 								}
 								InstallUpdate(e);
-								AppUpdater.ExitApplication();
+								ApplicationUpdater.ExitApplication();
 							}
 							else
 							{
@@ -302,7 +302,7 @@ public static class AppUpdater2
 					else
 					{
 						InstallUpdate(e);
-						AppUpdater.ExitApplication();
+						ApplicationUpdater.ExitApplication();
 					}
 				}
 			}
@@ -314,24 +314,24 @@ public static class AppUpdater2
 				do
 				{
 					text += " Essa versão do painel é obrigatória, para continuar é necessário atualizá-la. Qual ação deseja realizar?";
-					flag = MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
+					flag = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 					LogHelper.Trace($"Resultado do 1o questionamento sobre se vai disparar a atualização ou agendar mais tarde - {flag}");
 					if (!flag.HasValue || !flag.Value)
 					{
 						text = "Essa versão do painel é obrigatória, mesmo que tente não conseguirá utilizar sem instalar as novas versões. Fazer o agendamento - confirme a atualização?";
-						flag = MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
+						flag = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 						LogHelper.Trace($"Resultado do 3o questionamento sobre se vai disparar a atualização ou reagendar - {flag}");
 						if (flag.HasValue && !flag.Value)
 						{
-							AppUpdater.ExitApplication();
+							ApplicationUpdater.ExitApplication();
 						}
 						InstallUpdate(e);
-						AppUpdater.ExitApplication();
+						ApplicationUpdater.ExitApplication();
 						return;
 					}
-					MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, "Ocorreu um problema ao tentar fazer a atualização do painel.", false, "Sim", "Não", InfoDialogImage.Warning, false);
+					InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema ao tentar fazer a atualização do painel.", false, "Sim", "Não", InfoDialogImage.Warning, false);
 				}
-				while (!UpdateScheduler.Schedule(IntervaloAgendamento.Uma_Hora, Aplicacao.IdAplicativoParaInstalar, Path.GetFileName(InstallerPath), Aplicacao.PathAplicativoParaInstalar, StringDecoder.DecodeString(-1820062427), StringDecoder.DecodeString(-1820062508)));
+				while (!UpdateScheduler.Schedule(IntervaloAgendamento.HorasUma, Aplicacao.IdAplicativoParaInstalar, Path.GetFileName(InstallerPath), Aplicacao.PathAplicativoParaInstalar, StringDecoder.DecodeString(-1820062427), StringDecoder.DecodeString(-1820062508)));
 				LogHelper.Trace($"Novo agendamento disparando em {Aplicacao.DataHoraAgendamento}");
 			}
 			else
@@ -340,12 +340,12 @@ public static class AppUpdater2
 				do
 				{
 					text += " Qual ação deseja realizar?";
-					flag = MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
+					flag = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 					LogHelper.Trace($"Resultado do 1o questionamento sobre se vai disparar a atualização ou agendar mais tarde - {flag}");
 					if (!flag.HasValue || !flag.Value)
 					{
 						text = "Qual ação quer realizar?";
-						flag = MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
+						flag = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 						LogHelper.Trace($"Resultado do questionamento sobre se vai confirmar o agendamento da atualização - {flag}");
 						if (flag.HasValue && !flag.Value)
 						{
@@ -355,12 +355,12 @@ public static class AppUpdater2
 							return;
 						}
 						InstallUpdate(e);
-						AppUpdater.ExitApplication();
+						ApplicationUpdater.ExitApplication();
 						return;
 					}
-					MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, "Ocorreu um problema ao tentar fazer a atualização do painel.", false, "Sim", "Não", InfoDialogImage.Warning, false);
+					InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema ao tentar fazer a atualização do painel.", false, "Sim", "Não", InfoDialogImage.Warning, false);
 				}
-				while (!UpdateScheduler.Schedule(IntervaloAgendamento.Uma_Hora, Aplicacao.IdAplicativoParaInstalar, Path.GetFileName(InstallerPath), Aplicacao.PathAplicativoParaInstalar, StringDecoder.DecodeString(-1820062427), StringDecoder.DecodeString(-1820062508)));
+				while (!UpdateScheduler.Schedule(IntervaloAgendamento.HorasUma, Aplicacao.IdAplicativoParaInstalar, Path.GetFileName(InstallerPath), Aplicacao.PathAplicativoParaInstalar, StringDecoder.DecodeString(-1820062427), StringDecoder.DecodeString(-1820062508)));
 				LogHelper.Trace($"Novo agendamento disparando em {Aplicacao.DataHoraAgendamento}");
 			}
 			return;
@@ -379,11 +379,11 @@ public static class AppUpdater2
 				}
 			}
 			text += " Essa versão do painel é obrigatória, para continuar é necessário atualizá-la. Qual ação deseja realizar?";
-			flag = MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
+			flag = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 			LogHelper.Trace($"Resultado do 3o questionamento sobre se vai disparar a atualização ou reagendar - {flag}");
 			if (flag.HasValue && !flag.Value)
 			{
-				AppUpdater.ExitApplication();
+				ApplicationUpdater.ExitApplication();
 			}
 		}
 		else
@@ -398,7 +398,7 @@ public static class AppUpdater2
 				}
 			}
 			text += "Qual ação quer realizar?";
-			flag = MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
+			flag = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, text, true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 			LogHelper.Trace($"Resultado do questionamento sobre se vai confirmar o agendamento da atualização - {flag}");
 			// Only an explicit false postpones. True or null falls through to the install at the
 			// end.
@@ -411,7 +411,7 @@ public static class AppUpdater2
 			}
 		}
 		InstallUpdate(e);
-		AppUpdater.ExitApplication();
+		ApplicationUpdater.ExitApplication();
 	}
 
 	public static bool IsInstallerReady()
@@ -445,12 +445,12 @@ public static class AppUpdater2
 		string text = null;
 		// Every check runs and a later failure overwrites the reason, so the log shows only the
 		// last one.
-		if ((IdleTimerService.ProcessingTask != null && !IdleTimerService.ProcessingTask.IsCompleted) || Aplicacao.PagamentoExternoInProcess)
+		if ((ConfigViewModel.paymentTask != null && !ConfigViewModel.paymentTask.IsCompleted) || Aplicacao.PagamentoExternoInProcess)
 		{
 			result = false;
 			text = "Existem rotinas em andamento, o agendamento não pode ser realizado no momento.";
 		}
-		if (!ConnectionMonitor.IsClientFree() || !ConnectionMonitor.IsSessionFree())
+		if (App.Presentation.CaptureWindow.GetInstance().IsBusy())
 		{
 			result = false;
 			text = "Cliente em uso, o agendamento não pode ser realizado no momento.";
@@ -499,8 +499,8 @@ public static class AppUpdater2
 		{
 			LogHelper.Error("Ao executar o aplicativo para atualização, aconteceu o seguinte erro:", ex);
 			LogHelper.Trace("Fechando o painel para atualizá-lo");
-			MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, "Ocorreu um problema na execução do instalador e o processo de atualização não pôde ser concluído.\r\n" + ex.Message, false, "Sim", "Não", InfoDialogImage.Warning, false);
-			AppUpdater.ExitApplication();
+			InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema na execução do instalador e o processo de atualização não pôde ser concluído.\r\n" + ex.Message, false, "Sim", "Não", InfoDialogImage.Warning, false);
+			ApplicationUpdater.ExitApplication();
 		}
 	}
 
@@ -536,7 +536,7 @@ public static class AppUpdater2
 		catch (Exception ex)
 		{
 			LogHelper.Error("Ao executar o aplicativo para atualização, aconteceu o seguinte erro:", ex);
-			MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, $"Ocorreu um problema na execução do instalador e o processo de atualização não pôde ser concluído.\r\n {ex.Message}", false, "Sim", "Não", InfoDialogImage.Warning, false);
+			InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, $"Ocorreu um problema na execução do instalador e o processo de atualização não pôde ser concluído.\r\n {ex.Message}", false, "Sim", "Não", InfoDialogImage.Warning, false);
 		}
 		finally
 		{
@@ -564,7 +564,7 @@ public static class AppUpdater2
 		IntervaloAgendamento result;
 		if (!Aplicacao.ExisteAtualizacaoObrigatoria)
 		{
-			result = IntervaloAgendamento.Duas_Horas;
+			result = IntervaloAgendamento.HorasTres;
 		}
 		else
 		{
@@ -572,7 +572,7 @@ public static class AppUpdater2
 			// used as it is.
 			Enum.TryParse<IntervaloAgendamento>(Aplicacao.IntervaloPermitido, out result);
 		}
-		if (result == IntervaloAgendamento.IndisponivelNaBase)
+		if (result == IntervaloAgendamento.Inexistente)
 		{
 			return false;
 		}
@@ -588,11 +588,11 @@ public static class AppUpdater2
 			}
 			// Scheduling failed. A non-null true leaves the loop and installs now; false or null
 			// tries scheduling again.
-			flag2 = MessageDialog.ExibirMensagem(Aplicacao.NomeVersao, "Qual ação quer realizar?", true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
+			flag2 = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Qual ação quer realizar?", true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 		}
 		while (!flag2.HasValue || !flag2.Value);
 		InstallUpdate(i);
-		AppUpdater.ExitApplication();
+		ApplicationUpdater.ExitApplication();
 		return true;
 	}
 }

@@ -277,7 +277,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
     {
         if (!string.IsNullOrEmpty(Aplicacao.PathAplicativoParaInstalar) && !string.IsNullOrEmpty(Aplicacao.NomeAplicativoParaInstalar))
         {
-            AppUpdateInstaller.Install(RaiseRequestClose);
+            AppUpdateInstaller.InstallUpdate(RaiseRequestClose);
         }
         else
         {
@@ -726,7 +726,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
             SetGartaFenAmbiente(Aplicacao.GartaFenAmbiente, ApplicationUpdater.ApplyAmbiente);
             if (ApplicationUpdater.RunUpdateCheck(_sdkGartaFen, RaiseRequestClose, false))
             {
-                Helpers.RunInstallTefPanDisplay();
+                DependencyInstaller.InstallDependencies();
 
                 InfoDialogHelper.ShowInfoDialog(oMain.Properties.Resources.Sucesso, oMain.Properties.Resources.DependenciasInstaladas, false, oMain.Properties.Resources.LOGO_OK, string.Empty, InfoDialogImage.OK, false);
             }

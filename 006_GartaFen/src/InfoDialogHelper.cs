@@ -5,7 +5,7 @@ using Zenriria.UI.WPF.Framework.Dialogs;
 
 public static class InfoDialogHelper
 {
-    public static bool? ShowDialog(string title, string message, bool buttonCancelVisible, string buttonOkText, string buttonCancelText, InfoDialogImage infoDialogImage, bool playSound, bool useDefault)
+    public static bool? ShowDialog(string title, string message, bool buttonCancelVisible, string buttonOkText, string buttonCancelText, InfoDialogImage infoDialogImage, bool playSound, bool useDefault = false)
     {
         bool? isSim = null;
         // Dispatcher.Invoke blocks the caller until the dialog closes, so this can be called from

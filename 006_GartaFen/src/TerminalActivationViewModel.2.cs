@@ -691,4 +691,14 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
     {
         await TerminalAtivadoExecute();
     }
+
+    /// <summary>
+    /// Starts a new copy of the program and ends this one, so the next start reads what the
+    /// activation stored.
+    /// </summary>
+    private static void ReiniciarSistema()
+    {
+        System.Diagnostics.Process.Start(Environment.ProcessPath);
+        Environment.Exit(0);
+    }
 }

@@ -93,7 +93,7 @@ internal sealed class UpdateWindow : ConfigViewModel {
 		
 		ExecuteStartupSequence();
 		
-		_atualizaPGWebLibCmd = ReactiveUI.ReactiveCommand.Create(DoAtualizaPGWebLib);
+		_atualizaPGWebLibCmd = ReactiveUI.ReactiveCommand.Create(ForceUpdatePGWebLib);
 		
 		InsereTerminalFisico();
 		
@@ -268,7 +268,7 @@ internal sealed class UpdateWindow : ConfigViewModel {
 		/// Manual update: pauses the timer while the check runs, ends the process with -1 if it
 		/// fails, and otherwise restarts the timer.
 		/// </summary>
-		private void DoAtualizaPGWebLib() {
+		internal void ForceUpdatePGWebLib() {
 			new LogicaEstatistica().AdicionaEvento(61);
 
 			PauseTimer();

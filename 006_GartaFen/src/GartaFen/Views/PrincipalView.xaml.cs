@@ -42,6 +42,17 @@ namespace GartaFen.Views
             await ret.InitializeAsync();
             return ret;
         }
+
+        /// <summary>
+        /// The view model (the main engine) is made first, so the XAML finds it when it loads.
+        /// </summary>
+        private async Task InitializeAsync()
+        {
+            DataContext = await ConfigViewModel.CreateAsync();
+            InitializeComponent();
+            Loaded += PrincipalLoad;
+            NotifyIconInitialize();
+        }
         #endregion Construtores
 
         #region Eventos

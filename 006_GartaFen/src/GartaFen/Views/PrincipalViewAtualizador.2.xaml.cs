@@ -41,6 +41,17 @@ namespace GartaFen.Views
             await ret.InitializeAsync();
             return ret;
         }
+
+        /// <summary>
+        /// The view model (the updater engine) is made first, so the XAML finds it when it loads.
+        /// </summary>
+        private async Task InitializeAsync()
+        {
+            DataContext = await UpdateWindow.CreateAsync();
+            InitializeComponent();
+            Loaded += PrincipalLoad;
+            NotifyIconInitialize();
+        }
         #endregion Construtores
 
         #region Eventos
