@@ -28,6 +28,8 @@ namespace Zenriria.Lib.Services
         private const byte TIPO_PINPAD = 4;
         private const byte TIPO_QRCODE = 5;
         private const int MAX_CAPTURAS = 10;
+        // PW_iGetResult code of the next idle processing time (not a transaction result)
+        private const ushort PWINFO_IDLEPROCTIME = 115;
 
         private static readonly List<Param> parametros = new List<Param>();
         private static readonly List<Param> parametrosFonteDados = new List<Param>();
@@ -294,7 +296,7 @@ namespace Zenriria.Lib.Services
         public static void FluxoIdleProcTime()
         {
             var valor = new StringBuilder(20);
-            if (PGWebLib.PW_iGetResult((ushort)PWINFO.IDLEPROCTIME, valor, (uint)valor.Capacity) == (short)PWRET.OK)
+            if (PGWebLib.PW_iGetResult(PWINFO_IDLEPROCTIME, valor, (uint)valor.Capacity) == (short)PWRET.OK)
                 IdleProcTime = valor.ToString();
         }
 

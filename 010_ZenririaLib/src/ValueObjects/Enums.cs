@@ -121,7 +121,6 @@ namespace Zenriria.Lib.ValueObjects.Enums
         USER_PORTADOR = 112,
         USRESTABID = 113,
         VALOR_REAJUSTADO = 114,
-        IDLEPROCTIME = 115,
         CARDHOLDERNUMBER = 193,
     }
 
