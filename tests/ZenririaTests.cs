@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using Zenriria.Lib.Services;
+using Zenriria.Lib.ValueObjects.Capturas;
+using Zenriria.Lib.ValueObjects.Enums;
+using Xunit;
+
+namespace Tests
+{
+    // Fluxos and the payment library (stand-in stubs/pgweblib) keep static state, so this class runs alone.
+    [CollectionDefinition("Zenriria", DisableParallelization = true)]
+    public class ZenririaCollection { }
+
+    [Collection("Zenriria")]
+    public class ZenririaTests : IDisposable
+    {
+        private readonly string pasta = Directory.CreateTempSubdirectory("zenriria").FullName;
+
+        // As PGTransacao.ExecutaTransac starts a flow; the menu picks its first option, a typed capture is
+        // left by the operator.
+        public ZenririaTests()
+        {
+            Fluxos.FluxoInit(pasta, false);
+            Fluxos.CancelarOperacaoFunc = () => false;
+            Fluxos.Clear();
+            Fluxos.CapturaMenuFunc = dado => new Captura { Valor = dado.vszValorMenu[0].szValorMenu };
+            Fluxos.CapturaDigitadaFunc = dado => new Captura { CapturaCancelada = true };
+            Fluxos.ParamsAdd(PWINFO.AUTOMACAO_COMERCIAL_NOME, "Teste");
+        }
+
+        public void Dispose() => Directory.Delete(pasta, true);
+
+        [Fact]
+        public void Sale_OfAnAmount_IsApprovedWithItsResults()
+        {
+            Fluxos.ParamsAdd(PWINFO.TRNAMOUNT, "1500");
+
+            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
+
+            Assert.Equal((short?)0, Fluxos.RetExecTransac);
+            Assert.Equal("1500", Fluxos.ResultsEnviadosToString(PWINFO.TRNAMOUNT));
+            Assert.Equal("1", Fluxos.ResultsEnviadosToString(PWINFO.CARDTYPE));
+            Assert.Matches("^[0-9]{6}$", Fluxos.ResultsEnviadosToString(PWINFO.AUTHCODE));
+            Assert.NotEmpty(Fluxos.ResultsEnviadosToString(PWINFO.AUTHSYSLOC));
+            Assert.Contains("VALOR: 15,00", Fluxos.ResultsEnviadosToString((PWINFO)82));
+            Assert.True(Fluxos.RequerConfirmacao());
+        }
+
+        [Fact]
+        public void Sale_WhoseAmountCaptureIsLeft_ComesBackCancelledWithNoResults()
+        {
+            Assert.False(Fluxos.FluxoPrincipal(PWOPER.SALE));
+
+            Assert.Equal((short)PWRET.CANCEL, Fluxos.Ret);
+            Assert.Empty(Fluxos.ResultsEnviadosComSucesso);
+        }
+
+        [Fact]
+        public void Confirmation_AfterASale_IsTakenAndFreesTheNextSale()
+        {
+            Fluxos.ParamsAdd(PWINFO.TOTAMNT, "990");
+            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
+            string reqNum = Fluxos.ResultsEnviadosToString(PWINFO.REQNUM);
+
+            // Unconfirmed, it pends: the next sale is refused with its references (ConfigViewModel confirms
+            // from those).
+            Assert.False(Fluxos.FluxoPrincipal(PWOPER.SALE));
+            Assert.Equal(-2599, Fluxos.Ret);
+            Assert.Equal(reqNum, Fluxos.ResultsEnviadosToString(PWINFO.PNDREQNUM));
+            Assert.Equal(0, PGWebLib.PW_iConfirmation((uint)PWCNF.AUTOCONF, reqNum,
+                Fluxos.ResultsEnviadosToString(PWINFO.PNDAUTLOCREF), Fluxos.ResultsEnviadosToString(PWINFO.PNDAUTEXTREF),
+                Fluxos.ResultsEnviadosToString(PWINFO.PNDVIRTMERCH), Fluxos.ResultsEnviadosToString(PWINFO.PNDAUTHSYST)));
+
+            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
+            Fluxos.FluxoConfirmacao();
+            Assert.Equal(0, Fluxos.Ret);
+            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
+        }
+    }
+}
