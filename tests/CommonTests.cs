@@ -1,4 +1,10 @@
+using System;
+using System.Buffers.Binary;
+using System.Formats.Asn1;
 using System.IO;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Pkcs;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Common.Crypto;
 using Common.Util;
@@ -44,8 +50,8 @@ namespace Tests
             Assert.Equal(uid, HardwareInfo.GenerateUID("GartaFen"));
             Assert.True(HardwareInfo.ValidateUIDFormat(uid));
             // Off Windows the WMI values are empty, so only the name is hashed.
-            if (!System.OperatingSystem.IsWindows())
-                Assert.Equal(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes("GartaFen")), HardwareInfo.GetUIDInBytes(uid));
+            if (!OperatingSystem.IsWindows())
+                Assert.Equal(MD5.HashData(Encoding.UTF8.GetBytes("GartaFen")), HardwareInfo.GetUIDInBytes(uid));
         }
 
         [Fact]
@@ -55,12 +61,99 @@ namespace Tests
             File.Copy(typeof(Util).Assembly.Location, arquivo);
             try
             {
-                Assert.ThrowsAny<System.Exception>(() => AuthenticodeSignature.VerifyFile(arquivo));
+                Assert.ThrowsAny<Exception>(() => AuthenticodeSignature.VerifyFile(arquivo));
                 Assert.False(File.Exists(arquivo));
             }
             finally
             {
                 File.Delete(arquivo);
+            }
+        }
+
+        [Theory]
+        [InlineData(false, true)]
+        [InlineData(true, false)]
+        public void Verify_AcceptsAFileSignedByTheExpectedSignerUnlessChangedAfterSigning(bool alterado, bool esperado)
+        {
+            string arquivo = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".dll");
+            File.Copy(typeof(Util).Assembly.Location, arquivo);
+            using (RSA rsa = RSA.Create(2048))
+            using (X509Store raizes = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
+            {
+                CertificateRequest pedido = new CertificateRequest("CN=EXEMPLO SOLUCOES DIGITAIS", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                pedido.CertificateExtensions.Add(new X509EnhancedKeyUsageExtension(new OidCollection { new Oid("1.3.6.1.5.5.7.3.3") }, false));
+                using (X509Certificate2 certificado = pedido.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1)))
+                using (X509Certificate2 raiz = X509CertificateLoader.LoadCertificate(certificado.RawData))
+                {
+                    AssinarPe(arquivo, certificado);
+                    if (alterado)
+                    {
+                        byte[] conteudo = File.ReadAllBytes(arquivo);
+                        conteudo[0x200] ^= 1;
+                        File.WriteAllBytes(arquivo, conteudo);
+                    }
+                    // The self-made certificate is trusted only for the length of the check.
+                    raizes.Open(OpenFlags.ReadWrite);
+                    raizes.Add(raiz);
+                    try
+                    {
+                        Assert.Equal(esperado, Zenriria.Lib.Helpers.AuthenticodeSignature.Verify(arquivo, "EXEMPLO SOLUCOES DIGITAIS"));
+                    }
+                    finally
+                    {
+                        raizes.Remove(raiz);
+                        File.Delete(arquivo);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Appends a certificate table with one WIN_CERTIFICATE holding a PKCS#7 signature over the file's
+        /// SHA-256 Authenticode digest (file without checksum, table directory entry and table).
+        /// </summary>
+        private static void AssinarPe(string arquivo, X509Certificate2 certificado)
+        {
+            byte[] pe = File.ReadAllBytes(arquivo);
+            Array.Resize(ref pe, (pe.Length + 7) & ~7);
+            int opcional = BinaryPrimitives.ReadInt32LittleEndian(pe.AsSpan(0x3C)) + 24;
+            int checksum = opcional + 64;
+            int diretorio = opcional + (BinaryPrimitives.ReadUInt16LittleEndian(pe.AsSpan(opcional)) == 0x20B ? 112 : 96) + 4 * 8;
+            byte[] digest;
+            using (IncrementalHash hash = IncrementalHash.CreateHash(HashAlgorithmName.SHA256))
+            {
+                hash.AppendData(pe, 0, checksum);
+                hash.AppendData(pe, checksum + 4, diretorio - checksum - 4);
+                hash.AppendData(pe, diretorio + 8, pe.Length - diretorio - 8);
+                digest = hash.GetHashAndReset();
+            }
+
+            // SpcIndirectDataContent { SpcPeImageData, DigestInfo { sha256, digest } }
+            AsnWriter conteudo = new AsnWriter(AsnEncodingRules.DER);
+            using (conteudo.PushSequence())
+            {
+                using (conteudo.PushSequence()) conteudo.WriteObjectIdentifier("1.3.6.1.4.1.311.2.1.15");
+                using (conteudo.PushSequence())
+                {
+                    using (conteudo.PushSequence()) conteudo.WriteObjectIdentifier("2.16.840.1.101.3.4.2.1");
+                    conteudo.WriteOctetString(digest);
+                }
+            }
+            SignedCms cms = new SignedCms(new ContentInfo(new Oid("1.3.6.1.4.1.311.2.1.4"), conteudo.Encode()));
+            cms.ComputeSignature(new CmsSigner(certificado));
+            byte[] assinatura = cms.Encode();
+
+            byte[] entrada = new byte[(8 + assinatura.Length + 7) & ~7];
+            BinaryPrimitives.WriteInt32LittleEndian(entrada, 8 + assinatura.Length);
+            BinaryPrimitives.WriteUInt16LittleEndian(entrada.AsSpan(4), 0x0200);
+            BinaryPrimitives.WriteUInt16LittleEndian(entrada.AsSpan(6), 2);
+            assinatura.CopyTo(entrada, 8);
+            BinaryPrimitives.WriteInt32LittleEndian(pe.AsSpan(diretorio), pe.Length);
+            BinaryPrimitives.WriteInt32LittleEndian(pe.AsSpan(diretorio + 4), entrada.Length);
+            using (FileStream saida = File.Create(arquivo))
+            {
+                saida.Write(pe);
+                saida.Write(entrada);
             }
         }
     }
