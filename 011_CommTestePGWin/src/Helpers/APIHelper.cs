@@ -13,7 +13,8 @@ namespace CommTestePGWin.Helpers
     public static class APIHelper
     {
 
-        public static string EnvironmentUrl = "https://api.ipcheck.example/";
+        // COMMTESTE_API_URL (ending in "/") points the check at another server, e.g. the stand-in in stubs/Api.
+        public static string EnvironmentUrl = Environment.GetEnvironmentVariable("COMMTESTE_API_URL") ?? "https://api.ipcheck.example/";
 
         public static string APIEndpoint = EnvironmentUrl + "CommTeste/GetIPs";
 
