@@ -1,6 +1,6 @@
 using BO.GartaFen.DAO;
 using BO.GartaFen.Entities;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common.Log;
 using NHibernate;
 using NHibernate.Linq;
@@ -34,14 +34,14 @@ namespace DAO.GartaFen
         }
 
         /// <summary>
-        /// Returns any payment whose local status is not Finalizado, or null when all are finished.
+        /// Returns any payment whose local status is not End, or null when all are finished.
         /// </summary>
         public PagamentoExterno GetNaoFinalizado()
         {
             PagamentoExterno pagExt = null;
             try
             {
-                pagExt = Session.Query<PagamentoExterno>().Where(c => (int)c.PagamentoExternoStatusLocal != (int)PagamentoExternoStatusLocal.Finalizado).FirstOrDefault();
+                pagExt = Session.Query<PagamentoExterno>().Where(c => (int)c.PagamentoExternoStatusLocal != (int)PagamentoExternoStatusLocal.End).FirstOrDefault();
 
             }
             catch (Exception ex)
@@ -94,7 +94,7 @@ namespace DAO.GartaFen
                     "WHERE pagamento_externo_status_local = :pE_StatusLocalFinalizado AND " +
                     "datediff(day, data_atualizacao, GETDATE()) > :maiorQueQuantidadeDias ";
                 var query = Session.CreateSQLQuery(comando)
-                    .SetInt32("pE_StatusLocalFinalizado", (int)PagamentoExternoStatusLocal.Finalizado)
+                    .SetInt32("pE_StatusLocalFinalizado", (int)PagamentoExternoStatusLocal.End)
                     .SetInt32("maiorQueQuantidadeDias", maiorQueQuantidadeDias);
                 // Returns the number of rows deleted, zero when none match.
                 int res = query.ExecuteUpdate();

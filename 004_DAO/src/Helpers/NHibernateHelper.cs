@@ -15,7 +15,7 @@ namespace DAO.Helpers
     /// </summary>
     public class NHibernateHelper
     {        
-        private readonly Configuration config;
+        private readonly NHibernate.Cfg.Configuration config;
         private readonly ISessionFactory sessionFactory;
         private static string connectionString;
         private static string dataSource;
@@ -23,14 +23,14 @@ namespace DAO.Helpers
 
         public NHibernateHelper()
         {
-            config = new Configuration().Configure(GetType().Assembly,"hibernate.cfg.xml");
+            config = new NHibernate.Cfg.Configuration().Configure(GetType().Assembly,"hibernate.cfg.xml");
             sessionFactory = config.BuildSessionFactory();
-            // connection_string takes priority. Only when it is absent is the value read as a name
-            // and looked up in the app's connectionStrings section.
-            SetConnectionString(config.GetProperty("connection_string"));
+            // connection.connection_string takes priority. Only when it is absent is
+            // connection.connection_string_name read and looked up in the app's connectionStrings section.
+            SetConnectionString(config.GetProperty("connection.connection_string"));
             if (ConnectionString == null)
             {
-                SetConnectionString(config.GetProperty("connection_string_name"));
+                SetConnectionString(config.GetProperty("connection.connection_string_name"));
                 // Throws if the named connection string is not configured.
                 SetConnectionString(ConfigurationManager.ConnectionStrings[ConnectionString].ConnectionString);
             }
@@ -92,6 +92,11 @@ namespace DAO.Helpers
                     SessionHolder.helper = new NHibernateHelper(); 
                 return SessionHolder.helper; 
             }
+        }
+
+        private class SessionHolder
+        {
+            internal static NHibernateHelper helper;
         }
 
         private ISessionFactory GetCurrentSessionFactory()
@@ -165,7 +170,7 @@ namespace DAO.Helpers
         /// </summary>
         public static void GenerateDB()
         {
-            Configuration cfg = new Configuration().Configure();
+            NHibernate.Cfg.Configuration cfg = new NHibernate.Cfg.Configuration().Configure();
             SchemaExport exporter = new SchemaExport(cfg);
             exporter.Drop(false, true);
             exporter.SetOutputFile("dataBaseScript.sql");

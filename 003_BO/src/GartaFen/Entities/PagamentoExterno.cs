@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common.Util;
 using SDKGartaFen.Entities;
 
@@ -242,7 +242,7 @@ namespace BO.GartaFen.Entities
 
         /// <summary>
         /// Copies only id, type, origin and remote status. The local status always starts as
-        /// AguardandoCliente and DataAtualizacao is local time. The byte casts keep only the low 8
+        /// Begin and DataAtualizacao is local time. The byte casts keep only the low 8
         /// bits in an unchecked context, so a value such as 300 becomes 44.
         /// </summary>
         public static PagamentoExterno Create(GartaFenPagamentoExterno gartaFenPagamentoExterno)
@@ -253,7 +253,7 @@ namespace BO.GartaFen.Entities
                 Tipo = (byte) gartaFenPagamentoExterno.tipo,
                 Origem = (byte) gartaFenPagamentoExterno.origem,
                 PagamentoExternoStatus = (byte) gartaFenPagamentoExterno.pagamentoExternoStatus.id,
-                PagamentoExternoStatusLocal = (byte) ValueObjects.Enums.PagamentoExternoStatusLocal.AguardandoCliente,
+                PagamentoExternoStatusLocal = (byte) ValueObjects.Enums.PagamentoExternoStatusLocal.Begin,
                 DataAtualizacao = DateTime.Now,
             };
 
@@ -261,8 +261,8 @@ namespace BO.GartaFen.Entities
         }
 
         /// <summary>
-        /// Ignores the SDK's own status. The remote status is forced to onTerminal and the local
-        /// status to ImpressaoPendente.
+        /// Ignores the SDK's own status. The remote status is forced to EmOperacao and the local
+        /// status to End.
         /// </summary>
         public static PagamentoExterno CreatePagamentoExternoOriginal(GartaFenPagamentoExterno gartaFenPagamentoExterno)
         {
@@ -271,15 +271,15 @@ namespace BO.GartaFen.Entities
                 Id = gartaFenPagamentoExterno.id,
                 Tipo = (byte) gartaFenPagamentoExterno.tipo,
                 Origem = (byte) gartaFenPagamentoExterno.origem,
-                PagamentoExternoStatus = (byte) ValueObjects.Enums.PagamentoExternoStatus.onTerminal,
-                PagamentoExternoStatusLocal = (byte) ValueObjects.Enums.PagamentoExternoStatusLocal.ImpressaoPendente,
+                PagamentoExternoStatus = (byte) ValueObjects.Enums.PagamentoExternoStatus.EmOperacao,
+                PagamentoExternoStatusLocal = (byte) ValueObjects.Enums.PagamentoExternoStatusLocal.End,
                 DataAtualizacao = DateTime.Now,
             };
             return pagamentoExterno;
         }
 
         /// <summary>
-        /// Changes and returns the same instance. Forcing ImpressaoPendente resets
+        /// Changes and returns the same instance. Forcing End resets
         /// ContadorRequisicaoServidor unless that was already the local status.
         /// </summary>
         public static PagamentoExterno UpdatePagamentoExternoOriginal(PagamentoExterno pagamentoExterno,
@@ -288,8 +288,8 @@ namespace BO.GartaFen.Entities
         {
             pagamentoExterno.Tipo = (byte) gartaFenPagamentoExterno.tipo;
             pagamentoExterno.Origem = (byte) gartaFenPagamentoExterno.origem;
-            pagamentoExterno.PagamentoExternoStatus = (byte) ValueObjects.Enums.PagamentoExternoStatus.onTerminal;
-            pagamentoExterno.PagamentoExternoStatusLocal = (byte) ValueObjects.Enums.PagamentoExternoStatusLocal.ImpressaoPendente;
+            pagamentoExterno.PagamentoExternoStatus = (byte) ValueObjects.Enums.PagamentoExternoStatus.EmOperacao;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte) ValueObjects.Enums.PagamentoExternoStatusLocal.End;
             pagamentoExterno.DataAtualizacao = DateTime.Now;
             pagamentoExterno.Adquirente = gartaFenPagamentoExterno.adquirente;
             // Convert.ToDateTime turns null into DateTime.MinValue and parses text with the

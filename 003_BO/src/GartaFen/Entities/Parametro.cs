@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BO.GartaFen.DAO;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using Common.Util;
 
 namespace BO.GartaFen.Entities
@@ -176,6 +176,14 @@ namespace BO.GartaFen.Entities
         public static Parametro SetParametro(IParametroDAO parametroDAO, ParametroNome parametroNome, string parametroValor, ParametroTipo parametroTipo)
         {
             return SetParametro(parametroDAO, parametroNome.ToString(), parametroValor, (byte) parametroTipo);
+        }
+
+        /// <summary>
+        /// A setting without a type of its own (primeiraInstalacao) is kept under StatusInstalação.
+        /// </summary>
+        public static Parametro SetParametro(IParametroDAO parametroDAO, string parametroNome, string parametroValor)
+        {
+            return SetParametro(parametroDAO, parametroNome, parametroValor, (byte) StatusInstalação.StatusInstalacao);
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 using BO.GartaFen.DAO;
 using BO.GartaFen.Entities;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using BO.Helpers;
 using Common.Crypto;
 using Common.Extensions;
@@ -649,7 +649,7 @@ namespace BO.GartaFen.Services
             _tema.ShouldUseWhitelabelUrl = shouldUseWhitelabelUrl;
             _tema.WhitelabelUrl = temaWhitelabelUrl;
 
-            RedirectUrl = _tema.ShouldUseWhitelabelUrl ? string.IsNullOrEmpty(_tema.WhitelabelUrl) ? RedirectButtonUrl.QuadaNex : RedirectButtonUrl.WhiteLabel : RedirectButtonUrl.QuadaNex;
+            RedirectUrl = _tema.ShouldUseWhitelabelUrl ? string.IsNullOrEmpty(_tema.WhitelabelUrl) ? RedirectButtonUrl.QuadaNex : RedirectButtonUrl.WhitelabelUrl : RedirectButtonUrl.QuadaNex;
 
             string terminalfisicoid = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.TerminalFisicoId, ParametroNome.terminalFisico), false)
                 .Replace("MyTerminalFisico\\", string.Empty);

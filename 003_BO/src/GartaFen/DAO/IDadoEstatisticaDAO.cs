@@ -1,0 +1,10 @@
+using BO.GartaFen.Entities;
+
+namespace BO.GartaFen.DAO
+{
+    public interface IDadoEstatisticaDAO : IDAO<DadoEstatistica, int>
+    {
+        DadoEstatistica GetByTag(string tag);
+        void CleanTable();
+    }
+}

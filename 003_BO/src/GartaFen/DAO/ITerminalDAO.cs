@@ -1,0 +1,8 @@
+using BO.GartaFen.Entities;
+
+namespace BO.GartaFen.DAO
+{
+    public interface ITerminalDAO : IDAO<Terminal, int>
+    {
+    }
+}
