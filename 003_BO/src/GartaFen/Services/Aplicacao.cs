@@ -627,7 +627,7 @@ namespace BO.GartaFen.Services
             Aplicacao.TerminalFisico.HoraConexao = horaConexao;
 
             string robotAtualizacaoAppInterval = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.AtualizacaoAppInterval), false);
-            _robotAtualizacaoAppInterval = Common.Util.ConvertEx.TryParseNullable(robotAtualizacaoAppInterval, double.TryParse, 0).Value;
+            _robotAtualizacaoAppInterval = Common.Util.ConvertEx.TryParseNullable(robotAtualizacaoAppInterval, double.TryParse, 0d).Value;
 
             string tentativasReconexao = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.TentativaReconexao), false);
             _tentativasReconexao = Common.Util.ConvertEx.TryParseNullable(tentativasReconexao, int.TryParse, 0).Value;
