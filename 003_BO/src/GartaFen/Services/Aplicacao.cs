@@ -1,6 +1,6 @@
 using BO.GartaFen.DAO;
 using BO.GartaFen.Entities;
-using BO.GartaFen.ValueObjects.Enums;
+using static BO.GartaFen.ValueObjects.Enums;
 using BO.Helpers;
 using Common.Crypto;
 using Common.Extensions;
@@ -627,7 +627,7 @@ namespace BO.GartaFen.Services
             Aplicacao.TerminalFisico.HoraConexao = horaConexao;
 
             string robotAtualizacaoAppInterval = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.AtualizacaoAppInterval), false);
-            _robotAtualizacaoAppInterval = Common.Util.ConvertEx.TryParseNullable(robotAtualizacaoAppInterval, double.TryParse, 0).Value;
+            _robotAtualizacaoAppInterval = Common.Util.ConvertEx.TryParseNullable(robotAtualizacaoAppInterval, double.TryParse, 0d).Value;
 
             string tentativasReconexao = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.TentativaReconexao), false);
             _tentativasReconexao = Common.Util.ConvertEx.TryParseNullable(tentativasReconexao, int.TryParse, 0).Value;
@@ -649,7 +649,7 @@ namespace BO.GartaFen.Services
             _tema.ShouldUseWhitelabelUrl = shouldUseWhitelabelUrl;
             _tema.WhitelabelUrl = temaWhitelabelUrl;
 
-            RedirectUrl = _tema.ShouldUseWhitelabelUrl ? string.IsNullOrEmpty(_tema.WhitelabelUrl) ? RedirectButtonUrl.QuadaNex : RedirectButtonUrl.WhiteLabel : RedirectButtonUrl.QuadaNex;
+            RedirectUrl = _tema.ShouldUseWhitelabelUrl ? string.IsNullOrEmpty(_tema.WhitelabelUrl) ? RedirectButtonUrl.QuadaNex : RedirectButtonUrl.WhitelabelUrl : RedirectButtonUrl.QuadaNex;
 
             string terminalfisicoid = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.TerminalFisicoId, ParametroNome.terminalFisico), false)
                 .Replace("MyTerminalFisico\\", string.Empty);
