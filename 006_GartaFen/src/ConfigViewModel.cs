@@ -1981,7 +1981,7 @@ internal partial class ConfigViewModel : AppViewModel
         Transacao transacao = null;
         if (lastPagamentoExterno.Transacoes != null)
         {
-            transacao = lastPagamentoExterno.Transacoes.FirstOrDefault(x => x.TransacaoTipo == (byte)TransacaoTipo.SETOPERACAO);
+            transacao = lastPagamentoExterno.Transacoes.FirstOrDefault(x => x.Tipo == (byte)TransacaoTipo.SETOPERACAO);
         }
 
         if (transacao == null)
@@ -2121,7 +2121,7 @@ internal partial class ConfigViewModel : AppViewModel
         Transacao transacao = null;
         if (pagamentoExterno.Transacoes != null)
         {
-            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.TransacaoTipo == (byte)TransacaoTipo.PROCESSAMENTO);
+            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.Tipo == (byte)TransacaoTipo.PROCESSAMENTO);
         }
         // An existing PROCESSAMENTO transaction means the card operation was already started on an
         // earlier pass, possibly before a restart. The pinpad is not run again. The payment moves
@@ -2141,15 +2141,16 @@ internal partial class ConfigViewModel : AppViewModel
         //confirmar quem é o terminal.
         Terminal terminal;
         // TerminalId is set only when the queue message named a terminal. Otherwise the first
-        // non-inactive terminal of this physical terminal is used. That lookup can return null,
-        // and then GetPwOperation falls back to the person's CPF/CNPJ.
+        // terminal of this physical terminal is used (the local table keeps no status, only what
+        // the last sync sent). That lookup can return null, and then GetPwOperation falls back to
+        // the person's CPF/CNPJ.
         if (pagamentoExterno.TerminalId > 0)
         {
             terminal = terminalDao.GetById(pagamentoExterno.TerminalId);
         }
         else
         {
-            terminal = terminalDao.FirstOrDefault(x => x.TerminalFisicoId == Aplicacao.TerminalFisicoId && x.Status != (byte)StatusLocalTerminal.INATIVO);
+            terminal = terminalDao.FirstOrDefault(x => x.TerminalFisicoId == Aplicacao.TerminalFisicoId);
         }
         PWOPER pwoper = GetPwOperation(pagamentoExterno, terminal);
 
@@ -2200,7 +2201,7 @@ internal partial class ConfigViewModel : AppViewModel
         Transacao transacao = null;
         if (pagamentoExterno.Transacoes != null)
         {
-            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.TransacaoTipo == (byte)TransacaoTipo.PROCESSAMENTO);
+            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.Tipo == (byte)TransacaoTipo.PROCESSAMENTO);
         }
 
         if (transacao == null)
@@ -2286,7 +2287,7 @@ internal partial class ConfigViewModel : AppViewModel
         Transacao transacao = null;
         if (pagamentoExterno.Transacoes != null)
         {
-            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.TransacaoTipo == (byte)TransacaoTipo.PROCESSAMENTO);
+            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.Tipo == (byte)TransacaoTipo.PROCESSAMENTO);
         }
         // The receipt comes from the PROCESSAMENTO transaction and is sent whole as quadaNexWeb.
         // It is null when no card operation was recorded.
@@ -2298,7 +2299,7 @@ internal partial class ConfigViewModel : AppViewModel
         transacao = null;
         if (pagamentoExterno.Transacoes != null)
         {
-            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.TransacaoTipo == (byte)TransacaoTipo.FINALIZAR);
+            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.Tipo == (byte)TransacaoTipo.FINALIZAR);
         }
         if (transacao == null)
         {
@@ -2346,7 +2347,7 @@ internal partial class ConfigViewModel : AppViewModel
         Transacao transacao = null;
         if (pagamentoExterno.Transacoes != null)
         {
-            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.TransacaoTipo == (byte)TransacaoTipo.FINALIZAR);
+            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.Tipo == (byte)TransacaoTipo.FINALIZAR);
         }
 
         var retornoFinalizacao = transacao?.Retorno;
@@ -2367,7 +2368,7 @@ internal partial class ConfigViewModel : AppViewModel
         Transacao transacao = null;
         if (pagamentoExterno.Transacoes != null)
         {
-            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.TransacaoTipo == (byte)TransacaoTipo.PROCESSAMENTO);
+            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.Tipo == (byte)TransacaoTipo.PROCESSAMENTO);
         }
 
         if (transacao == null)
@@ -2391,7 +2392,7 @@ internal partial class ConfigViewModel : AppViewModel
             transacao = null;
             if (pagamentoExterno.Transacoes != null)
             {
-                transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.TransacaoTipo == (byte)TransacaoTipo.FINALIZAR);
+                transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.Tipo == (byte)TransacaoTipo.FINALIZAR);
             }
 
             bool confirmar = false;
@@ -2433,7 +2434,7 @@ internal partial class ConfigViewModel : AppViewModel
         transacao = null;
         if (pagamentoExterno.Transacoes != null)
         {
-            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.TransacaoTipo == (byte)TransacaoTipo.CONFIRMACAO);
+            transacao = pagamentoExterno.Transacoes.FirstOrDefault(x => x.Tipo == (byte)TransacaoTipo.CONFIRMACAO);
         }
 
         if (transacao == null)

@@ -289,6 +289,46 @@ namespace App.Presentation
             return control.Captura;
         }
 
+        private Captura ShowMenuCapture(PW_GetData request) => ShowCapture(request, new CapturaControl());
+
+        private Captura ShowTypedCapture(PW_GetData request) => ShowCapture(request, new CapturaControl());
+
+        private Captura ShowValueCapture(PW_GetData request, string initialValue)
+        {
+            request.szValorInicial = initialValue;
+            return ShowCapture(request, new CapturaControl());
+        }
+
+        /// <summary>
+        /// The QR code's content is shown under the prompt.
+        /// </summary>
+        private Captura ShowQrCapture(PW_GetData request, string qrValue)
+        {
+            request.szPrompt = request.szPrompt + Environment.NewLine + qrValue;
+            return ShowCapture(request, new CapturaControl());
+        }
+
+        /// <summary>
+        /// Shows a message of the payment library in place of the capture, in red for an error.
+        /// </summary>
+        private void UpdateDisplay(string message, bool isError)
+        {
+            activeCapture = null;
+            captureHost.Content = new TextBlock
+            {
+                Text = message,
+                TextWrapping = TextWrapping.Wrap,
+                Foreground = isError ? System.Windows.Media.Brushes.Red : System.Windows.Media.Brushes.Black
+            };
+            if (state != CaptureState.Visible)
+                OpenCaptureScreen();
+        }
+
+        private void ApplyFinished(bool isVisible)
+        {
+            Visibility = isVisible ? Visibility.Visible : Visibility.Hidden;
+        }
+
         private void RunCaptureDialog()
         {
             if (timeout.HasValue)
