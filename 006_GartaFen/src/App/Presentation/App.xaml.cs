@@ -182,7 +182,7 @@ namespace App.Presentation
                 Trace(StringResources.Get(-1863652310));
 
                 Zenriria.Lib.Services.PGWebLib.DebugCallback = Aplicacao.LogPGWebLib;
-                System.AppDomain.CurrentDomain.SetData("DataCenterDirectory", Aplicacao.DiretorioData);
+                System.AppDomain.CurrentDomain.SetData("DataDirectory", Aplicacao.DiretorioData);
 
                 // The schema update and the settings load share one session; Aplicacao.Load must
                 // come after UpdateDataBaseSchema so parameter reads hit current tables.
