@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using SDKGartaFen.Entities;
+using SDKGartaFen.Services;
 using SDKGartaFen.ValueObjects.Enums;
 using System;
 using System.Diagnostics;
@@ -64,6 +65,175 @@ namespace SDKGartaFen
             return gartaFenResponse;
         }
 
+        #region Chamadas da API
+
+        private static string Param(string valor)
+        {
+            return Uri.EscapeDataString(valor ?? string.Empty);
+        }
+
+        /// <summary>
+        /// Instala o terminal físico com instalação e senha
+        /// </summary>
+        public TerminalFisicoInstalaResponse TerminalFisicoInstala(TerminalFisicoInstalaRequest request, string versao)
+        {
+            return SendWebRequest<TerminalFisicoInstalaResponse>("POST", "terminalFisico/instala", "?versao=" + Param(versao), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Instala o terminal físico pelo ponto de captura (PGWebLib)
+        /// </summary>
+        public TerminalFisicoInstalaResponse TerminalFisicoInstalaPGWebLib(TerminalFisicoInstalaPGWebLibRequest request, string versao)
+        {
+            return SendWebRequest<TerminalFisicoInstalaResponse>("POST", "terminalFisico/instalaPGWebLib", "?versao=" + Param(versao), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Instala o terminal físico pelo id legado
+        /// </summary>
+        public TerminalFisicoInstalaResponse TerminalFisicoInstalaLegado(TerminalFisicoInstalaLegadoRequest request, string versao)
+        {
+            return SendWebRequest<TerminalFisicoInstalaResponse>("POST", "terminalFisico/instalaLegado", "?versao=" + Param(versao), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Grava os dados e o status do terminal físico
+        /// </summary>
+        public TerminalFisicoInsertResponse TerminalFisicoInsert(string key, TerminalFisicoInsertRequest request)
+        {
+            return SendWebRequest<TerminalFisicoInsertResponse>("POST", "terminalFisico", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Obtém o terminal físico pelo id
+        /// </summary>
+        public TerminalFisicoGetByIdResponse TerminalFisicoGetById(string key, int terminalFisicoId)
+        {
+            return SendWebRequest<TerminalFisicoGetByIdResponse>("GET", "terminalFisico", $"/{terminalFisicoId}?key={Param(key)}", null);
+        }
+
+        /// <summary>
+        /// Recria as filas do terminal físico
+        /// </summary>
+        public TerminalFisicoRecriarFilasResponse TerminalFisicoRecriarFilas(string key, int terminalFisicoId)
+        {
+            return SendWebRequest<TerminalFisicoRecriarFilasResponse>("POST", "terminalFisico/recriarFilas", $"/{terminalFisicoId}?key={Param(key)}", null);
+        }
+
+        /// <summary>
+        /// Lista os terminais pelos filtros
+        /// </summary>
+        public TerminalResponseFilter TerminalGetByFiltros(string key, TerminalFilterRequest request)
+        {
+            return SendWebRequest<TerminalResponseFilter>("POST", "terminal/filtros", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Inicia a impressão de uma intenção de impressão
+        /// </summary>
+        public IntencaoImpressaoResponse IntencaoImpressaoIniciarImpressao(string key, IntencaoImpressaoIniciar request)
+        {
+            return SendWebRequest<IntencaoImpressaoResponse>("POST", "intencaoImpressao/iniciar", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Finaliza a impressão de uma intenção de impressão
+        /// </summary>
+        public IntencaoImpressaoResponse IntencaoImpressaoFinalizarImpressao(string key, IntencaoImpressaoFinalizar request)
+        {
+            return SendWebRequest<IntencaoImpressaoResponse>("POST", "intencaoImpressao/finalizar", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Marca o pagamento externo como em operação
+        /// </summary>
+        public PagamentoExternoResponse PagamentoExternoSetEmOperacao(string key, PagamentoExternoRequestSetOperacao request)
+        {
+            return SendWebRequest<PagamentoExternoResponse>("POST", "pagamentoExterno/emOperacao", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Lista os pagamentos externos pelos filtros
+        /// </summary>
+        public PagamentoExternoFilterResponse PagamentoExternoGetByFiltros(string key, PagamentoExternoRequestFilter request)
+        {
+            return SendWebRequest<PagamentoExternoFilterResponse>("POST", "pagamentoExterno/filtros", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Finaliza o pagamento externo
+        /// </summary>
+        public PagamentoExternoResponse PagamentoExternoFinalizar(string key, PagamentoExternoRequestFinalizar request)
+        {
+            return SendWebRequest<PagamentoExternoResponse>("POST", "pagamentoExterno/finalizar", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Verifica se há nova versão do aplicativo e devolve as configurações do terminal
+        /// </summary>
+        public AtualizacaoAppResponse VerificarAtualizacaoApp(string key, string versao, string osVersion, AtualizacaoAppRequest request)
+        {
+            return SendWebRequest<AtualizacaoAppResponse>("POST", "aplicativo/atualizacao", $"?key={Param(key)}&versao={Param(versao)}&osVersion={Param(osVersion)}", JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Obtém as descrições das versões entre a anterior e a atualizada
+        /// </summary>
+        public CelularAppGetDescricaoResponse GetDescricaoByVersaoApp(string key, string versaoAnterior, string versaoAtualizada)
+        {
+            return SendWebRequest<CelularAppGetDescricaoResponse>("GET", "aplicativo/descricao", $"?key={Param(key)}&versaoAnterior={Param(versaoAnterior)}&versaoAtualizada={Param(versaoAtualizada)}", null);
+        }
+
+        /// <summary>
+        /// Obtém o aplicativo de uma versão para atualização manual
+        /// </summary>
+        public AtualizacaoManualResponse AtualizacaoManual(string key, AtualizacaoManualRequest request)
+        {
+            return SendWebRequest<AtualizacaoManualResponse>("POST", "aplicativo/atualizacaoManual", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Lista os usuários de um controle de usuários
+        /// </summary>
+        public UsuariosResponse UsuariosGetByControleUsuariosId(string key, int controleUsuariosId)
+        {
+            return SendWebRequest<UsuariosResponse>("GET", "usuarios", $"/{controleUsuariosId}?key={Param(key)}", null);
+        }
+
+        /// <summary>
+        /// Inclui um usuário no controle de usuários do terminal
+        /// </summary>
+        public ControleUsuariosResponse UsuarioInsert(string key, ControleUsuariosRequest request)
+        {
+            return SendWebRequest<ControleUsuariosResponse>("POST", "usuarios", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Altera um usuário do controle de usuários do terminal
+        /// </summary>
+        public ControleUsuariosResponse UsuarioEdit(string key, ControleUsuariosRequest request)
+        {
+            return SendWebRequest<ControleUsuariosResponse>("PUT", "usuarios", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
+        /// Liga ou desliga o controle de usuários do terminal (o servidor alterna)
+        /// </summary>
+        public ControleUsuariosChangeResponse MudaStatusControleUsuario(string key, int terminalFisicoId)
+        {
+            return SendWebRequest<ControleUsuariosChangeResponse>("POST", "controleUsuarios/status", $"/{terminalFisicoId}?key={Param(key)}", null);
+        }
+
+        /// <summary>
+        /// Envia os contadores de estatística do terminal
+        /// </summary>
+        public EstatisticaResponse SendEstatisticas(string key, EstatisticaRequest request)
+        {
+            return SendWebRequest<EstatisticaResponse>("POST", "estatisticas", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        #endregion
+
         #region Enviar Request para o servidor da GartaFen
 
         /// <summary>
@@ -75,6 +245,13 @@ namespace SDKGartaFen
         {
             // Debug and Desenvolvimento share one host. Any other value gives an empty string,
             // which both senders turn into an InvalidOperationException before any network call.
+            // GARTAFEN_API_URL points every environment at another server (e.g. the stand-in in stubs/Api).
+            var urlConfigurada = Environment.GetEnvironmentVariable("GARTAFEN_API_URL");
+            if (!string.IsNullOrEmpty(urlConfigurada))
+            {
+                return urlConfigurada.TrimEnd('/');
+            }
+
             switch (ambiente)
             {
                 case GARTAFEN_AMBIENTE.Producao:
