@@ -20,7 +20,7 @@ enum { OK = 0, INVCALL = -2410, PPNOTFOUND = -2420, TRNNOTFOUND = -2430, NODATA 
        CANCEL = -2491, MOREDATA = -2498, PENDTRN = -2599 };
 enum { AUTEXTREF = 6, AUTHSYST = 9, AUTLOCREF = 10, CARDTYPE = 16, CNFREQ = 19, PNDAUTEXTREF = 35,
        PNDAUTHSYST = 36, PNDAUTLOCREF = 37, PNDREQNUM = 38, PNDVIRTMERCH = 39, REQNUM = 47,
-       RESULTMSG = 48, TOTAMNT = 53, VIRTMERCH = 60, AUTHCODE = 63, AUTHSYSLOC = 64,
+       RESULTMSG = 48, TOTAMNT = 53, VIRTMERCH = 60, AUTHCODE = 63, AUTHSYSLOC = 64, CONFIRMATION_STATUS = 73,
        HOSTDATETIME = 79, RECIBO = 82, RECIBO_LOJ = 83, RECIBO_CLI = 84, TRNAMOUNT = 105,
        IDLEPROCTIME = 115 };
 enum { SALE = 6, AUTHSYS = 3, TRANSFER = 1 };            /* PWOPER, PWOPTYPE */
@@ -89,6 +89,7 @@ static void aprova(const char *valor)
     if (!le(VIRTMERCH)) poe(VIRTMERCH, "1");
     poe(RESULTMSG, "TRANSACAO APROVADA");
     poe(CNFREQ, valor ? "1" : "0");
+    poe(CONFIRMATION_STATUS, valor ? "1" : "0");         /* 1: awaits PW_iConfirmation */
     if (valor) {
         snprintf(recibo, sizeof recibo, "%s\r\nVALOR: %ld,%02ld\r\nAUT: %s\r\nNSU: %s\r\n%s",
                  rede, centavos / 100, centavos % 100, aut, nsu, data);
