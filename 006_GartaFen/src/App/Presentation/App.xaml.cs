@@ -113,9 +113,9 @@ namespace App.Presentation
                 }
             } else {
                 if (Aplicacao.TerminalFisicoIsAppPGWebLib) {
-                    await PrincipalViewAtualizador.CreateAsync();
+                    (await PrincipalViewAtualizador.CreateAsync()).Show();
                 } else {
-                    await PrincipalView.CreateAsync();
+                    (await PrincipalView.CreateAsync()).Show();
                 }
             }
         }
