@@ -113,7 +113,7 @@ namespace GALMEZA.Cliente.Arquivos
 					var writer = new StreamWriter(caminho + "\\Resp" + Alive);
 					GerPadr.GP_iStartOutFile(caminho + "\\Resp" + Alive);
 					GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, kAlive);
-					GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAHORALOCAL, 0, -3, timestamp);
+					GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMELOCAL, 0, -3, timestamp);
 					GerPadr.GP_iFinishOutFile(Status, out timestamp);
 				}
 			}
@@ -173,7 +173,7 @@ namespace GALMEZA.Cliente.Arquivos
 
 			GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, TransacaoFinalizada.comando);
             GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDENT, 0, -3, TransacaoFinalizada.identificacao);
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_RESULTADO, 0, -3, Conversao.ConverteRetorno(Error));
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_STATUS, 0, -3, Conversao.ConverteRetorno(Error));
 			
 			string mensagem;
 			GerPadr.GP_iFinishOutFile(0, out mensagem);
@@ -195,7 +195,7 @@ namespace GALMEZA.Cliente.Arquivos
 
             if (transacaoFinalizada.docFiscal != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DOCFIS, 0, -3, transacaoFinalizada.docFiscal.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DOCFISCAL, 0, -3, transacaoFinalizada.docFiscal.ToString());
             }
 
             if (transacaoFinalizada.comando.Equals(TransCRT) || transacaoFinalizada.comando.Equals(TransCNC))
@@ -214,14 +214,14 @@ namespace GALMEZA.Cliente.Arquivos
             }
             if (transacaoFinalizada.statusResult == 0 && transacaoFinalizada.comando.Equals(TransCDP))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NUMDOCUM, 0, -3, transacaoFinalizada.identificacaoCliente.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DOCPESSOA, 0, -3, transacaoFinalizada.identificacaoCliente.ToString());
             }
 
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_RESULTADO, 0, -3, Conversao.ConverteRetorno(transacaoFinalizada.statusResult));
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_STATUS, 0, -3, Conversao.ConverteRetorno(transacaoFinalizada.statusResult));
 
             if (!transacaoFinalizada.comando.Equals(TransCDP))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CODOPER, 0, -3, transacaoFinalizada.redeAdq);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEREDE, 0, -3, transacaoFinalizada.redeAdq);
             }
 				
             if (transacaoFinalizada.operacao != 0)
@@ -243,20 +243,20 @@ namespace GALMEZA.Cliente.Arquivos
 
             if ((transacaoFinalizada.codAut != null) && (!transacaoFinalizada.codAut.Equals("      ")))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CODAUT, 0, 6, transacaoFinalizada.codAut);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CODAUTTR, 0, 6, transacaoFinalizada.codAut);
             }
 
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAHORAHOST, 0, -3, transacaoFinalizada.horaDataHost);
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAHORALOCAL, 0, -3, transacaoFinalizada.horaDataLocal);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMEHOST, 0, -3, transacaoFinalizada.horaDataHost);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMELOCAL, 0, -3, transacaoFinalizada.horaDataLocal);
 
             if (transacaoFinalizada.tipoParcelas > 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TPPARCELA, 0, 6, transacaoFinalizada.tipoParcelas.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOPARC, 0, 6, transacaoFinalizada.tipoParcelas.ToString());
             }
 
             if (transacaoFinalizada.quantidadeParcelas != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QTPARCELA, 0, -3, transacaoFinalizada.quantidadeParcelas.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QUANTPARC, 0, -3, transacaoFinalizada.quantidadeParcelas.ToString());
             }
 
             if (transacaoFinalizada.dataComprovante != null)
@@ -271,17 +271,17 @@ namespace GALMEZA.Cliente.Arquivos
 
             if (transacaoFinalizada.dataPreDatado != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATACREDITO, 0, -3, transacaoFinalizada.dataPreDatado.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAPRE, 0, -3, transacaoFinalizada.dataPreDatado.ToString());
             }				
 
             if (transacaoFinalizada.nsuOrigital != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUORIGINAL, 0, -3, transacaoFinalizada.nsuOrigital.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUCANC, 0, -3, transacaoFinalizada.nsuOrigital.ToString());
             }
 
             if (transacaoFinalizada.dataHoraOriginal != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAHORAORIGINAL, 0, -3, transacaoFinalizada.dataHoraOriginal.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMECANC, 0, -3, transacaoFinalizada.dataHoraOriginal.ToString());
             }
 
             if (transacaoFinalizada.codControle != null)
@@ -291,12 +291,12 @@ namespace GALMEZA.Cliente.Arquivos
 
             #region DADOS DO COMPROVANTE
             numeroLinhas = ContaNumeroLinhas((PWINFO)82, resultado);
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_QTLINCVREST, 0, -3, numeroLinhas.ToString());
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_QUANTLIN, 0, -3, numeroLinhas.ToString());
             if (numeroLinhas > 0)
             {
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CVREST, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)82, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_LINCOMPROV_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)82, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
@@ -304,35 +304,35 @@ namespace GALMEZA.Cliente.Arquivos
             if (transacaoFinalizada.mensagemOperador != null)
             {
                 mensagem = Util.UpdateEFT_Message(transacaoFinalizada.mensagemOperador);
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_EFTMSG, 0, -3, mensagem);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TEXTOOPER, 0, -3, mensagem);
             }
 
             if (transacaoFinalizada.nomeDoCartaoPradronizado != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_EFTTYPENAME, 0, -3, transacaoFinalizada.nomeDoCartao);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CARDNAMEEX, 0, -3, transacaoFinalizada.nomeDoCartao);
             }
             if (transacaoFinalizada.valorOriginal != null && transacaoFinalizada.valorOriginal.Length > 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALORORIGINAL, 0, -3, transacaoFinalizada.valorOriginal);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_ORIGINAL, 0, -3, transacaoFinalizada.valorOriginal);
             }
             if (transacaoFinalizada.valorTroco != null && transacaoFinalizada.valorTroco.Length > 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALORTROCO, 0, -3, transacaoFinalizada.valorTroco);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_TROCO, 0, -3, transacaoFinalizada.valorTroco);
             }
             if (transacaoFinalizada.valorDesconto != null && transacaoFinalizada.valorDesconto.Length > 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALORDESCONTO, 0, -3, transacaoFinalizada.valorDesconto);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_DESCONTO, 0, -3, transacaoFinalizada.valorDesconto);
             }
 
             numeroLinhas = ContaNumeroLinhas((PWINFO)85, resultado);
 
             if (numeroLinhas > 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QTLINCVSEMVALORES, 0, -3, numeroLinhas.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CUPOMREDU_QUANTLIN, 0, -3, numeroLinhas.ToString());
 
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CVSEMVALORES, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)85, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CUPOMREDU_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)85, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
@@ -342,11 +342,11 @@ namespace GALMEZA.Cliente.Arquivos
             {
 
                 transacaoFinalizada.viasComprovantes += 1;
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QTLINCONFCELINF, 0, -3, numeroLinhas.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECCLIENTE_QUANTLIN, 0, -3, numeroLinhas.ToString());
 
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CONFCELINF, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)84, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECCLIENTE_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)84, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
@@ -355,11 +355,11 @@ namespace GALMEZA.Cliente.Arquivos
             if (numeroLinhas > 0)
             {
                 transacaoFinalizada.viasComprovantes += 2;
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QTLINCONFCELPARC, 0, -3, numeroLinhas.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECESTAB_QUANTLIN, 0, -3, numeroLinhas.ToString());
 
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CONFCELPARC, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)83, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECESTAB_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)83, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
@@ -367,87 +367,87 @@ namespace GALMEZA.Cliente.Arquivos
 
             if (transacaoFinalizada.numeroLogicoTerminal != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NUMTERM, 0, -3, transacaoFinalizada.numeroLogicoTerminal);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TERMINAL_ID, 0, -3, transacaoFinalizada.numeroLogicoTerminal);
             }
 
             if (transacaoFinalizada.codigoEstabelecimento != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CODESTABELEC, 0, -3, transacaoFinalizada.codigoEstabelecimento);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_ESTAB_ID, 0, -3, transacaoFinalizada.codigoEstabelecimento);
             }
 
             if (transacaoFinalizada.statusConfirmacao != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_STSCONFIRMACAO, 0, -3, transacaoFinalizada.statusConfirmacao.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_STATUS_CONFIRMACAO, 0, -3, transacaoFinalizada.statusConfirmacao.ToString());
             }
 
             if (transacaoFinalizada.operacao != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOOPERACAO, 0, -3, transacaoFinalizada.operacao.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_OPERACAO, 0, -3, transacaoFinalizada.operacao.ToString());
             }
 
             if (transacaoFinalizada.tipoCartao != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOCARTAO, 0, -3, transacaoFinalizada.tipoCartao.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPO_CARTAO, 0, -3, transacaoFinalizada.tipoCartao.ToString());
             }
 
             if (transacaoFinalizada.tipoFinanciamento != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOFINANCIAMENTO, 0, -3, transacaoFinalizada.tipoFinanciamento.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_FINANCIAMENTO, 0, -3, transacaoFinalizada.tipoFinanciamento.ToString());
             }
 
             if (transacaoFinalizada.viasComprovantes != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QUANTIAPAGAMENTO, 0, -3, transacaoFinalizada.viasComprovantes.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VIAS_COMPROV, 0, -3, transacaoFinalizada.viasComprovantes.ToString());
             }
 
             if (transacaoFinalizada.indiceRedeAdq != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_INDICEADQ, 0, -3, transacaoFinalizada.indiceRedeAdq);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDREDE, 0, -3, transacaoFinalizada.indiceRedeAdq);
             }
 
             if (transacaoFinalizada.numeroCartao != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_PAN, 0, -3, transacaoFinalizada.numeroCartao);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CARTAO_PORTADOR, 0, -3, transacaoFinalizada.numeroCartao);
             }
 
             if (transacaoFinalizada.nomeCliente != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMECLI, 0, -3, transacaoFinalizada.nomeCliente);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOME_PORTADOR, 0, -3, transacaoFinalizada.nomeCliente);
             }
 
             if (transacaoFinalizada.nomeProduto != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEPROD, 0, -3, transacaoFinalizada.nomeProduto);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOME_PRODUTO, 0, -3, transacaoFinalizada.nomeProduto);
             }
 
             if ((transacaoFinalizada.valorDevido != null) && (transacaoFinalizada.valorDevido.Length > 0))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VLDEVI, 0, -3, transacaoFinalizada.valorDevido);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_DEVIDO, 0, -3, transacaoFinalizada.valorDevido);
             }
 
             if ((transacaoFinalizada.valorReajustado != null) && (transacaoFinalizada.valorReajustado.Length > 0))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VLREAJ, 0, -3, transacaoFinalizada.valorReajustado);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_REAJUSTADO, 0, -3, transacaoFinalizada.valorReajustado);
             }
 
             if (transacaoFinalizada.dataVencimento != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAVCTO, 0, -3, transacaoFinalizada.dataVencimento);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CARDEXPDATE, 0, -3, transacaoFinalizada.dataVencimento);
             }
 
             if (transacaoFinalizada.nomeDoCartaoPradronizado != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEBANDEIRA, 0, -3, transacaoFinalizada.nomeDoCartaoPradronizado);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEADMIN, 0, -3, transacaoFinalizada.nomeDoCartaoPradronizado);
             }
 
             if (transacaoFinalizada.formaDePagamento != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_FORMAPAG, 0, -3, transacaoFinalizada.formaDePagamento.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_PAYMNTTYPE, 0, -3, transacaoFinalizada.formaDePagamento.ToString());
             }
 
             if (transacaoFinalizada.identificacaoPortadorCarteiraDig != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_SELECAOPAG, 0, -3, transacaoFinalizada.identificacaoPortadorCarteiraDig.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_WALLETTYPE, 0, -3, transacaoFinalizada.identificacaoPortadorCarteiraDig.ToString());
             }
 
             if (!string.IsNullOrEmpty(transacaoFinalizada.CPFCNPJEntidadePagadora))
@@ -558,7 +558,7 @@ namespace GALMEZA.Cliente.Arquivos
             GerPadr.GP_iFinishOutFile(0, out outValue);
 
             // Doc fiscal Opcional
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DOCFIS | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DOCFISCAL | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 try
@@ -605,13 +605,13 @@ namespace GALMEZA.Cliente.Arquivos
                 return -2002;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_NUMDOCUM | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DOCPESSOA | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && inValue.Length > 0)
             {
                 NovaTransac.identificacaoCliente = Convert.ToString(inValue);
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_CODOPER | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_NOMEREDE | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && inValue.Length > 0)
             {
                 var redeAdq = Conversao.ConverteNomeRedeAdq(Util.Truncate(inValue.ToUpper(), 8), true);
@@ -632,13 +632,13 @@ namespace GALMEZA.Cliente.Arquivos
                 return -2002;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_CODAUT | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_CODAUTTR | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.codAut = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_QTPARCELA | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_QUANTPARC | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 NovaTransac.quantidadeParcelas = Convert.ToInt16(inValue);
@@ -666,7 +666,7 @@ namespace GALMEZA.Cliente.Arquivos
                 return -2002;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DATACREDITO | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DATAPRE | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 NovaTransac.dataPreDatado = Convert.ToDouble(inValue);
@@ -689,7 +689,7 @@ namespace GALMEZA.Cliente.Arquivos
                 NovaTransac.indiceEstabelecimento = Convert.ToInt32(inValue);
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_CAPAUTO | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_CAPAC_AUTOMACAO | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 NovaTransac.capacidadeAutomacao = Convert.ToInt32(inValue);
@@ -699,7 +699,7 @@ namespace GALMEZA.Cliente.Arquivos
                 NovaTransac.capacidadeAutomacao = 0;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_EMPRESA | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_EMPRESA_AUTOMACAO | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.empresaAutomacao = inValue;
@@ -707,31 +707,31 @@ namespace GALMEZA.Cliente.Arquivos
             else
                 NovaTransac.empresaAutomacao = null;
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TIMESTAMP, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DATAHORAFISCAL, 0, out inValue);
             if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 NovaTransac.dataHoraFiscal = Convert.ToDouble(inValue);
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOSADD1 | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOS_ADIC1 | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.dadosAdd1 = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOSADD2 | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOS_ADIC2 | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.dadosAdd2 = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOSADD3 | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOS_ADIC3 | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.dadosAdd3 = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOSADD4 | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DADOS_ADIC4 | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.dadosAdd4 = inValue;
@@ -743,37 +743,37 @@ namespace GALMEZA.Cliente.Arquivos
                 NovaTransac.idiomaCliente = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TAXAGORJETON, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_VALOR_SERVICO, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.taxaServico = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TAXAEMBARQUE | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TAXA_EMBARQUE | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.taxaEmbarque = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TIPOOPERACAO | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_OPERACAO | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 NovaTransac.operacao = Convert.ToInt32(inValue);
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TIPOCARTAO | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TIPO_CARTAO | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 NovaTransac.tipoCartao = Convert.ToInt32(inValue);
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_TIPOFINANCIAMENTO | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_FINANCIAMENTO | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 NovaTransac.tipoFinanciamento = Convert.ToInt32(inValue);
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_VERSINTERFAB | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_VERSAO_IF | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.versaoInterface = Convert.ToInt32(string.Join("", Regex.Split(inValue, @"[^\d]")));
@@ -783,25 +783,25 @@ namespace GALMEZA.Cliente.Arquivos
                 NovaTransac.versaoInterface = 0;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_NOMEAUTOATEND | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_NOME_AUTOMACAO | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.nomeAutomacao = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_VERSAUTOATEND | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_VERSAO_AUTOMACAO | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.versaoAutomacao = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_REGISTROCERTIF | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_REG_CERTIFICACAO | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.registroCerticacao = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_INDICEADQ | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_IDREDE | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 var indiceAdq = Conversao.ConverteIndiceRedeAdq(inValue);
@@ -811,19 +811,19 @@ namespace GALMEZA.Cliente.Arquivos
                     NovaTransac.indiceRedeAdq = inValue;
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_FORMAPAG | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_PAYMNTTYPE | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0)
             {
                 NovaTransac.formaDePagamento = Convert.ToInt32(inValue);
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_SELECAOPAG | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_WALLETTYPE | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 NovaTransac.identificacaoPortadorCarteiraDig = Convert.ToInt32(inValue);
             }
 
-            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_QUANTSPLIT | GerPadr.GP_OPTIONAL, 0, out inValue);
+            Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_SPLITPAYMENTQTD | GerPadr.GP_OPTIONAL, 0, out inValue);
             if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 NovaTransac.quantidadeSplitPag = Convert.ToInt32(inValue);
@@ -832,7 +832,7 @@ namespace GALMEZA.Cliente.Arquivos
 
             for (int i = 0; i < NovaTransac.quantidadeSplitPag; i++)
             {
-                Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_VALORESPLIT, (uint)(i + 1), out inValue);
+                Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_SPLITPAYMENTVALUE, (uint)(i + 1), out inValue);
                 if (Status == 0)
                 {
                     NovaTransac.valoresSplitPag[i] = inValue;
@@ -890,7 +890,7 @@ namespace GALMEZA.Cliente.Arquivos
                 StatusConf = PGTransacao.ProcuraItemNaListaPWInfo(PWINFO.PWINFO_CONFPEND, Resultado);
                 NovaTransac.RecuperaConfirma(NovaTransac, parametroDAO, Resultado, false);
 
-                if (NovaTransac.statusConfirmacao == (int)PGStatusConfirma.OK || string.Compare(StatusConf, PWOPER.CONFIRMNO.ToString()) != 0)
+                if (NovaTransac.statusConfirmacao == (int)PGO_CNFREQ.PGO_CNFREQ_OK || string.Compare(StatusConf, PWOPER.CONFIRMNO.ToString()) != 0)
                 {
                     return true;
                 }

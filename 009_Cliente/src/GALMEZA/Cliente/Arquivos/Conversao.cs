@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using GALMEZA.Cliente.ValueObjects;
-using GALMEZA.Cliente.Client.eSmartPOS;
-using GALMEZA.Cliente.Client.QuadaNexNet;
 using BO.ClienteLib.ValueObjects;
 using Common;
 using Zenriria.Lib.Configuration;
-using GALMEZA.Cliente.Core;
 
 namespace GALMEZA.Cliente.Arquivos
 {

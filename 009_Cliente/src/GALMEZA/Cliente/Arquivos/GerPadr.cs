@@ -3,7 +3,7 @@ using System;
 using GALMEZA.Cliente;
 using System.Text;
 using System.Runtime.InteropServices;
-using static Zenriria.Lib.ValueObjects.Enums;
+using Zenriria.Lib.ValueObjects.Enums;
 
 namespace GALMEZA.Cliente.Arquivos
 {
@@ -151,11 +151,12 @@ namespace GALMEZA.Cliente.Arquivos
         }
 
 
-        [System.Runtime.InteropServices.DllImport("kernel32.dll", EntryPoint = "LoadLibrary", SetLastError = true)]
-        static extern IntPtr LoadLibrary(string libname);
+        // LoadLibrary/GetProcAddress through NativeLibrary, which loads on Linux too. Before GP_Init
+        // the Linux library is loaded from ./GerPadr the way GerPadr.2.cs's DllImport does.
+        static IntPtr LoadLibrary(string libname) => NativeLibrary.Load(libname);
 
-        [System.Runtime.InteropServices.DllImport("kernel32.dll", EntryPoint = "GetProcAddress")]
-        static extern IntPtr GetProcAddress(IntPtr hModule, string lpProcName);
+        static IntPtr GetProcAddress(IntPtr hModule, string lpProcName) => NativeLibrary.GetExport(hModule != IntPtr.Zero ? hModule
+            : (gerPadr_Loded = NativeLibrary.Load("./GerPadr/libGerPadr.so", typeof(GerPadr).Assembly, null)), lpProcName);
 
         public static void GP_Init()
         {
@@ -169,9 +170,8 @@ namespace GALMEZA.Cliente.Arquivos
             }
             else if (Zenriria.Lib.Helpers.OperatingSystem.IsLinux() && Environment.Is64BitProcess)
             {
-                // Only Windows is handled. Every other platform throws before anything is written
-                // or loaded.
-                throw new PlatformNotSupportedException();
+                gerPadr = "coreso.libGerPadr.so";
+                _gerPadrAddress = "./GerPadr/libGerPadr.so";
             }
             else
             {

@@ -288,6 +288,7 @@ namespace GALMEZA.Cliente.ValueObjects
         GPID_NOMEREDE_PROP = 41,		// Campo OPCIONAL: NOME da Rede Proponente do Plano da Transação (planilha 1.9 - coluna Q)
         GPID_ID_AUTOMACAO = 701,		// ID responsável por gerar requisições para o GPAUT fornecida pelo fabricante da automação comercial.
         GPID_OFFSET_PORTA = 702,		// Porta de comunicação com o GPAUT
+        GPID_INDICEESTAB = 702,		// Índice do estabelecimento (ArquivoIntPos.2.cs: GPID_OPTION_EST_CAP_AUT 702)
         GPID_CHALLENGE_RESPONSE = 703,		// Cadeia de caracteres para autenticação da requisição.
         GPID_PATH_AUTOMACAO = 704,		// Caminho física no disco rígido onde o GPAUT Cliente Local irá gravar o arquivo de Requisição
         GPID_ASSIN_AUTOMACAO = 705,		// Nome do software de automação comercial instalado na máquina.
@@ -338,6 +339,8 @@ namespace GALMEZA.Cliente.ValueObjects
         GPID_NOME_PRODUTO = 742,		// Campo que informa o nome do produto comprado nas operações de venda ou débito.
         GPID_VALOR_DEVIDO = 743,		// Campo que informa o valor originalmente devido na opação, nas operações de venda ou débito.
         GPID_VALOR_REAJUSTADO = 744,		// Campo que informa o valor reajustado na operação
+        GPID_CPFCNPJENTIDADEPAGADORA = 745,	// CPF/CNPJ da entidade pagadora (número em nenhum arquivo: o livre após 744)
+        GPID_NOMEENTIDADEPAGADORA = 746,	// Nome da entidade pagadora (número em nenhum arquivo: o livre após 745)
         GPID_CARDEXPDATE = 747,	//Campo que informa a data de validade do cartão: dddd/mm
         GPID_CARDNAMEEX = 748,	// Campo que informa o nome do cartão
         GPID_PAYMNTTYPE = 749,	// Campo que informa o tipo de pagamento da TR MPI: CREDIT, DEBIT, WALLET, HIBRID***, SPLITPAYMENT
