@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Zenriria.Lib.Entities;
-using Zenriria.Lib.Enums;
 using Zenriria.Lib.Helpers;
 using Zenriria.Lib.Services;
 using Zenriria.Lib.ValueObjects.Enums;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GALMEZA.Cliente.ValueObjects;
 using BO.ClienteLib.ValueObjects;
 using Common;
-using Zenriria.Lib.Configuration;
 
 namespace GALMEZA.Cliente.Arquivos
 {

@@ -1179,7 +1179,7 @@ namespace GALMEZA.Cliente.Arquivos
         {
 
             if ((statusResul > 0) && (statusResul < 1000))
-                return statusResul.GetDescription();
+                return ((ErrPGClient)statusResul).GetDescription();
             else
                 return null;
         }
