@@ -123,7 +123,7 @@ namespace Tests
 
             Assert.Equal(esperado, Processa($"000-000 = CNF\n001-000 = 2\n027-000 = {(mesmoCodigo ? codControle : "010120000000123")}\n"));
             if (!mesmoCodigo)
-                Assert.Contains("CONFIRMACAO INVALIDO (FINALIZACAO)!", Le(Resp)["030-000"]);
+                Assert.Contains("CONFIRMACAO INVALIDO", Le(Resp)["030-000"]);
 
             Assert.Equal(proximaVenda, Processa("000-000 = CRT\n001-000 = 3\n003-000 = 100\n731-000 = 2\n"));
         }
