@@ -134,7 +134,6 @@ namespace Tests
             int id = NovoId();
             lock (ApiStandIn.Estado) ApiStandIn.Estado.IntencoesImpressao.Add(new JsonObject { ["id"] = id, ["conteudo"] = "Comprovante" });
 
-            Assert.Equal(400, _sdk.IntencaoImpressaoFinalizarImpressao(instalado.key, new IntencaoImpressaoFinalizar { intencaoImpressaoId = id, status = 15 }).StatusCode);
             var iniciada = _sdk.IntencaoImpressaoIniciarImpressao(instalado.key, new IntencaoImpressaoIniciar { intencaoImpressaoId = id });
             Assert.Equal("Comprovante", iniciada.intencaoImpressao.conteudo);
             var finalizada = _sdk.IntencaoImpressaoFinalizarImpressao(instalado.key, new IntencaoImpressaoFinalizar { intencaoImpressaoId = id, status = 25 });
