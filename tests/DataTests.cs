@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using BO.GartaFen.Entities;
 using BO.GartaFen.Services;
 using DAO.GartaFen;
@@ -21,9 +22,17 @@ namespace Tests
     {
         public string Pasta { get; }
 
+        // The program's folders (Aplicacao.DiretorioData, ...) under a temporary one, through the setting
+        // GARTAFEN_APP_DATA, before any test reads Aplicacao.
+        [ModuleInitializer]
+        internal static void PastaTemporaria()
+        {
+            Environment.SetEnvironmentVariable("GARTAFEN_APP_DATA", Path.Combine(Path.GetTempPath(), "gartafen-" + Guid.NewGuid().ToString("N")));
+        }
+
         public BancoFixture()
         {
-            Pasta = Path.Combine(Path.GetTempPath(), "gartafen-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Pasta = Aplicacao.DiretorioData;
             Directory.CreateDirectory(Pasta);
             AppDomain.CurrentDomain.SetData("DataDirectory", Pasta);
             NHibernateHelper.Instance.UpdateDataBaseSchema();

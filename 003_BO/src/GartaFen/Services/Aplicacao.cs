@@ -562,6 +562,13 @@ namespace BO.GartaFen.Services
                 _applicationDataFolder = "/home/pi/" + _name.EnsureEndsWith(Path.DirectorySeparatorChar.ToString());
             }
 
+            // GARTAFEN_APP_DATA points the application's folders (data, log, ...) elsewhere, e.g. a temporary folder.
+            string applicationDataFolderConfigurado = Environment.GetEnvironmentVariable("GARTAFEN_APP_DATA");
+            if (!string.IsNullOrEmpty(applicationDataFolderConfigurado))
+            {
+                _applicationDataFolder = applicationDataFolderConfigurado.EnsureEndsWith(Path.DirectorySeparatorChar.ToString());
+            }
+
             _databaseName = _name + ".db";
 
             _diretorioData = Path.Combine(_applicationDataFolder, "data").EnsureEndsWith(Path.DirectorySeparatorChar.ToString());
