@@ -152,7 +152,7 @@ namespace GALMEZA.Cliente.Arquivos
 
 
         // LoadLibrary/GetProcAddress through NativeLibrary, which loads on Linux too. Before GP_Init
-        // the Linux library is loaded from ./GerPadr the way GerPadr.2.cs's DllImport does.
+        // the first call loads GerPadr.2.cs's Linux file ./GerPadr/libGerPadr.so, searched as a DllImport is.
         static IntPtr LoadLibrary(string libname) => NativeLibrary.Load(libname);
 
         static IntPtr GetProcAddress(IntPtr hModule, string lpProcName) => NativeLibrary.GetExport(hModule != IntPtr.Zero ? hModule
