@@ -1,9 +1,11 @@
 using System.Threading.Tasks;
+using BO.GartaFen.Services;
+using GartaFen.Views;
 
 /// <summary>
 /// Automatic activation with the installation id found in the user's environment (start) or the
 /// token of the offline window: runs the legacy activation of TerminalActivationViewModel, which
-/// opens the main window once the terminal is active.
+/// opens the main window once the terminal is active, or the offline window when the API refuses it.
 /// </summary>
 internal static class ActivationService
 {
@@ -11,7 +13,9 @@ internal static class ActivationService
     {
         var ativacao = new TerminalActivationViewModel(string.Empty)
         {
+            SdkGartaFen = new SDKGartaFen.SDKGartaFen(Aplicacao.GartaFenAmbiente) { Debug = Aplicacao.LogSdkGartaFen },
             TerminalAtivadoAsyncFunc = PaymentTerminalManager.ShowPrincipalViewAsync,
+            TerminalOffLinaAsyncFunc = async () => (await OffLineView.CreateAsync()).Show(),
         };
         return ativacao.RunOnUiThreadAsync(codigo);
     }

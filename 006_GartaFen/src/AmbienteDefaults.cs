@@ -12,7 +12,7 @@ internal static class AmbienteDefaults
 
     public static void GetGARTAFEN_AMBIENTE(out string ambiente) => ambiente = Le("GARTAFEN_AMBIENTE");
 
-    public static void GetToken(out string token) => token = Le("GARTAFEN_TOKEN");
+    public static void GetToken(out string token) => token = Le("PDV_ID");
 
     private static string Le(string nome)
     {

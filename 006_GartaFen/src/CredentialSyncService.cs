@@ -1,5 +1,6 @@
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using BO.GartaFen.Services;
 
 /// <summary>
 /// Automatic activation with the credentials found in the user's environment: the installation
@@ -14,6 +15,7 @@ internal static class CredentialSyncService
             InstalacaoId = usuario,
             Senha = senha,
             CpfCnpj = empresa,
+            SdkGartaFen = new SDKGartaFen.SDKGartaFen(Aplicacao.GartaFenAmbiente) { Debug = Aplicacao.LogSdkGartaFen },
             TerminalAtivadoAsyncFunc = PaymentTerminalManager.ShowPrincipalViewAsync,
         };
         await ativacao.AtivarCmd.Execute();
