@@ -163,7 +163,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
             if (CpfCnpj.EndsWith("!")) // CPF nao pode ser exibido usar como parametro final = !
             {
                 cpfEhDoSistema = false;
-                CpfCnpj = CpfCnpj.TrimEnd(new Char[] { '+' });
+                CpfCnpj = CpfCnpj.TrimEnd(new Char[] { '!' });
             }
             
             if (!_isAtivaPGWebLib)
@@ -203,7 +203,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                 {
                     Aplicacao.Tema = ThemeMapper.MapTheme(response.terminalFisico.Tema);                        
                     // When the theme asks for a whitelabel URL but gives none, the redirect falls
-                    // back to TefDial. The other two activation paths never set RedirectUrl.
+                    // back to the QuadaNex portal. The other two activation paths never set RedirectUrl.
                     if (Aplicacao.Tema.ShouldUseWhitelabelUrl)
                         Aplicacao.RedirectUrl = string.IsNullOrEmpty(Aplicacao.Tema.WhitelabelUrl) ? RedirectButtonUrl.QuadaNex : RedirectButtonUrl.WhitelabelUrl;
                     else
