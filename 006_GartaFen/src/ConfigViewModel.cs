@@ -144,6 +144,7 @@ internal partial class ConfigViewModel : AppViewModel
 
         if (Aplicacao.TerminalFisicoIsQuadaNex)
         {
+            ArquivoIntPos.ArquivosInit();
             ArquivoIntPos.AllowLogCheckInpFile();
         }
 
@@ -2489,10 +2490,10 @@ internal partial class ConfigViewModel : AppViewModel
 
                 bool flagRet = false;
 
-                // With undo acceptance enabled, command 1011C asks the operator. Yes turns it into
-                // 1011F with the first confirmation mode, and no keeps 1011C with the second.
+                // With undo acceptance enabled, command NCN asks the operator. Yes turns it into
+                // CNF with the first confirmation mode, and no keeps NCN with the second.
                 // Closing the dialog skips the transaction, and only FinalizaTransacPP runs.
-                if (pGTransacao.comando.Equals("1011C"))
+                if (pGTransacao.comando.Equals(ArquivoIntPos.TransNCN))
                 {
                     if (Aplicacao.TerminalFisicoHabilitaAcataDesfazimento.GetValueOrDefault() == true)
                     {
@@ -2502,7 +2503,7 @@ internal partial class ConfigViewModel : AppViewModel
                         {
                             if (t == true)
                             {
-                                pGTransacao.comando = "1011F";
+                                pGTransacao.comando = ArquivoIntPos.TransCNF;
                                 pGTransacao.modoConfirma = 12833;
                             }
                             else
@@ -2517,9 +2518,9 @@ internal partial class ConfigViewModel : AppViewModel
                     }
                 }
 
-                // Command 1007 activates and resets the controller window before the transaction
+                // Command CDP activates and resets the controller window before the transaction
                 // runs.
-                if (pGTransacao.comando.Equals("1007"))
+                if (pGTransacao.comando.Equals(ArquivoIntPos.TransCDP))
                 {
                     applicationController.SetActive(true);
                     applicationController.Reset();
@@ -2577,9 +2578,9 @@ internal partial class ConfigViewModel : AppViewModel
                     {
                         HandleProtectionStatus(rett);
 
-                        // Results are read only for commands other than 1011C, 1011F, 1007 and
-                        // 30000, and never after -2599.
-                        if (!pGTransacao.comando.Equals("1011C") && !pGTransacao.comando.Equals("1011F") && !pGTransacao.comando.Equals("1007") && !pGTransacao.comando.Equals("30000"))
+                        // Results are read only for commands other than NCN, CNF, CDP and
+                        // ATV, and never after -2599.
+                        if (!pGTransacao.comando.Equals(ArquivoIntPos.TransNCN) && !pGTransacao.comando.Equals(ArquivoIntPos.TransCNF) && !pGTransacao.comando.Equals(ArquivoIntPos.TransCDP) && !pGTransacao.comando.Equals(ArquivoIntPos.TransATV))
                         {
                             applicationController.Reset();
                             if (rett != -2599)
@@ -2589,20 +2590,20 @@ internal partial class ConfigViewModel : AppViewModel
                         }
                     }
 
-                    // A response file is written for every command except 1011C, 1011F and 30000.
-                    // 1011C and 1011F are finalized without one, and 30000 aborts the installation
+                    // A response file is written for every command except NCN, CNF and ATV.
+                    // NCN and CNF are finalized without one, and ATV aborts the installation
                     // screen.
-                    if (!pGTransacao.comando.Equals("1011C") && !pGTransacao.comando.Equals("1011F") && !pGTransacao.comando.Equals("30000"))
+                    if (!pGTransacao.comando.Equals(ArquivoIntPos.TransNCN) && !pGTransacao.comando.Equals(ArquivoIntPos.TransCNF) && !pGTransacao.comando.Equals(ArquivoIntPos.TransATV))
                     {
                         applicationController.ShowMessageAndWait(pGTransacao.FinalizaTransacao((short)rett, pGTransacao, infoList));
                         rett = arquivoIntPos.GeraArquivoResp(infoList, pGTransacao);
                     }
-                    else if (pGTransacao.comando.Equals("1011C") || pGTransacao.comando.Equals("1011F"))
+                    else if (pGTransacao.comando.Equals(ArquivoIntPos.TransNCN) || pGTransacao.comando.Equals(ArquivoIntPos.TransCNF))
                     {
                         //finaliza, mas não cria o NAPI
                         pGTransacao.FinalizaTransacao((short)rett, pGTransacao, infoList);
                     }
-                    else if (pGTransacao.comando.Equals("30000"))
+                    else if (pGTransacao.comando.Equals(ArquivoIntPos.TransATV))
                     {
                         //Abortar a tela na operação de instalação
                         arquivoIntPos.AbortATV(rett);

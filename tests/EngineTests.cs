@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using BO.GartaFen.Entities;
+using BO.GartaFen.Services;
+using DAO.GartaFen;
+using DAO.Helpers;
+using Newtonsoft.Json;
+using SDKGartaFen.Entities;
+using Stubs.Api;
+using Xunit;
+using static BO.GartaFen.ValueObjects.Enums;
+
+namespace Tests
+{
+    /// <summary>
+    /// 006's engine (ConfigViewModel). On Linux its loop can't take a step: ProcessPaymentLoop first
+    /// writes TefStatusTransacao, whose setter goes through UiThreadInvoker (WPF's Dispatcher), so the
+    /// tests run the loop's step methods, one a pass, as its switch runs them for the stored status.
+    /// The card operation (PaymentFlow.ExecuteOperation) opens CaptureWindow and can't run here either.
+    /// </summary>
+    [Collection("Cliente")]
+    public class EngineTests
+    {
+        private readonly ConfigViewModel _engine;
+
+        public EngineTests()
+        {
+            Environment.SetEnvironmentVariable("GARTAFEN_API_URL", ApiStandIn.Start());
+            lock (ApiStandIn.Estado)
+            {
+                Aplicacao.TerminalFisicoId = ApiStandIn.Estado.NovoId();
+                Aplicacao.TerminalFisicoKey = "chave-engine-" + Aplicacao.TerminalFisicoId;
+                ApiStandIn.Estado.Chaves[Aplicacao.TerminalFisicoKey] = new JsonObject { ["id"] = Aplicacao.TerminalFisicoId };
+            }
+            // The engine as the main window makes it after an update (no start sequence), with its SDK.
+            _engine = new ConfigViewModel(true);
+            _engine.SetGartaFenAmbiente(Aplicacao.GartaFenAmbiente, a => { });
+        }
+
+        /// <summary>
+        /// An external payment as the API holds it (Pendente) and as the payments queue brings it.
+        /// </summary>
+        private static JsonObject PagamentoNaApi(int tipo)
+        {
+            lock (ApiStandIn.Estado)
+            {
+                int id = ApiStandIn.Estado.NovoId();
+                var pagamento = new JsonObject
+                {
+                    ["id"] = id, ["tipo"] = tipo, ["origem"] = 5, ["adquirente"] = "rede",
+                    ["pagamentoExternoStatus"] = new JsonObject { ["id"] = 5, ["nome"] = "Pendente" },
+                    ["pessoa"] = new JsonObject { ["id"] = ApiStandIn.Estado.NovoId(), ["cpfCnpj"] = "12345678901", ["pessoaJuridica"] = false, ["pessoaStatus"] = new JsonObject { ["id"] = 2 } },
+                    ["intencaoVenda"] = new JsonObject
+                    {
+                        ["id"] = ApiStandIn.Estado.NovoId(), ["valorFinal"] = 15.5, ["quantidadeParcelas"] = 1,
+                        ["formaPagamento"] = new JsonObject { ["id"] = 22 }, ["intencaoVendaStatus"] = new JsonObject { ["id"] = 10 }
+                    }
+                };
+                ApiStandIn.Estado.PagamentosExternos.Add(pagamento);
+                return (JsonObject)pagamento.DeepClone();
+            }
+        }
+
+        /// <summary>
+        /// Stores the payment the way ProcessTefMessageAsync stores a queue message's payment.
+        /// </summary>
+        private static void GuardaComoAFila(JsonObject mensagem)
+        {
+            var gartaFenPagamentoExterno = JsonConvert.DeserializeObject<GartaFenPagamentoExterno>(mensagem.ToJsonString(), new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore });
+            using (var session = NHibernateHelper.OpenSession())
+            {
+                var dao = new PagamentoExternoDAO(session);
+                PagamentoExterno pagamentoExterno = PagamentoExterno.Create(gartaFenPagamentoExterno);
+                var intencaoVendaDao = new IntencaoVendaDAO(session);
+                IntencaoVenda intencaoVenda = IntencaoVenda.Create(gartaFenPagamentoExterno.intencaoVenda);
+                intencaoVendaDao.Insert(intencaoVenda);
+                intencaoVenda.Add(pagamentoExterno);
+                dao.Insert(pagamentoExterno);
+            }
+        }
+
+        // The step ProcessPaymentLoop's switch runs for each local status.
+        private static readonly Dictionary<byte, string> Passos = new Dictionary<byte, string>
+        {
+            [0] = "MarkPaymentQueued", [5] = "SetPaymentInOperation", [10] = "MarkPaymentAwaitingTef", [15] = "RunTefTransaction",
+            [20] = "MarkTefTransactionDone", [25] = "ConfirmPaymentOnServer", [40] = "FinalizePayment", [45] = "EvaluateFinalization",
+            [50] = "ConfirmTefResult", [55] = "MarkPaymentFailed"
+        };
+
+        /// <summary>
+        /// One pass of the loop over the payment CheckPendingPayments picks (GetNaoFinalizado); returns
+        /// the status it was at, or null when there is none left.
+        /// </summary>
+        private byte? Passo(NHibernate.ISession session)
+        {
+            PagamentoExterno pagamentoExterno = new PagamentoExternoDAO(session).GetNaoFinalizado();
+            if (pagamentoExterno == null)
+            {
+                return null;
+            }
+            byte status = pagamentoExterno.PagamentoExternoStatusLocal;
+            typeof(ConfigViewModel).GetMethod(Passos[status], BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_engine, new object[] { pagamentoExterno, session });
+            return status;
+        }
+
+        private static JsonObject NaApi(int id)
+        {
+            lock (ApiStandIn.Estado)
+            {
+                return (JsonObject)ApiStandIn.Estado.PagamentosExternos.First(p => (int)p["id"] == id).DeepClone();
+            }
+        }
+
+        // A stored sale: set in operation on the API, the card operation, finalized on the API with the
+        // receipt, End. The card operation stops on Linux at the capture window, after RunTefTransaction
+        // saved its PROCESSAMENTO record: the next pass takes it as a terminal restarted during the
+        // operation does, and finalizes the payment with that record's receipt.
+        [Fact]
+        public void StoredSale_IsSetInOperationOnTheApiAndFinalizedWithItsReceipt()
+        {
+            JsonObject mensagem = PagamentoNaApi(5);
+            int id = (int)mensagem["id"];
+            GuardaComoAFila(mensagem);
+
+            using (var session = NHibernateHelper.OpenSession())
+            {
+                Assert.Equal((byte?)0, Passo(session));
+                Assert.Equal((byte?)5, Passo(session));
+                Assert.Equal(10, (int)NaApi(id)["pagamentoExternoStatus"]["id"]);
+                Assert.Equal((byte?)10, Passo(session));
+
+                var erro = Assert.Throws<TargetInvocationException>(() => Passo(session));
+                Assert.Contains("PresentationFramework", erro.InnerException.Message);
+
+                var vistos = new List<byte?>();
+                for (byte? status = Passo(session); status != null; status = Passo(session))
+                {
+                    vistos.Add(status);
+                }
+                Assert.Equal(new byte?[] { 15, 40, 45, 50, 55 }, vistos);
+            }
+
+            JsonObject naApi = NaApi(id);
+            Assert.Equal(15, (int)naApi["pagamentoExternoStatus"]["id"]);
+            using (var session = NHibernateHelper.OpenSession())
+            {
+                PagamentoExterno pagamentoExterno = new PagamentoExternoDAO(session).GetById(id);
+                Assert.Equal((byte)PagamentoExternoStatusLocal.End, pagamentoExterno.PagamentoExternoStatusLocal);
+                Transacao processamento = pagamentoExterno.Transacoes.Single(t => t.Tipo == (byte)TransacaoTipo.PROCESSAMENTO);
+                Assert.StartsWith("FLUXOCOMPLETO", processamento.Recebido);
+                Assert.Equal(processamento.Recebido, naApi["comprovanteAdquirente"].ToString());
+                Assert.Equal(200, pagamentoExterno.Transacoes.Single(t => t.Tipo == (byte)TransacaoTipo.FINALIZAR).Retorno);
+            }
+        }
+    }
+}
