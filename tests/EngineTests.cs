@@ -19,7 +19,8 @@ namespace Tests
     /// <summary>
     /// 006's engine (ConfigViewModel). On Linux its loop can't take a step: ProcessPaymentLoop first
     /// writes TefStatusTransacao, whose setter goes through UiThreadInvoker (WPF's Dispatcher), so the
-    /// tests run the loop's step methods, one a pass, as its switch runs them for the stored status.
+    /// tests run the loop's step methods, one a pass, as its switch runs them for the status of the
+    /// payment CheckPendingPayments picks (whose database check itself stops at the hidden-string id).
     /// The card operation (PaymentFlow.ExecuteOperation) opens CaptureWindow and can't run here either.
     /// </summary>
     [Collection("Cliente")]

@@ -135,7 +135,7 @@ public sealed class PaymentFlow
                         // Masks the directory before pginfo.ini, so "Path: C:\x\pginfo.ini"
                         // becomes "Path: *\pginfo.ini" in the text shown.
                         entrada.Value = Regex.Replace(entrada.Value, @":\s*(.*)\\pginfo.ini", @": *\\pginfo.ini");
-                        strbuilder.AppendLine($"{entrada.PwInfo} : {entrada.Value}");
+                        strbuilder.AppendLine($"<New Info {entrada.PwInfo} = {entrada.Value}");
                         break;
 
                     // The application code is persisted, not added to the returned text.
@@ -159,7 +159,7 @@ public sealed class PaymentFlow
                         break;
 
                     default:
-                        strbuilder.AppendLine($"{entrada.PwInfo} : {entrada.Value}");
+                        strbuilder.AppendLine($"<New Info {entrada.PwInfo} = {entrada.Value}");
                         break;
                 }
             }
