@@ -12,6 +12,8 @@ using Newtonsoft.Json;
 using SDKGartaFen.Entities;
 using Stubs.Api;
 using Xunit;
+using Zenriria.Lib.Services;
+using Zenriria.Lib.ValueObjects.Enums;
 using static BO.GartaFen.ValueObjects.Enums;
 
 namespace Tests
@@ -36,6 +38,16 @@ namespace Tests
                 Aplicacao.TerminalFisicoId = ApiStandIn.Estado.NovoId();
                 Aplicacao.TerminalFisicoKey = "chave-engine-" + Aplicacao.TerminalFisicoId;
                 ApiStandIn.Estado.Chaves[Aplicacao.TerminalFisicoKey] = new JsonObject { ["id"] = Aplicacao.TerminalFisicoId };
+            }
+            // The loop takes the first unfinished payment: one a test left on the way is ended first.
+            using (var session = NHibernateHelper.OpenSession())
+            {
+                var dao = new PagamentoExternoDAO(session);
+                for (PagamentoExterno pagamentoExterno = dao.GetNaoFinalizado(); pagamentoExterno != null; pagamentoExterno = dao.GetNaoFinalizado())
+                {
+                    pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.End;
+                    dao.Update(pagamentoExterno);
+                }
             }
             // The engine as the main window makes it after an update (no start sequence), with its SDK.
             _engine = new ConfigViewModel(true);
@@ -155,6 +167,73 @@ namespace Tests
                 Assert.StartsWith("FLUXOCOMPLETO", processamento.Recebido);
                 Assert.Equal(processamento.Recebido, naApi["comprovanteAdquirente"].ToString());
                 Assert.Equal(200, pagamentoExterno.Transacoes.Single(t => t.Tipo == (byte)TransacaoTipo.FINALIZAR).Retorno);
+            }
+        }
+
+        // The payment library (stand-in) refuses the sale: an earlier one still awaits confirmation. The
+        // card step stores what it got (PaymentFlow.ProcessResults' entries, RetExecTransac) and, at 25,
+        // the engine asks the API for the pending one by its NSU: known there, it is confirmed in the
+        // library and the payment goes back to the card step (15); unknown, the refusal is finalized on
+        // the API and the payment ends.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void SaleRefusedAsPending_IsRetriedOnlyWhenTheApiKnowsThePendingOne(bool pendenteNaApi)
+        {
+            Fluxos.FluxoInit(Path.Combine(Aplicacao.DiretorioData, "pgweblib"), false);
+            Fluxos.Clear();
+            Fluxos.ParamsAdd(PWINFO.TOTAMNT, "1000");
+            Fluxos.ParamsAdd(PWINFO.CARDTYPE, "2");
+            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
+            string locRefPendente = Fluxos.ResultsEnviadosToString(PWINFO.AUTLOCREF);
+
+            JsonObject mensagem = PagamentoNaApi(5);
+            int id = (int)mensagem["id"];
+            lock (ApiStandIn.Estado)
+            {
+                ApiStandIn.Estado.PagamentosExternos.First(p => (int)p["id"] == id)["pagamentoExternoStatus"] = new JsonObject { ["id"] = 10 };
+                ApiStandIn.Estado.PagamentosExternos.RemoveAll(p => p["trnNsu"]?.ToString() == locRefPendente);
+                if (pendenteNaApi)
+                {
+                    JsonObject pendente = PagamentoNaApi(5);
+                    ApiStandIn.Estado.PagamentosExternos.First(p => (int)p["id"] == (int)pendente["id"])["trnNsu"] = locRefPendente;
+                }
+            }
+            GuardaComoAFila(mensagem);
+
+            Assert.False(Fluxos.FluxoPrincipal(PWOPER.SALE));
+            string recibo = string.Concat(Fluxos.ResultsEnviados.Where(i => i.Ret == 0).Select(i => $"<New Info {i.PwInfo} = {i.Value}" + Environment.NewLine));
+            using (var session = NHibernateHelper.OpenSession())
+            {
+                var dao = new PagamentoExternoDAO(session);
+                PagamentoExterno pagamentoExterno = dao.GetById(id);
+                Transacao processamento = Transacao.CreateTEFTransaction();
+                pagamentoExterno.Add(processamento);
+                processamento.Recebido = (string)typeof(ConfigViewModel).GetMethod("BuildReceiptText", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_engine, new object[] { pagamentoExterno, recibo });
+                processamento.Retorno = Fluxos.RetExecTransac;
+                pagamentoExterno.PagamentoExternoStatusLocal = 20;
+                dao.Update(pagamentoExterno);
+
+                Assert.Equal((byte?)20, Passo(session));
+                Assert.Equal((byte?)25, Passo(session));
+                if (pendenteNaApi)
+                {
+                    Assert.Equal(15, pagamentoExterno.PagamentoExternoStatusLocal);
+                    Assert.DoesNotContain(pagamentoExterno.Transacoes, t => t.Tipo == (byte)TransacaoTipo.PROCESSAMENTO);
+                    Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
+                }
+                else
+                {
+                    var vistos = new List<byte?>();
+                    for (byte? status = Passo(session); status != null; status = Passo(session))
+                    {
+                        vistos.Add(status);
+                    }
+                    Assert.Equal(new byte?[] { 40, 45, 50, 55 }, vistos);
+                    Assert.Equal((byte)PagamentoExternoStatusLocal.End, pagamentoExterno.PagamentoExternoStatusLocal);
+                    Assert.Equal(-2599, pagamentoExterno.Transacoes.Single(t => t.Tipo == (byte)TransacaoTipo.PROCESSAMENTO).Retorno);
+                    Assert.Contains("RESULTMSG = TRANSACAO PENDENTE", NaApi(id)["comprovanteAdquirente"].ToString());
+                }
             }
         }
     }
