@@ -260,8 +260,8 @@ internal static class ApplicationUpdater
                 Aplicacao.PathAplicativoParaInstalar = String.Empty;
                 Aplicacao.IdAplicativoParaInstalar = 0;
                 Aplicacao.NomeAplicativoParaInstalar = String.Empty;
-                ConfigViewModel.PaymentDevice?.Dispose();
-                ConfigViewModel.Listener?.Dispose();
+                ConfigViewModel.startupTimer?.Dispose();
+                ConfigViewModel.pingTimer?.Dispose();
                 ApplyTheme(_response);
                 ApplyAcataSetting(_response);
                 ApplyPendenciaSetting(_response);

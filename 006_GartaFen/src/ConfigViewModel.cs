@@ -39,10 +39,6 @@ internal partial class ConfigViewModel : AppViewModel
     /// These are static, so every instance shares the same payment task and timers.
     /// </summary>
     public static Task paymentTask;
-    // Payment device and listener of the payment library; the update check releases them when it
-    // finds no new version.
-    public static IDisposable PaymentDevice;
-    public static IDisposable Listener;
     public static System.Timers.Timer startupTimer;
     public static System.Timers.Timer pingTimer;
 
