@@ -23,7 +23,9 @@ namespace Tests
     /// writes TefStatusTransacao, whose setter goes through UiThreadInvoker (WPF's Dispatcher), so the
     /// tests run the loop's step methods, one a pass, as its switch runs them for the status of the
     /// payment CheckPendingPayments picks (whose database check itself stops at the hidden-string id).
-    /// The card operation (PaymentFlow.ExecuteOperation) opens CaptureWindow and can't run here either.
+    /// The card operation (PaymentFlow.ExecuteOperation) opens CaptureWindow and can't run here either,
+    /// nor the IntPos poll (ProcessQuadaNexFile makes an ApplicationController, i.e. CaptureWindow, first;
+    /// tests/ClienteTests.cs runs the file exchange the way it does).
     /// </summary>
     [Collection("Cliente")]
     public class EngineTests
@@ -55,16 +57,16 @@ namespace Tests
         }
 
         /// <summary>
-        /// An external payment as the API holds it (Pendente) and as the payments queue brings it.
+        /// A sale as the API holds it (Pendente) and as the payments queue brings it.
         /// </summary>
-        private static JsonObject PagamentoNaApi(int tipo)
+        private static JsonObject PagamentoNaApi()
         {
             lock (ApiStandIn.Estado)
             {
                 int id = ApiStandIn.Estado.NovoId();
                 var pagamento = new JsonObject
                 {
-                    ["id"] = id, ["tipo"] = tipo, ["origem"] = 5, ["adquirente"] = "rede",
+                    ["id"] = id, ["tipo"] = 5, ["origem"] = 5, ["adquirente"] = "rede",
                     ["pagamentoExternoStatus"] = new JsonObject { ["id"] = 5, ["nome"] = "Pendente" },
                     ["pessoa"] = new JsonObject { ["id"] = ApiStandIn.Estado.NovoId(), ["cpfCnpj"] = "12345678901", ["pessoaJuridica"] = false, ["pessoaStatus"] = new JsonObject { ["id"] = 2 } },
                     ["intencaoVenda"] = new JsonObject
@@ -135,7 +137,7 @@ namespace Tests
         [Fact]
         public void StoredSale_IsSetInOperationOnTheApiAndFinalizedWithItsReceipt()
         {
-            JsonObject mensagem = PagamentoNaApi(5);
+            JsonObject mensagem = PagamentoNaApi();
             int id = (int)mensagem["id"];
             GuardaComoAFila(mensagem);
 
@@ -187,7 +189,7 @@ namespace Tests
             Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
             string locRefPendente = Fluxos.ResultsEnviadosToString(PWINFO.AUTLOCREF);
 
-            JsonObject mensagem = PagamentoNaApi(5);
+            JsonObject mensagem = PagamentoNaApi();
             int id = (int)mensagem["id"];
             lock (ApiStandIn.Estado)
             {
@@ -195,7 +197,7 @@ namespace Tests
                 ApiStandIn.Estado.PagamentosExternos.RemoveAll(p => p["trnNsu"]?.ToString() == locRefPendente);
                 if (pendenteNaApi)
                 {
-                    JsonObject pendente = PagamentoNaApi(5);
+                    JsonObject pendente = PagamentoNaApi();
                     ApiStandIn.Estado.PagamentosExternos.First(p => (int)p["id"] == (int)pendente["id"])["trnNsu"] = locRefPendente;
                 }
             }
