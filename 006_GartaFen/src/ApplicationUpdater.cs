@@ -83,10 +83,10 @@ internal static class ApplicationUpdater
 
     internal static void DownloadTheme()
     {
+        // The application's one HttpClient is shared (the update downloads use it too), so it is not disposed here.
         SyncTaskRunner.RunSync(async () =>
         {
-            using (HttpClient _httpClient = Aplicacao.ApplicationHttpClient)
-                await _httpClient.DownloadDataAsync(Aplicacao.Tema.Path, Path.Combine(Aplicacao.DiretorioTemas, Path.GetFileName(Aplicacao.Tema.Path)));
+            await Aplicacao.ApplicationHttpClient.DownloadDataAsync(Aplicacao.Tema.Path, Path.Combine(Aplicacao.DiretorioTemas, Path.GetFileName(Aplicacao.Tema.Path)));
         });
     }
 

@@ -125,6 +125,17 @@ namespace Stubs.Api
 
         private static bool Igual(JsonNode valor, string filtro) => filtro == null || valor?.ToString() == filtro;
 
+        // Names of external-payment statuses and origins (BO enums) the terminal sends in place of their ids.
+        private static readonly Dictionary<string, string> Codigos = new Dictionary<string, string>
+        {
+            ["Pendente"] = "5", ["EmOperacao"] = "10", ["Finalizado"] = "15",
+            ["NaoDefinida"] = "1", ["TEF"] = "5", ["TEFWeb"] = "10", ["Gateway"] = "15", ["POSPg"] = "20"
+        };
+
+        /// <summary>A filter that lists several values ("Pendente, EmOperacao"), by name or id.</summary>
+        private static bool Entre(JsonNode valor, string filtro) => filtro == null
+            || filtro.Split(',', StringSplitOptions.TrimEntries).Any(f => Igual(valor, Codigos.GetValueOrDefault(f, f)));
+
         /// <summary>
         /// Runs a call made with a key: 401 for a key the stand-in never gave, else the call under the lock.
         /// </summary>
@@ -295,8 +306,8 @@ namespace Stubs.Api
             {
                 var pagamentosExternos = Estado.PagamentosExternos.Where(p => Igual(p["terminal"]?["id"], corpo["terminalId"]?.ToString())
                     && Igual(p["terminal"]?["terminalFisico"]?["id"], corpo["terminalFisicoId"]?.ToString()) && Igual(p["intencaoVenda"]?["id"], corpo["intencaoVendaId"]?.ToString())
-                    && Igual(p["tipo"], corpo["tipo"]?.ToString()) && Igual(p["origem"], corpo["origem"]?.ToString())
-                    && Igual(p["pagamentoExternoStatus"]?["id"], corpo["status"]?.ToString()) && Igual(p["trnNsu"], corpo["trnNsu"]?.ToString())).ToList();
+                    && Igual(p["tipo"], corpo["tipo"]?.ToString()) && Entre(p["origem"], corpo["origem"]?.ToString())
+                    && Entre(p["pagamentoExternoStatus"]?["id"], corpo["status"]?.ToString()) && Igual(p["trnNsu"], corpo["trnNsu"]?.ToString())).ToList();
                 return Ok(new { data = "ok", pagamentosExternos });
             }));
             app.MapPost("/pagamentoExterno/finalizar", (HttpRequest request) => ComChave(request, (_, corpo) =>

@@ -36,6 +36,7 @@ namespace GartaFen.Views
             transacaoViewModel.OnRequestClose += (sender, e) => this.Close();
             // Clearing Owner while closing detaches this child window from the main view.
             this.Closing += (x, y) => this.Owner = null;
+            this.Closing += this.CloseWindowEstatistica;
 
             // The DataContext and close wiring are set before InitializeComponent so bindings find
             // the view model at load.
