@@ -173,7 +173,7 @@ namespace Stubs.Api
                 var pessoa = new JsonObject { ["id"] = Estado.NovoId(), ["cpfCnpj"] = cpfCnpj, ["pessoaJuridica"] = cpfCnpj?.Length > 11, ["pessoaStatus"] = new JsonObject { ["id"] = 2, ["nome"] = "Ativo Vendedor" } };
                 terminalFisico = new JsonObject
                 {
-                    ["id"] = id, ["tipo"] = tipo, ["instalacaoId"] = instalacaoId, ["nome"] = "Terminal " + id, ["pontoCaptura"] = corpo["pdc"]?.ToString(),
+                    ["id"] = id, ["tipo"] = tipo, ["instalacaoId"] = instalacaoId, ["nome"] = "Terminal " + id, ["pontoCaptura"] = corpo["pdc"]?.ToString(), ["ambientePGW"] = "TESTE",
                     ["usaPinPad"] = false, ["HabilitaAcataDesfazimento"] = false, ["HabilitaTecladoVirtual"] = false, ["status"] = 10, ["pessoa"] = pessoa,
                     ["ControleUsuarios"] = new JsonObject { ["id"] = Estado.NovoId(), ["habControleUsuarios"] = false }
                 };

@@ -1172,7 +1172,8 @@ namespace BO.GartaFen.Services
 
         public static string CriaChave()
         {
-            string publicKey = @"<RSAKeyValue>
+            // GARTAFEN_RSA_PUBLIC_KEY gives the API's public key (XML) in place of the one below.
+            string publicKey = Environment.GetEnvironmentVariable("GARTAFEN_RSA_PUBLIC_KEY") ?? @"<RSAKeyValue>
 <Modulus>vcmtkJuuBZ1vIN6ONvkWr1kNnPlw0USS8ZGFFuWnQSyIcUTvm1gUyR3SI8iBH4WriDqdnRoIBHXjy0PQgZafy8KO2fPlem6w2npLjezpi+mSF1x9twXNDYyVniFUibTzhdzmhP8Qk3E1tYeIML/toGQRR037bpy69zTlUjT+bLuDPtOf1GUeX0WWzZ/aBj0bfuMQ.U3XYFpvdm6wkShp+eg3j/XE+JlzhQWQxG9Nnpg8ArGUFZUnm4FR4dVB3AwAQGL0DRq1DUQ4lhCI5yquW9tAByz0l8E0J0JSCuGbA3cTvQxgFwilEdqW9NYvuo6M9TictTv+e/s9Yq9ReLqgxTUCsVqKD6D18KuZQKBBp3gtqToE=</Modulus>
 
 <Exponent>AQAB</Exponent>
