@@ -117,6 +117,23 @@ namespace Tests
             Assert.Equal(1, (int)NaApi(nome)["perfil"]);
         }
 
+        // The check box switches user control on the API, and the terminal takes the API's answer (on
+        // Linux the signed-in Windows user, added when control is switched on over an empty table, can't
+        // be read).
+        [Fact]
+        public async Task UserControl_IsSwitchedOnTheApi()
+        {
+            var usuarios = new UsersViewModel();
+            foreach (int vez in new[] { 1, 2 })
+            {
+                Assert.Null(await Executa(usuarios.HabilitaCmd));
+                bool naApi;
+                lock (ApiStandIn.Estado) naApi = (bool)ApiStandIn.Estado.TerminaisFisicos.Single(t => (int)t["id"] == Aplicacao.TerminalFisicoId)["ControleUsuarios"]["habControleUsuarios"];
+                Assert.Equal(naApi, Aplicacao.ControleUsuario.HabControleUsuarios);
+                Assert.Equal(vez == 1, naApi);
+            }
+        }
+
         // With user control off every button stays open. With it on, the signed-in Windows user is read
         // from WMI (explorer.exe's owner), which Linux lacks: the failed lookup refuses, as the code
         // refuses any failure while control is on.
