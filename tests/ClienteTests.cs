@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using BO.GartaFen.Entities;
 using DAO.GartaFen;
 using DAO.Helpers;
@@ -16,7 +18,7 @@ namespace Tests
     /// <summary>
     /// 009's exchange paths are Windows constants (C:\QUADANEX\Req\IntPos.001 …), which on Linux are
     /// names in the working folder: these tests run alone, in a temporary folder that also holds
-    /// their database. GerPadr's stand-in is loaded from bin/GerPadr without GP_Init, behind its
+    /// their database. GerPadr's stand-in is loaded from bin/GerPadr by the fixture, behind GP_Init's
     /// signature check (an unsigned library can't pass it); PGWebLib's stand-in starts anew per test.
     /// </summary>
     public class ClienteFixture : BancoFixture, IDisposable
@@ -26,6 +28,9 @@ namespace Tests
         public ClienteFixture()
         {
             Directory.SetCurrentDirectory(Pasta);
+            // Behind GP_Init's signature check: the stand-in as the library handle GP_Init leaves.
+            typeof(GerPadr).GetField("gerPadr_Loded", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "GerPadr", "libGerPadr.so")));
         }
 
         public void Dispose()

@@ -151,12 +151,10 @@ namespace GALMEZA.Cliente.Arquivos
         }
 
 
-        // LoadLibrary/GetProcAddress through NativeLibrary, which loads on Linux too. Before GP_Init
-        // the first call loads GerPadr.2.cs's Linux file ./GerPadr/libGerPadr.so, searched as a DllImport is.
+        // LoadLibrary/GetProcAddress through NativeLibrary, which loads on Linux too.
         static IntPtr LoadLibrary(string libname) => NativeLibrary.Load(libname);
 
-        static IntPtr GetProcAddress(IntPtr hModule, string lpProcName) => NativeLibrary.GetExport(hModule != IntPtr.Zero ? hModule
-            : (gerPadr_Loded = NativeLibrary.Load("./GerPadr/libGerPadr.so", typeof(GerPadr).Assembly, null)), lpProcName);
+        static IntPtr GetProcAddress(IntPtr hModule, string lpProcName) => NativeLibrary.GetExport(hModule, lpProcName);
 
         public static void GP_Init()
         {
