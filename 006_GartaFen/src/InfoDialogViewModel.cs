@@ -3,7 +3,7 @@ using ReactiveUI;
 using static BO.GartaFen.ValueObjects.Enums;
 
 /// <summary>
-/// View model of the info dialog (InfoDialogView): title, text, button texts and image; OK gives
+/// View model of the info dialog (InfoDialogView): title, text and button texts; OK gives
 /// true, the second button false, and either asks the window to close.
 /// </summary>
 internal sealed class InfoDialogViewModel : AppViewModel
@@ -12,10 +12,8 @@ internal sealed class InfoDialogViewModel : AppViewModel
     {
         Title = title;
         Body = body;
-        ChoiceModal = choiceModal;
         ButtonOkText = buttonOkText;
         ButtonCancelText = buttonCancelText;
-        Image = infoDialogImage;
 
         OkCmd = ReactiveCommand.Create(() => Responde(true));
         CancelarCmd = ReactiveCommand.Create(() => Responde(false));
@@ -25,13 +23,9 @@ internal sealed class InfoDialogViewModel : AppViewModel
 
     public string Body { get; }
 
-    public bool ChoiceModal { get; }
-
     public string ButtonOkText { get; }
 
     public string ButtonCancelText { get; }
-
-    public InfoDialogImage Image { get; }
 
     public bool? BoolResultDialog { get; private set; }
 
@@ -47,7 +41,7 @@ internal sealed class InfoDialogViewModel : AppViewModel
 }
 
 /// <summary>
-/// View model of the text window (InfoTextView): title, subtitle, text and image; OK asks the
+/// View model of the text window (InfoTextView): title, subtitle and text; OK asks the
 /// window to close.
 /// </summary>
 internal sealed class InfoDialog : AppViewModel
@@ -57,7 +51,6 @@ internal sealed class InfoDialog : AppViewModel
         Titulo = titulo;
         Subtitulo = subtitulo;
         Body = body;
-        Image = infoDialogImage;
 
         OkCmd = ReactiveCommand.Create(RaiseRequestClose);
     }
@@ -67,8 +60,6 @@ internal sealed class InfoDialog : AppViewModel
     public string Subtitulo { get; }
 
     public string Body { get; }
-
-    public InfoDialogImage Image { get; }
 
     public ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> OkCmd { get; }
 }
