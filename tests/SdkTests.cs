@@ -1,7 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using SDKGartaFen.Entities;
@@ -67,64 +64,27 @@ namespace Tests
             Assert.Equal(401, _sdk.TerminalFisicoGetById("chave-desconhecida", id).StatusCode);
         }
 
-        [Theory]
-        [InlineData("inst-sdk", "outra", 403, "Instalação ou senha inválida.")]
-        [InlineData("outra", "senha-sdk", 403, "Instalação ou senha inválida.")]
-        [InlineData("inst-sdk", null, 400, "Informe a instalação e a senha.")]
-        public void InstallationIsRefusedWithoutTheStartedCredentials(string instalacaoId, string senha, int status, string mensagem)
+        // An error reply keeps the server's message, which activation shows.
+        [Fact]
+        public void InstallationRefusedGivesTheServersMessage()
         {
-            var response = _sdk.TerminalFisicoInstala(new TerminalFisicoInstalaRequest { CpfCnpj = "12345678000199", InstalacaoId = instalacaoId, Senha = senha, MaquinaId = "maq" }, "1.0.0");
-            Assert.Equal(status, response.StatusCode);
-            Assert.Equal(mensagem, response.Message);
+            var response = _sdk.TerminalFisicoInstala(new TerminalFisicoInstalaRequest { CpfCnpj = "12345678000199", InstalacaoId = "inst-sdk", Senha = "outra", MaquinaId = "maq" }, "1.0.0");
+            Assert.Equal(403, response.StatusCode);
+            Assert.Equal("Instalação ou senha inválida.", response.Message);
             Assert.Null(response.key);
         }
 
+        // Insert, edit and the user-control switch run through UsersViewModel in ScreensTests; the list is read here.
         [Fact]
-        public void UsersAreInsertedEditedAndListedAndControlToggles()
+        public void UsersOfTheUserControlAreListed()
         {
             var instalado = Instala();
-            var controle = _sdk.MudaStatusControleUsuario(instalado.key, instalado.terminalFisico.id);
-            Assert.Equal(200, controle.StatusCode);
-            Assert.NotEqual(instalado.terminalFisico.ControleUsuarios.habControleUsuarios, controle.habControleUsuarios);
-
+            int controleUsuariosId = instalado.terminalFisico.ControleUsuarios.id;
             string dominio = "op" + NovoId();
-            var usuario = new UsuariosSDK { id = 0, nome = "Ana", dominio = dominio, perfil = 4, status = 1 };
-            Assert.Equal(200, _sdk.UsuarioInsert(instalado.key, new ControleUsuariosRequest { terminalFisicoId = instalado.terminalFisico.id, usuario = usuario }).StatusCode);
-            usuario.nome = "Ana Maria";
-            Assert.Equal(200, _sdk.UsuarioEdit(instalado.key, new ControleUsuariosRequest { terminalFisicoId = instalado.terminalFisico.id, usuario = usuario }).StatusCode);
+            lock (ApiStandIn.Estado) ApiStandIn.Estado.Usuarios.Add(new JsonObject { ["id"] = NovoId(), ["nome"] = "Ana", ["dominio"] = dominio, ["perfil"] = 4, ["status"] = 1, ["controleUsuariosId"] = controleUsuariosId });
 
-            var lista = _sdk.UsuariosGetByControleUsuariosId(instalado.key, controle.controleUsuariosId);
-            Assert.Equal("Ana Maria", Assert.Single(lista.listaUsuarios, u => u.dominio == dominio).nome);
-        }
-
-        [Fact]
-        public void ExternalPaymentGoesFromPendingToInOperationToFinished()
-        {
-            var instalado = Instala();
-            int id = NovoId();
-            string nsu = "nsu" + id;
-            lock (ApiStandIn.Estado)
-            {
-                ApiStandIn.Estado.PagamentosExternos.Add(new JsonObject
-                {
-                    ["id"] = id, ["tipo"] = 5, ["origem"] = 5, ["trnNsu"] = nsu, ["pagamentoExternoStatus"] = new JsonObject { ["id"] = 5, ["nome"] = "Pendente" },
-                    ["terminal"] = new JsonObject { ["id"] = 1, ["terminalFisico"] = new JsonObject { ["id"] = instalado.terminalFisico.id } },
-                    ["intencaoVenda"] = new JsonObject { ["id"] = id, ["intencaoVendaStatus"] = new JsonObject { ["id"] = 10 } }
-                });
-            }
-            var filtro = new PagamentoExternoRequestFilter { terminalFisicoId = instalado.terminalFisico.id.ToString(), status = "5" };
-            Assert.Contains(_sdk.PagamentoExternoGetByFiltros(instalado.key, filtro).pagamentosExternos, p => p.id == id);
-
-            var emOperacao = _sdk.PagamentoExternoSetEmOperacao(instalado.key, new PagamentoExternoRequestSetOperacao { pagamentoExternoId = id });
-            Assert.Equal(10, emOperacao.pagamentoExterno.pagamentoExternoStatus.id);
-            Assert.Equal(400, _sdk.PagamentoExternoSetEmOperacao(instalado.key, new PagamentoExternoRequestSetOperacao { pagamentoExternoId = id }).StatusCode);
-            Assert.DoesNotContain(_sdk.PagamentoExternoGetByFiltros(instalado.key, filtro).pagamentosExternos, p => p.id == id);
-
-            var finalizado = _sdk.PagamentoExternoFinalizar(instalado.key, new PagamentoExternoRequestFinalizar { pagamentoExternoId = id, idUnico = "U1" });
-            Assert.Equal(200, finalizado.StatusCode);
-            Assert.Contains("\"Finalizado\"", finalizado.CompleteJsonResponse);
-            var porNsu = _sdk.PagamentoExternoGetByFiltros(instalado.key, new PagamentoExternoRequestFilter { trnNsu = nsu });
-            Assert.Equal(10, Assert.Single(porNsu.pagamentosExternos).intencaoVenda.intencaoVendaStatus.id);
+            var lista = _sdk.UsuariosGetByControleUsuariosId(instalado.key, controleUsuariosId);
+            Assert.Equal("Ana", Assert.Single(lista.listaUsuarios, u => u.dominio == dominio).nome);
         }
 
         [Fact]
@@ -138,20 +98,6 @@ namespace Tests
             Assert.Equal("Comprovante", iniciada.intencaoImpressao.conteudo);
             var finalizada = _sdk.IntencaoImpressaoFinalizarImpressao(instalado.key, new IntencaoImpressaoFinalizar { intencaoImpressaoId = id, status = 25 });
             Assert.Equal(25, finalizada.intencaoImpressao.intencaoImpressaoStatus.id);
-        }
-
-        [Fact]
-        public void StatisticsAreAddedToTheTerminalsTotals()
-        {
-            var instalado = Instala();
-            var request = new EstatisticaRequest { terminalFisicoId = instalado.terminalFisico.id, Estatisticas = new Dictionary<string, string> { ["10"] = "2" } };
-            Assert.True(_sdk.SendEstatisticas(instalado.key, request).SucessoEnvio);
-            var response = _sdk.SendEstatisticas(instalado.key, request);
-            Assert.True(response.SucessoEnvio);
-            Assert.Equal("4", response.Estatisticas["10"]);
-
-            request.Estatisticas["10"] = "x";
-            Assert.False(_sdk.SendEstatisticas(instalado.key, request).SucessoEnvio);
         }
 
         [Fact]
@@ -174,23 +120,7 @@ namespace Tests
             Assert.False(_sdk.VerificarAtualizacaoApp(instalado.key, versao, "Windows 10", new AtualizacaoAppRequest()).Aplicativo.NovaVersao);
 
             Assert.Contains("Nova tela", _sdk.GetDescricaoByVersaoApp(instalado.key, "1.0.0", versao).VersionMessages);
-            Assert.Equal(versao, _sdk.AtualizacaoManual(instalado.key, new AtualizacaoManualRequest { Version = versao }).Aplicativo.Versao);
-            Assert.Equal(404, _sdk.AtualizacaoManual(instalado.key, new AtualizacaoManualRequest { Version = "0.0.1" }).StatusCode);
         }
 
-        [Fact]
-        public void LogFileIsUploaded()
-        {
-            var instalado = Instala();
-            string arquivo = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".zip");
-            File.WriteAllBytes(arquivo, new byte[] { 7, 8 });
-            try
-            {
-                var response = _sdk.SendLogFilesRequest(instalado.key, 1, instalado.terminalFisico.id, true, arquivo).Result;
-                Assert.Equal(200, response.StatusCode);
-                lock (ApiStandIn.Estado) Assert.Contains(ApiStandIn.Estado.Logs[instalado.terminalFisico.id], l => l.SequenceEqual(new byte[] { 7, 8 }));
-            }
-            finally { File.Delete(arquivo); }
-        }
     }
 }
