@@ -55,23 +55,13 @@ namespace Tests
             Assert.Empty(Fluxos.ResultsEnviadosComSucesso);
         }
 
+        // Unconfirmed, a sale pends and the next is refused (EngineTests: the engine confirms from the refusal).
         [Fact]
-        public void Confirmation_AfterASale_IsTakenAndFreesTheNextSale()
+        public void Confirmation_AfterASale_FreesTheNextSale()
         {
             Fluxos.ParamsAdd(PWINFO.TOTAMNT, "990");
             Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
-            string reqNum = Fluxos.ResultsEnviadosToString(PWINFO.REQNUM);
 
-            // Unconfirmed, it pends: the next sale is refused with its references (ConfigViewModel confirms
-            // from those).
-            Assert.False(Fluxos.FluxoPrincipal(PWOPER.SALE));
-            Assert.Equal(-2599, Fluxos.Ret);
-            Assert.Equal(reqNum, Fluxos.ResultsEnviadosToString(PWINFO.PNDREQNUM));
-            Assert.Equal(0, PGWebLib.PW_iConfirmation((uint)PWCNF.AUTOCONF, reqNum,
-                Fluxos.ResultsEnviadosToString(PWINFO.PNDAUTLOCREF), Fluxos.ResultsEnviadosToString(PWINFO.PNDAUTEXTREF),
-                Fluxos.ResultsEnviadosToString(PWINFO.PNDVIRTMERCH), Fluxos.ResultsEnviadosToString(PWINFO.PNDAUTHSYST)));
-
-            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
             Fluxos.FluxoConfirmacao();
             Assert.Equal(0, Fluxos.Ret);
             Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
