@@ -61,7 +61,7 @@ namespace Tests
             File.Copy(typeof(Util).Assembly.Location, arquivo);
             try
             {
-                Assert.ThrowsAny<Exception>(() => AuthenticodeSignature.VerifyFile(arquivo));
+                Assert.Throws<Zenriria.Lib.Exceptions.SignatureExceptions>(() => Zenriria.Lib.Helpers.AuthenticodeSignature.VerifyFile(arquivo));
                 Assert.False(File.Exists(arquivo));
             }
             finally
