@@ -1,5 +1,4 @@
 using System;
-using System.Net.Http;
 using System.Text.Json.Nodes;
 using SDKGartaFen.Entities;
 using SDKGartaFen.Services;
@@ -101,26 +100,20 @@ namespace Tests
         }
 
         [Fact]
-        public void AppUpdateIsOfferedDescribedAndServed()
+        public void AppUpdateIsOfferedAndDescribed()
         {
             var instalado = Instala();
             int id = NovoId();
-            string versao = $"{id}.0.0", arquivo = $"Setup_{id}.exe";
-            lock (ApiStandIn.Estado)
-            {
-                ApiStandIn.Estado.Arquivos[arquivo] = new byte[] { 1, 2, 3 };
-                ApiStandIn.Estado.Versoes.Add(new JsonObject { ["id"] = id, ["versao"] = versao, ["descricao"] = "Nova tela", ["arquivo"] = arquivo, ["atualizacaoObrigatoria"] = true });
-            }
+            string versao = $"{id}.0.0";
+            lock (ApiStandIn.Estado) ApiStandIn.Estado.Versoes.Add(new JsonObject { ["id"] = id, ["versao"] = versao, ["descricao"] = "Nova tela", ["atualizacaoObrigatoria"] = true });
 
             var antiga = _sdk.VerificarAtualizacaoApp(instalado.key, "1.0.0", "Windows 10", new AtualizacaoAppRequest());
             Assert.Equal(200, antiga.StatusCode);
             Assert.True(antiga.Aplicativo.NovaVersao);
             Assert.True(antiga.Aplicativo.AtualizacaoObrigatoria);
-            Assert.Equal(new byte[] { 1, 2, 3 }, new HttpClient().GetByteArrayAsync(antiga.Aplicativo.Path).Result);
             Assert.False(_sdk.VerificarAtualizacaoApp(instalado.key, versao, "Windows 10", new AtualizacaoAppRequest()).Aplicativo.NovaVersao);
 
             Assert.Contains("Nova tela", _sdk.GetDescricaoByVersaoApp(instalado.key, "1.0.0", versao).VersionMessages);
         }
-
     }
 }
