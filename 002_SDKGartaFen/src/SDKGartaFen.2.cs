@@ -185,6 +185,14 @@ namespace SDKGartaFen
         }
 
         /// <summary>
+        /// Obtém o aplicativo de uma versão para atualização manual
+        /// </summary>
+        public AtualizacaoManualResponse AtualizacaoManual(string key, AtualizacaoManualRequest request)
+        {
+            return SendWebRequest<AtualizacaoManualResponse>("POST", "aplicativo/atualizacaoManual", "?key=" + Param(key), JsonConvert.SerializeObject(request));
+        }
+
+        /// <summary>
         /// Lista os usuários de um controle de usuários
         /// </summary>
         public UsuariosResponse UsuariosGetByControleUsuariosId(string key, int controleUsuariosId)

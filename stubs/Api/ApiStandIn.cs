@@ -55,6 +55,8 @@ namespace Stubs.Api
         public JsonObject PGWebLib;
         /// <summary>Files served at /arquivos/{nome}.</summary>
         public Dictionary<string, byte[]> Arquivos = new Dictionary<string, byte[]>();
+        /// <summary>Log files uploaded to api/file{terminalFisicoId}.</summary>
+        public Dictionary<int, List<byte[]>> Logs = new Dictionary<int, List<byte[]>>();
         public int UltimoId;
 
         public int NovoId() => ++UltimoId;
@@ -348,6 +350,11 @@ namespace Stubs.Api
                 var descricoes = Estado.Versoes.Where(v => Versao(v["versao"]) > anterior && Versao(v["versao"]) <= atualizada).OrderBy(v => Versao(v["versao"])).Select(v => $"{v["versao"]}: {v["descricao"]}");
                 return Ok(new { data = "ok", versionMessages = string.Join(Environment.NewLine, descricoes) });
             }));
+            app.MapPost("/aplicativo/atualizacaoManual", (HttpRequest request) => ComChave(request, (_, corpo) =>
+            {
+                JsonObject versao = Estado.Versoes.FirstOrDefault(v => v["versao"]?.ToString() == corpo["version"]?.ToString());
+                return versao == null ? Erro(404, $"Versão {corpo["version"]} não publicada.") : Ok(new { data = "ok", aplicativo = Aplicativo(request, versao, true) });
+            }));
 
             // Users of the terminal's user control.
             app.MapGet("/usuarios/{controleUsuariosId:int}", (HttpRequest request, int controleUsuariosId) => ComChave(request, (_, corpo) =>
@@ -394,6 +401,21 @@ namespace Stubs.Api
                 foreach (var (tag, quantidade) in recebidas) totais[tag] = totais.GetValueOrDefault(tag) + quantidade;
                 return Ok(new { Data = "ok", SucessoEnvio = true, Estatisticas = totais.ToDictionary(t => t.Key, t => t.Value.ToString()) });
             }));
+
+            // Log files (multipart, one part "filename"), sent with no key.
+            app.MapPost("/api/file{terminalFisicoId:int}", async (HttpRequest request, int terminalFisicoId) =>
+            {
+                IFormFile arquivo = request.HasFormContentType ? (await request.ReadFormAsync()).Files["filename"] : null;
+                if (arquivo == null) return Erro(400, "Envie o arquivo no campo filename.");
+                var conteudo = new MemoryStream();
+                await arquivo.CopyToAsync(conteudo);
+                lock (Estado)
+                {
+                    if (!Estado.Logs.TryGetValue(terminalFisicoId, out var logs)) Estado.Logs[terminalFisicoId] = logs = new List<byte[]>();
+                    logs.Add(conteudo.ToArray());
+                    return Ok(new { data = "ok", logRequest = new { id = Estado.NovoId(), terminalFisicoId, envioComSucesso = true } });
+                }
+            });
         }
     }
 }
