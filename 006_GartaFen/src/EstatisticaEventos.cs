@@ -6,8 +6,8 @@ using static Estatistica.Valores.TagsEstatistica;
 internal static class TipoEvento
 {
     public const int AbriuTelaPrincipal = (int)Tags.ESTAT_VIEWPRINCIPAL;
-    public const int AbriuTelaTexto = (int)Tags.ESTAT_VIEWINFOTEXT;
-    public const int FechouTelaTexto = (int)Tags.ESTAT_TIMERVWINFOTEXT;
+    public const int AbriuTelaTexto = (int)Tags.ESTAT_VIEWTEXTINPUT;
+    public const int FechouTelaTexto = (int)Tags.ESTAT_TIMERVWTEXTINPUT;
     public const int AbriuTelaTransacoes = (int)Tags.ESTAT_VIEWTRANSACOES;
     public const int FechouTelaTransacoes = (int)Tags.ESTAT_TIMERVWTRANSACOES;
     public const int PortalTransparenciaAcessou = (int)Tags.ESTAT_BTNACESSAPORTAL;
