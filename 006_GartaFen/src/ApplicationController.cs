@@ -14,7 +14,7 @@ internal sealed class ApplicationController
 {
     public ApplicationController()
     {
-        // Initialize must run before RegisterCallbacks, and both run once per controller because
+        // SetTimeout must run before RegisterCallbacks, and both run once per controller because
         // the instance is shared.
         CaptureWindow.GetInstance().SetTimeout(null);
         CaptureWindow.GetInstance().RegisterCallbacks();

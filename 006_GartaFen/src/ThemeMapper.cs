@@ -30,8 +30,8 @@ public static class ThemeMapper
 		}
 		public static void ApplyRedirectUrl()
 		    {
-			      // Whitelabel on with an empty URL gives Default, with a URL gives CustomURL; no
-			      // theme or flag off gives the default page.
+			      // Whitelabel on with an empty URL gives QuadaNex, with a URL gives WhitelabelUrl; no
+			      // theme or flag off gives QuadaNex (the default page).
 			      if ((Aplicacao.Tema != null) && Aplicacao.Tema.ShouldUseWhitelabelUrl)
 			    			    		Aplicacao.RedirectUrl = string.IsNullOrEmpty(Aplicacao.Tema.WhitelabelUrl) ? RedirectButtonUrl.QuadaNex : RedirectButtonUrl.WhitelabelUrl;
 			      else
