@@ -177,6 +177,7 @@ int PW_iConfirmation(unsigned int status, const char *reqNum, const char *locRef
     if ((status & 0xFF) != 0x21 && (status & 0xFF) != 0x31) return INVCALL;
     if (!pendente[0][0] || !reqNum || strcmp(reqNum, pendente[0]) != 0) return TRNNOTFOUND;
     pendente[0][0] = 0;
+    poe(CONFIRMATION_STATUS, "0");                         /* the pending sale's results: settled */
     return OK;
 }
 
