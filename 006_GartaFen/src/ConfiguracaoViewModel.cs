@@ -1027,12 +1027,13 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
 
     /// <summary>
     /// Returns true only when the entered text equals the LOGO_Senha app setting. A cancelled
-    /// dialog is compared like any other answer.
+    /// dialog gives false.
     /// </summary>
     private bool? InteracaoComView_Confirm()
     {
         var dialoconfig = new GartaFen.Views.DialogView(oMain.Properties.Resources.InformeSenha, string.Empty, mandatory: false, isPassword: true, oMain.Properties.Resources.ConfirmandoSenha);
-        dialoconfig.ShowDialog();
+        if (dialoconfig.ShowDialog() != true)
+            return false;
         return dialoconfig.Answer != ConfigurationManager.AppSettings["LOGO_Senha"] ? new bool?(false) : new bool?(true);
     }
 
