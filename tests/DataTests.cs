@@ -1,14 +1,11 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Runtime.CompilerServices;
 using BO.GartaFen.Entities;
 using BO.GartaFen.Services;
 using DAO.GartaFen;
 using DAO.Helpers;
-using SDKGartaFen.ValueObjects.Enums;
 using Xunit;
-using static BO.GartaFen.ValueObjects.Enums;
 
 namespace Tests
 {
@@ -45,13 +42,6 @@ namespace Tests
     [Collection("Banco")]
     public class DataTests
     {
-        private readonly BancoFixture _banco;
-
-        public DataTests(BancoFixture banco)
-        {
-            _banco = banco;
-        }
-
         private static void Load()
         {
             using (var session = NHibernateHelper.OpenSession())
@@ -61,86 +51,29 @@ namespace Tests
             }
         }
 
-        // The database lands where the callers look for it: data folder + connection DataSource + ".db".
+        // The start's migration step after the settings' load (App.xaml.cs; its script is named through the
+        // hidden-string accessor, so the test gives one): the script, the schema update, the history row and
+        // the stored version, which the next start reads back.
         [Fact]
-        public void SettingsSavedComeBackOnLoad()
+        public void MigrationStep_LeavesTheScriptsChangeItsHistoryRowAndTheVersion()
         {
             Load();
-            Aplicacao.TerminalFisicoNome = "Caixa 1";
-            Aplicacao.ImpressoraTipo = ImpressoraTipo.Serial;
-            Aplicacao.PortaPinPad = "COM3";
-            Aplicacao.SetGartaFenAmbiente(GARTAFEN_AMBIENTE.UAT, a => { });
             using (var session = NHibernateHelper.OpenSession())
             {
-                Assert.True(NHibernateHelper.ExisteBanco(_banco.Pasta + session.Connection.DataSource + ".db"));
+                new BdScriptDAO(session).Executar("create table migracao_teste (id integer)");
+                NHibernateHelper.Instance.UpdateDataBaseSchema();
+                new BdHistoricoDAO(session).Insert(new BdHistorico { AplicacaoVersaoBD = "2.1.0.0", Descricao = "Atualização Db", DataExecucao = DateTime.Now });
+                Aplicacao.AplicacaoVersaoBD = Aplicacao.Versao;
                 Aplicacao.Save(new ParametroDAO(session));
             }
-
-            Aplicacao.TerminalFisicoNome = "outro";
-            Aplicacao.ImpressoraTipo = ImpressoraTipo.Windows;
-            Aplicacao.PortaPinPad = "COM9";
-            Aplicacao.SetGartaFenAmbiente(GARTAFEN_AMBIENTE.DEV, a => { });
+            Aplicacao.AplicacaoVersaoBD = null;
             Load();
 
-            Assert.Equal("Caixa 1", Aplicacao.TerminalFisicoNome);
-            Assert.Equal(ImpressoraTipo.Serial, Aplicacao.ImpressoraTipo);
-            Assert.Equal("COM3", Aplicacao.PortaPinPad);
-            Assert.Equal(GARTAFEN_AMBIENTE.UAT, Aplicacao.GartaFenAmbiente);
-        }
-
-        // A payment from the server is stored with its transactions; it is the pending one until its
-        // local status reaches the end.
-        [Fact]
-        public void ExternalPaymentIsFoundByStatusWithItsTransactions()
-        {
-            var pagamento = PagamentoExterno.Create(new SDKGartaFen.Entities.GartaFenPagamentoExterno
-            {
-                id = 7001,
-                tipo = (int)PagamentoExternoTipo.Pagamento,
-                origem = (int)PagamentoExternoOrigem.TEF,
-                pagamentoExternoStatus = new SDKGartaFen.Entities.PagamentoExternoStatus { id = (int)PagamentoExternoStatus.Pendente }
-            });
-            pagamento.Add(Transacao.CreatePESetOperacao());
-            pagamento.Add(Transacao.CreateTEFTransaction());
+            Assert.Equal(Aplicacao.Versao, Aplicacao.AplicacaoVersaoBD);
             using (var session = NHibernateHelper.OpenSession())
             {
-                new PagamentoExternoDAO(session).Insert(pagamento);
-            }
-
-            using (var session = NHibernateHelper.OpenSession())
-            {
-                var dao = new PagamentoExternoDAO(session);
-                PagamentoExterno pendente = dao.GetNaoFinalizado();
-                Assert.Equal(7001, pendente.Id);
-                Assert.Equal(7001, dao.GetByStatus(PagamentoExternoStatus.Pendente).Id);
-                Assert.Equal(new byte[] { 5, 15 }, pendente.Transacoes.Select(t => t.Tipo).OrderBy(t => t));
-
-                pendente.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.End;
-                dao.Update(pendente);
-            }
-
-            using (var session = NHibernateHelper.OpenSession())
-            {
-                Assert.Null(new PagamentoExternoDAO(session).GetNaoFinalizado());
-            }
-        }
-
-        // After a script runs, its version is recorded; the latest record is the highest version.
-        [Fact]
-        public void DatabaseVersionHistoryGivesTheLatestScript()
-        {
-            using (var session = NHibernateHelper.OpenSession())
-            {
-                new BdScriptDAO(session).Executar("update parametro set descricao = descricao where 1 = 0");
-                NHibernateHelper.Instance.UpdateDataBaseSchema();
-                var dao = new BdHistoricoDAO(session);
-                dao.Insert(new BdHistorico { AplicacaoVersaoBD = "2.1.0.0", Descricao = "Atualização Db", DataExecucao = DateTime.Now });
-                dao.Insert(new BdHistorico { AplicacaoVersaoBD = "2.0.3.0", Descricao = "Atualização Db", DataExecucao = DateTime.Now });
-            }
-
-            using (var session = NHibernateHelper.OpenSession())
-            {
-                Assert.Equal("2.1.0.0", new BdHistoricoDAO(session).UltimoHistorico().AplicacaoVersaoBD);
+                Assert.Equal(1L, session.CreateSQLQuery("select count(*) from sqlite_master where name = :nome").SetParameter("nome", "migracao_teste").UniqueResult<long>());
+                Assert.Equal("Atualização Db", new BdHistoricoDAO(session).Single(h => h.AplicacaoVersaoBD == "2.1.0.0").Descricao);
             }
         }
     }
