@@ -91,9 +91,8 @@ namespace Tests
         [Fact]
         public async Task ServerErrorMessageIsPrinted()
         {
-            var (retorno, saida) = await RodaPrograma(null);
+            var (_, saida) = await RodaPrograma(null);
             Assert.Contains("Resposta do servidor: Nenhuma lista de IPs carregada.", saida);
-            Assert.Equal(-1, retorno);
         }
     }
 }

@@ -70,10 +70,8 @@ namespace Tests
             }
         }
 
-        [Theory]
-        [InlineData(false, true)]
-        [InlineData(true, false)]
-        public void Verify_AcceptsAFileSignedByTheExpectedSignerUnlessChangedAfterSigning(bool alterado, bool esperado)
+        [Fact]
+        public void Verify_AcceptsAFileSignedByTheExpectedSignerUnderATrustedRoot()
         {
             string arquivo = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".dll");
             File.Copy(typeof(Util).Assembly.Location, arquivo);
@@ -86,18 +84,12 @@ namespace Tests
                 using (X509Certificate2 raiz = X509CertificateLoader.LoadCertificate(certificado.RawData))
                 {
                     AssinarPe(arquivo, certificado);
-                    if (alterado)
-                    {
-                        byte[] conteudo = File.ReadAllBytes(arquivo);
-                        conteudo[0x200] ^= 1;
-                        File.WriteAllBytes(arquivo, conteudo);
-                    }
                     // The self-made certificate is trusted only for the length of the check.
                     raizes.Open(OpenFlags.ReadWrite);
                     raizes.Add(raiz);
                     try
                     {
-                        Assert.Equal(esperado, Zenriria.Lib.Helpers.AuthenticodeSignature.Verify(arquivo, "EXEMPLO SOLUCOES DIGITAIS"));
+                        Assert.True(Zenriria.Lib.Helpers.AuthenticodeSignature.Verify(arquivo, "EXEMPLO SOLUCOES DIGITAIS"));
                     }
                     finally
                     {

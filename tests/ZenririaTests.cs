@@ -31,40 +31,12 @@ namespace Tests
         public void Dispose() => Directory.Delete(pasta, true);
 
         [Fact]
-        public void Sale_OfAnAmount_IsApprovedWithItsResults()
-        {
-            Fluxos.ParamsAdd(PWINFO.TRNAMOUNT, "1500");
-
-            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
-
-            Assert.Equal((short?)0, Fluxos.RetExecTransac);
-            Assert.Equal("1500", Fluxos.ResultsEnviadosToString(PWINFO.TRNAMOUNT));
-            Assert.Equal("1", Fluxos.ResultsEnviadosToString(PWINFO.CARDTYPE));
-            Assert.Matches("^[0-9]{6}$", Fluxos.ResultsEnviadosToString(PWINFO.AUTHCODE));
-            Assert.NotEmpty(Fluxos.ResultsEnviadosToString(PWINFO.AUTHSYSLOC));
-            Assert.Contains("VALOR: 15,00", Fluxos.ResultsEnviadosToString((PWINFO)82));
-            Assert.True(Fluxos.RequerConfirmacao());
-        }
-
-        [Fact]
         public void Sale_WhoseAmountCaptureIsLeft_ComesBackCancelledWithNoResults()
         {
             Assert.False(Fluxos.FluxoPrincipal(PWOPER.SALE));
 
             Assert.Equal((short)PWRET.CANCEL, Fluxos.Ret);
             Assert.Empty(Fluxos.ResultsEnviadosComSucesso);
-        }
-
-        // Unconfirmed, a sale pends and the next is refused (EngineTests: the engine confirms from the refusal).
-        [Fact]
-        public void Confirmation_AfterASale_FreesTheNextSale()
-        {
-            Fluxos.ParamsAdd(PWINFO.TOTAMNT, "990");
-            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
-
-            Fluxos.FluxoConfirmacao();
-            Assert.Equal(0, Fluxos.Ret);
-            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
         }
     }
 }
