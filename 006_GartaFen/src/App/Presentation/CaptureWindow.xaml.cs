@@ -324,9 +324,13 @@ namespace App.Presentation
                 OpenCaptureScreen();
         }
 
+        /// <summary>
+        /// Ends the capture under way as cancelled: hiding the window ends its ShowDialog, so ShowCapture
+        /// returns no Captura and Fluxos cancels the operation.
+        /// </summary>
         private void ApplyFinished(bool isVisible)
         {
-            Visibility = isVisible ? Visibility.Visible : Visibility.Hidden;
+            SuspendCapture();
         }
 
         private void RunCaptureDialog()
@@ -380,6 +384,7 @@ namespace App.Presentation
                     return;
 
                 NotifyFinished(true);
+                e.Handled = true;
             }
         }
 
