@@ -140,7 +140,6 @@ internal partial class ConfigViewModel : AppViewModel
 
         if (Aplicacao.TerminalFisicoIsQuadaNex)
         {
-            ArquivoIntPos.ArquivosInit();
             ArquivoIntPos.AllowLogCheckInpFile();
         }
 
@@ -1608,8 +1607,12 @@ internal partial class ConfigViewModel : AppViewModel
         DependencyInstaller.DeleteOldLogs();
         LaunchExternalApps();
         // SyncTerminal runs before the status timer starts, so the local terminal rows are in
-        // place first.
+        // place first; so does GerPadr's start on QuadaNex terminals, whose ticks poll the IntPos file.
         SyncTerminal();
+        if (Aplicacao.TerminalFisicoIsQuadaNex)
+        {
+            ArquivoIntPos.ArquivosInit();
+        }
         StartStatusTimer();
         ScheduleUpdateCheck(false);
     }
