@@ -1939,6 +1939,7 @@ internal partial class ConfigViewModel : AppViewModel
                     case 60:
                         TefStatusTransacao = null;
                         Aplicacao.PagamentoExternoInProcess = false;
+                        GartaFenEvents.TelaHabilitarZenriria();
                         StartStatusTimer();
                         return;
                 }
@@ -1949,6 +1950,7 @@ internal partial class ConfigViewModel : AppViewModel
         catch (Exception ex)
         {
             LogHelper.Error("Erro SendTransactionsSas", ex);
+            GartaFenEvents.TelaHabilitarZenriria();
             return;
         }
         finally
@@ -2613,6 +2615,7 @@ internal partial class ConfigViewModel : AppViewModel
                     pGTransacao.FinalizaTransacPP();
                     applicationController.SetActive(false);
                 }
+                GartaFenEvents.TelaHabilitarZenriria();
             }
             else if (rett != 0 && rett != -2001)
             {
@@ -2632,6 +2635,7 @@ internal partial class ConfigViewModel : AppViewModel
             }
             arquivoIntPos.GeraArquivoResp(pGTransacao, rett);
             LogHelper.Error(StringResources.GetString(-1863678586), ex);
+            GartaFenEvents.TelaHabilitarZenriria();
         }
         finally
         {
