@@ -172,38 +172,19 @@ namespace Tests
             }
         }
 
-        // The payment library (stand-in) refuses the sale: an earlier one still awaits confirmation. The
-        // card step stores what it got (PaymentFlow.ProcessResults' entries, RetExecTransac) and, at 25,
-        // the engine asks the API for the pending one by its NSU: known there, it is confirmed in the
-        // library and the payment goes back to the card step (15); unknown, the refusal is finalized on
-        // the API and the payment ends.
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void SaleRefusedAsPending_IsRetriedOnlyWhenTheApiKnowsThePendingOne(bool pendenteNaApi)
+        /// <summary>
+        /// A sale the queue brought, in operation on the API, with what the card step stores of the
+        /// library's last operation (PaymentFlow.ProcessResults' entries, RetExecTransac): left at 20.
+        /// </summary>
+        private int GuardaComResultado()
         {
-            Fluxos.FluxoInit(Path.Combine(Aplicacao.DiretorioData, "pgweblib"), false);
-            Fluxos.Clear();
-            Fluxos.ParamsAdd(PWINFO.TOTAMNT, "1000");
-            Fluxos.ParamsAdd(PWINFO.CARDTYPE, "2");
-            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
-            string locRefPendente = Fluxos.ResultsEnviadosToString(PWINFO.AUTLOCREF);
-
             JsonObject mensagem = PagamentoNaApi();
             int id = (int)mensagem["id"];
             lock (ApiStandIn.Estado)
             {
                 ApiStandIn.Estado.PagamentosExternos.First(p => (int)p["id"] == id)["pagamentoExternoStatus"] = new JsonObject { ["id"] = 10 };
-                ApiStandIn.Estado.PagamentosExternos.RemoveAll(p => p["trnNsu"]?.ToString() == locRefPendente);
-                if (pendenteNaApi)
-                {
-                    JsonObject pendente = PagamentoNaApi();
-                    ApiStandIn.Estado.PagamentosExternos.First(p => (int)p["id"] == (int)pendente["id"])["trnNsu"] = locRefPendente;
-                }
             }
             GuardaComoAFila(mensagem);
-
-            Assert.False(Fluxos.FluxoPrincipal(PWOPER.SALE));
             string recibo = string.Concat(Fluxos.ResultsEnviados.Where(i => i.Ret == 0).Select(i => $"<New Info {i.PwInfo} = {i.Value}" + Environment.NewLine));
             using (var session = NHibernateHelper.OpenSession())
             {
@@ -215,7 +196,47 @@ namespace Tests
                 processamento.Retorno = Fluxos.RetExecTransac;
                 pagamentoExterno.PagamentoExternoStatusLocal = 20;
                 dao.Update(pagamentoExterno);
+            }
+            return id;
+        }
 
+        // The payment library (stand-in) refuses the sale: an earlier one still awaits confirmation. At
+        // 25 the engine asks the API for the pending one by its NSU: when the engine itself finalized it
+        // there (its result's AUTLOCREF), it is confirmed in the library and the payment goes back to the
+        // card step (15); unknown, the refusal is finalized on the API and the payment ends.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void SaleRefusedAsPending_IsRetriedOnlyWhenTheApiKnowsThePendingOne(bool pendenteNaApi)
+        {
+            Fluxos.FluxoInit(Path.Combine(Aplicacao.DiretorioData, "pgweblib"), false);
+            Fluxos.Clear();
+            Fluxos.ParamsAdd(PWINFO.TOTAMNT, "1000");
+            Fluxos.ParamsAdd(PWINFO.CARDTYPE, "2");
+            Assert.True(Fluxos.FluxoPrincipal(PWOPER.SALE));
+            string locRefPendente = Fluxos.ResultsEnviadosToString(PWINFO.AUTLOCREF);
+            lock (ApiStandIn.Estado)
+            {
+                ApiStandIn.Estado.PagamentosExternos.RemoveAll(p => p["trnNsu"]?.ToString() == locRefPendente);
+            }
+            if (pendenteNaApi)
+            {
+                // The approved sale's payment runs to its end: finalized on the API with its result, and
+                // left unconfirmed in the library (ConfirmTefResult's CNFREQ check meets a hidden-string id).
+                GuardaComResultado();
+                using (var session = NHibernateHelper.OpenSession())
+                {
+                    while (Passo(session) != null)
+                    {
+                    }
+                }
+            }
+
+            Assert.False(Fluxos.FluxoPrincipal(PWOPER.SALE));
+            int id = GuardaComResultado();
+            using (var session = NHibernateHelper.OpenSession())
+            {
+                PagamentoExterno pagamentoExterno = new PagamentoExternoDAO(session).GetById(id);
                 Assert.Equal((byte?)20, Passo(session));
                 Assert.Equal((byte?)25, Passo(session));
                 if (pendenteNaApi)

@@ -5,7 +5,8 @@
 //     (--instalacao/--senha or STUB_API_INSTALACAO/STUB_API_SENHA); it answers with a new key and the
 //     terminal; any other call with a key it never gave answers 401
 //   - external payments, print intents and published app versions are seeded (tests, or --versao);
-//     files under --arquivos are served at /arquivos/{nome}
+//     files under --arquivos are served at /arquivos/{nome}; a finalized payment keeps the result it
+//     is sent as respostaAdquirente, with its AUTLOCREF as trnNsu and AUTHSYST as adquirente
 // Start: dotnet run --project stubs/Api -- --urls http://127.0.0.1:5080 --ips entradas.json
 //        [--instalacao ID --senha S] [--arquivos DIR [--versao 2.0.0 --aplicativo Setup.exe]]
 // Tests start it in-process with ApiStandIn.Start(args) (once per process; returns the base URL; later
@@ -131,6 +132,11 @@ namespace Stubs.Api
             ["Pendente"] = "5", ["EmOperacao"] = "10", ["Finalizado"] = "15",
             ["NaoDefinida"] = "1", ["TEF"] = "5", ["TEFWeb"] = "10", ["Gateway"] = "15", ["POSPg"] = "20"
         };
+
+        /// <summary>A value of the payment library's result the terminal sends ("&lt;New Info KEY = value" lines), or null.</summary>
+        private static string Info(string resultado, string chave) => resultado?.Split('\n').Select(l => l.Trim())
+            .Where(l => l.StartsWith("<New Info ")).Select(l => l.Substring(10).Split('=', 2))
+            .FirstOrDefault(p => p.Length == 2 && p[0].Trim() == chave)?[1].Trim();
 
         /// <summary>A filter that lists several values ("Pendente, EmOperacao"), by name or id.</summary>
         private static bool Entre(JsonNode valor, string filtro) => filtro == null
@@ -316,8 +322,12 @@ namespace Stubs.Api
                 if (pagamentoExterno == null) return Erro(404, "Pagamento externo não encontrado.");
                 if (Int(pagamentoExterno["pagamentoExternoStatus"]?["id"]) != 10) return Erro(400, "Pagamento externo não está em operação.");
                 pagamentoExterno["pagamentoExternoStatus"] = new JsonObject { ["id"] = 15, ["nome"] = "Finalizado" };
+                string resultado = corpo["quadaNexWeb"]?.ToString();
                 pagamentoExterno["idUnico"] = corpo["idUnico"]?.ToString();
-                pagamentoExterno["comprovanteAdquirente"] = corpo["quadaNexWeb"]?.ToString();
+                pagamentoExterno["comprovanteAdquirente"] = resultado;
+                pagamentoExterno["respostaAdquirente"] = resultado;
+                pagamentoExterno["trnNsu"] = Info(resultado, "AUTLOCREF");
+                pagamentoExterno["adquirente"] = Info(resultado, "AUTHSYST");
                 return Ok(new { data = "ok", pagamentoExterno });
             }));
 
