@@ -2,8 +2,9 @@
 // which is not in the repository and can't be had; written from its only caller, 006 CaptureWindow:
 // Bind(PW_GetData), ParamCapturadoCallback, Captura, Focus(). It shows the payment library's
 // prompt with a list of the menu options (when the request has a menu) or a text or hidden box
-// holding the initial value; Enter gives the chosen option's value or the typed text, Escape a
-// cancelled capture, and either is handed to ParamCapturadoCallback.
+// holding the initial value, and passes the focus it takes on to that entry; Enter gives the chosen
+// option's value or the typed text, Escape a cancelled capture, and either is handed to
+// ParamCapturadoCallback.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -54,6 +55,8 @@ namespace Zenriria.UI.Controls.Extend
             painel.Children.Add(entrada);
             Content = painel;
             Loaded += (s, e) => entrada.Focus();
+            Focusable = true;
+            GotFocus += (s, e) => entrada.Focus();
         }
 
         private void Entrada_KeyDown(object sender, KeyEventArgs e)
