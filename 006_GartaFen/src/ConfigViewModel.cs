@@ -140,7 +140,6 @@ internal partial class ConfigViewModel : AppViewModel
 
         if (Aplicacao.TerminalFisicoIsQuadaNex)
         {
-            ArquivoIntPos.ArquivosInit();
             ArquivoIntPos.AllowLogCheckInpFile();
         }
 
@@ -1608,8 +1607,12 @@ internal partial class ConfigViewModel : AppViewModel
         DependencyInstaller.DeleteOldLogs();
         LaunchExternalApps();
         // SyncTerminal runs before the status timer starts, so the local terminal rows are in
-        // place first.
+        // place first; so does GerPadr's start on QuadaNex terminals, whose ticks poll the IntPos file.
         SyncTerminal();
+        if (Aplicacao.TerminalFisicoIsQuadaNex)
+        {
+            ArquivoIntPos.ArquivosInit();
+        }
         StartStatusTimer();
         ScheduleUpdateCheck(false);
     }
@@ -1936,6 +1939,7 @@ internal partial class ConfigViewModel : AppViewModel
                     case 60:
                         TefStatusTransacao = null;
                         Aplicacao.PagamentoExternoInProcess = false;
+                        GartaFenEvents.TelaHabilitarZenriria();
                         StartStatusTimer();
                         return;
                 }
@@ -1946,6 +1950,7 @@ internal partial class ConfigViewModel : AppViewModel
         catch (Exception ex)
         {
             LogHelper.Error("Erro SendTransactionsSas", ex);
+            GartaFenEvents.TelaHabilitarZenriria();
             return;
         }
         finally
@@ -2610,6 +2615,7 @@ internal partial class ConfigViewModel : AppViewModel
                     pGTransacao.FinalizaTransacPP();
                     applicationController.SetActive(false);
                 }
+                GartaFenEvents.TelaHabilitarZenriria();
             }
             else if (rett != 0 && rett != -2001)
             {
@@ -2629,6 +2635,7 @@ internal partial class ConfigViewModel : AppViewModel
             }
             arquivoIntPos.GeraArquivoResp(pGTransacao, rett);
             LogHelper.Error(StringResources.GetString(-1863678586), ex);
+            GartaFenEvents.TelaHabilitarZenriria();
         }
         finally
         {
