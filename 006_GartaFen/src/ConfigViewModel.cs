@@ -1021,7 +1021,7 @@ internal partial class ConfigViewModel : AppViewModel
                             StringResources.GetString(-1863665925) + Environment.NewLine + Environment.NewLine +
                             StringResources.GetString(-1863666059),
                             false, "OK", StringResources.GetString(-1863651379), InfoDialogImage.Error, false);
-                        Process.Start(Application.ResourceAssembly.Location);
+                        Process.Start(Environment.ProcessPath);
                         Environment.Exit(-1);
                     }
 

@@ -215,7 +215,7 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
                 {
                     LogHelper.Trace(new string[1] { $"terminal com id {objPayloadTerminal.id} não existe na base de dados" });
                     InfoDialogHelper.ShowInfoDialog("ATENÇÃO", "Entre em contato com o suporte.", false, "OK", "Layout.DialogModalHostMessage", InfoDialogImage.Warning, false);
-                    System.Diagnostics.Process.Start(System.Windows.Application.ResourceAssembly.Location);
+                    System.Diagnostics.Process.Start(Environment.ProcessPath);
                     Environment.Exit(-1);
                 }
 
