@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Security.Cryptography;
 using BO.GartaFen.Services;
 using DAO.GartaFen;
@@ -54,6 +55,18 @@ namespace Tests
             Assert.Equal(response.terminalFisico.id, Aplicacao.TerminalFisicoId);
             Assert.Equal(response.terminalFisico.pessoa.id, Aplicacao.PessoaId);
             Assert.Equal(request.Chave, Aplicacao.TerminalFisicoChave);
+        }
+
+        // A PGWebLib terminal's main window (UpdateWindow) first configures the library: the one installed beside the
+        // program, whose folder goes on the path (none found: error dialog and exit).
+        [Fact]
+        public void PGWebLibTerminal_FindsTheInstalledLibrary()
+        {
+            Load();
+            ApplicationUpdater.ConfigurePGWebLib();
+
+            Assert.Equal(Path.Combine(AppContext.BaseDirectory, "libPGWebLib.so"), Aplicacao.PGWebLib.CaminhoApp);
+            Assert.Contains(AppContext.BaseDirectory.TrimEnd('/'), Environment.GetEnvironmentVariable("PATH").Split(Path.PathSeparator));
         }
     }
 }

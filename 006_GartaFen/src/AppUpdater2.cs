@@ -48,7 +48,7 @@ public static class AppUpdateInstaller
 			HttpResponseMessage result = await Aplicacao.ApplicationHttpClient.GetAsync(path);
 			// Reads the current install locations before anything new is written, so CaminhoApp
 			// points at what is installed now.
-			string caminhoApp = Aplicacao.PGWebLib.CaminhoApp, caminhoAppX64 = Aplicacao.PGWebLib.CaminhoApp_x64;
+			PGWebLib.PW_FileIsExist(out string caminhoApp, out string caminhoAppX64, true);
 			using (FileStream fileStream = new FileStream(caminhoAtualizacao, FileMode.Create))
 			{
 				await result.Content.CopyToAsync(fileStream);
@@ -174,7 +174,7 @@ public static class AppUpdateInstaller
 		// The x64 download goes to its own directory, which has to exist first. Creating it is a
 		// no-op if it is already there.
 		Directory.CreateDirectory(Aplicacao.DiretorioAtualizacoes_x64);
-		string bizCaminho = Aplicacao.PGWebLib.CaminhoApp, bizCaminho2 = Aplicacao.PGWebLib.CaminhoApp_x64;
+		PGWebLib.PW_FileIsExist(out var bizCaminho, out var bizCaminho2, true);
 		DownloadView by = new DownloadView(e.PGWebLibFile.Path, Aplicacao.DiretorioAtualizacoes, true, true);
 		by.ShowDialog();
 		by.Close();

@@ -536,6 +536,10 @@ internal static class ApplicationUpdater
     {
         Aplicacao.TerminalFisicoUsaPinPad = false;
         Principal_PGWebLib _PGWebLib = new Principal_PGWebLib();
+        // O PGWeb instalado é o que está ao lado do programa
+        PGWebLib.PW_FileIsExist(out string caminhoApp, out string caminhoAppX64, true);
+        Aplicacao.PGWebLib.CaminhoApp = caminhoApp;
+        Aplicacao.PGWebLib.CaminhoApp_x64 = caminhoAppX64;
         // Se tiver arquivos da atualizacao do PGWeb
         if (Aplicacao.PGWebLib.ExisteAtualizacao)
         {

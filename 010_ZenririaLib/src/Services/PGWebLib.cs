@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
 using Zenriria.Lib.ValueObjects.Structs;
@@ -19,6 +20,20 @@ namespace Zenriria.Lib.Services
         {
             Helpers.Log.PrintThread(mensagem);
             DebugCallback?.Invoke(mensagem);
+        }
+
+        /// <summary>
+        /// Paths of the installed library: the file beside the program (PGWebLib.dll, libPGWebLib.so on
+        /// Linux) where Fluxos.FluxoExtraiPGWebLib writes it and DllImport loads it, one library of the
+        /// process's bitness, so both paths are that file. True when it is there; with somenteExistente
+        /// the paths are null when it is not.
+        /// </summary>
+        public static bool PW_FileIsExist(out string caminhoApp, out string caminhoAppX64, bool somenteExistente)
+        {
+            var caminho = Path.Combine(AppContext.BaseDirectory, Helpers.OperatingSystem.IsWindows() ? "PGWebLib.dll" : "libPGWebLib.so");
+            var existe = File.Exists(caminho);
+            caminhoApp = caminhoAppX64 = existe || !somenteExistente ? caminho : null;
+            return existe;
         }
 
         [DllImport(Biblioteca)]
