@@ -55,6 +55,24 @@ namespace Tests
             Assert.Empty(Fluxos.ResultsEnviadosComSucesso);
         }
 
+        // The start and the activation extract the library: none is embedded, so the one beside the program is used;
+        // with neither there they fail.
+        [Fact]
+        public void ExtraiPGWebLib_TakesTheLibraryBesideTheProgram_AndFailsWithout()
+        {
+            var biblioteca = Path.Combine(AppContext.BaseDirectory, "libPGWebLib.so");
+            Fluxos.FluxoExtraiPGWebLib(true);
+            File.Move(biblioteca, biblioteca + ".fora");
+            try
+            {
+                Assert.Throws<FileNotFoundException>(() => Fluxos.FluxoExtraiPGWebLib(true));
+            }
+            finally
+            {
+                File.Move(biblioteca + ".fora", biblioteca);
+            }
+        }
+
         // Unconfirmed, a sale pends and the next is refused (EngineTests: the engine confirms from the refusal).
         [Fact]
         public void Confirmation_AfterASale_FreesTheNextSale()

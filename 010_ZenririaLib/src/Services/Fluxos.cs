@@ -108,15 +108,20 @@ namespace Zenriria.Lib.Services
 
         /// <summary>
         /// Writes the embedded library of the environment beside the program, where DllImport loads
-        /// it. Only Windows carries it; elsewhere the library beside the binaries is used.
+        /// it. When no project carries one, the library already beside the program is used; throws
+        /// FileNotFoundException when neither is there.
         /// </summary>
         public static void FluxoExtraiPGWebLib(bool producao)
         {
-            if (!Helpers.OperatingSystem.IsWindows())
-                return;
-
             var recurso = (producao ? "PGWebLib" : "PGWebLib_Homologacao") + (Environment.Is64BitProcess ? "64.dll" : "32.dll");
-            Helpers.ResourceHelper.SaveResourceToFile(recurso, Path.Combine(AppContext.BaseDirectory, "PGWebLib.dll"));
+            PGWebLib.PW_FileIsExist(out string caminho, out _, false);
+            try
+            {
+                Helpers.ResourceHelper.SaveResourceToFile(recurso, caminho);
+            }
+            catch (FileNotFoundException) when (File.Exists(caminho))
+            {
+            }
         }
 
         public static Task<bool> FluxoPrincipalAsync(PWOPER operacao) => Task.Run(() => FluxoPrincipal(operacao));
