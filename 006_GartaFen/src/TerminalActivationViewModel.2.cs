@@ -490,12 +490,12 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
     }
 
     /// <summary>
-    /// TerminalAtivadoWithLegacy is async void, so the 0 comes back before the legacy activation
-    /// has finished.
+    /// The 0 comes back once the legacy activation has finished, i.e. has opened the main or the
+    /// offline window (or shown its error).
     /// </summary>
     public async Task<int> RunOnUiThreadAsync(string instalacaoId)
     {
-        System.Windows.Application.Current.Dispatcher.Invoke(() => TerminalAtivadoWithLegacy(instalacaoId));
+        await System.Windows.Application.Current.Dispatcher.Invoke(() => TerminalAtivadoWithLegacy(instalacaoId));
 
         return await Task.FromResult(0);
     }
@@ -504,7 +504,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
     /// Unlike AtivarExecute, this path never requests the view to close. Every failure reported by
     /// the server ends in the offline callback.
     /// </summary>
-    private async void TerminalAtivadoWithLegacy(string instalacaoId)
+    private async Task TerminalAtivadoWithLegacy(string instalacaoId)
     {
         LogHelper.Trace(MethodBase.GetCurrentMethod().DeclaringType.Name);
         try
