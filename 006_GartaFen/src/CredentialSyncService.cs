@@ -4,7 +4,8 @@ using BO.GartaFen.Services;
 
 /// <summary>
 /// Automatic activation with the credentials found in the user's environment: the installation
-/// id, password and CPF/CNPJ go through the same command as the activation screen.
+/// id, password and CPF/CNPJ (empty when none is set) go through the same command as the
+/// activation screen, which opens when the terminal is still not activated afterwards.
 /// </summary>
 internal static class CredentialSyncService
 {
@@ -14,10 +15,16 @@ internal static class CredentialSyncService
         {
             InstalacaoId = usuario,
             Senha = senha,
-            CpfCnpj = empresa,
+            CpfCnpj = empresa ?? string.Empty,
             SdkGartaFen = new SDKGartaFen.SDKGartaFen(Aplicacao.GartaFenAmbiente) { Debug = Aplicacao.LogSdkGartaFen },
             TerminalAtivadoAsyncFunc = PaymentTerminalManager.ShowPrincipalViewAsync,
         };
         await ativacao.AtivarCmd.Execute();
+        if (!Aplicacao.Ativada)
+        {
+            var tela = new GartaFen.Views.AtivacaoTerminalView();
+            tela.Show();
+            tela.Focus();
+        }
     }
 }
