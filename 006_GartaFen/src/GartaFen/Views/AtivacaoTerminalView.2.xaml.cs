@@ -51,6 +51,10 @@ namespace GartaFen.Views
             // The password is not bound. Each change is copied into the view model by hand in
             // TxtSenha_PasswordChanged.
             this.txtSenha.AddPasswordChanged(this.TxtSenha_PasswordChanged);
+
+            // The box starts unchecked, which raises no Unchecked: the title, tooltip and fields of
+            // that mode are set here.
+            this.PGWebLibAtivoCheckBox_Unchecked(this, null);
         }
 
         private void PGWebLibAtivoCheckBox_Checked(object sender, RoutedEventArgs e)
