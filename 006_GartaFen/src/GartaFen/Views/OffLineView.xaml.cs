@@ -255,11 +255,11 @@ namespace GartaFen.Views
                 return null;
             }
 
-            // Pack URIs with a "component" authority are read from application resources; anything
-            // else is treated as a file path.
+            // Pack URIs (the authority is "application:,,,") are read from application resources;
+            // anything else is treated as a file path.
             var uri = new Uri(imageSource.ToString());
 
-            if (uri.Authority.StartsWith("component"))
+            if (uri.Scheme == "pack")
             {
                 var resourceInfo = System.Windows.Application.GetResourceStream(uri);
                 if (resourceInfo == null)

@@ -242,9 +242,9 @@ namespace GartaFen.Views
             }
             var uri = new Uri(imageSource.ToString());
 
-            // Pack URIs for embedded resources carry an authority starting with "component"; these
-            // are read from the application resources, anything else is tried as a file path.
-            if (uri.Authority.StartsWith("component"))
+            // Pack URIs (the authority is "application:,,,") are read from the application resources,
+            // anything else is tried as a file path.
+            if (uri.Scheme == "pack")
             {
                 var streamInfo = Application.GetResourceStream(uri);
                 if (streamInfo is null)
