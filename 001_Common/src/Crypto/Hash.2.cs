@@ -210,9 +210,9 @@ namespace Common.Crypto
 		{
 			SB = new StringBuilder();
 
-			// The salt is placed before the value, and a null salt concatenates as nothing. ASCII
-			// encoding turns any non-ASCII character into '?', so such strings can share a hash.
-			MemoryStream MS = new MemoryStream(Encoding.ASCII.GetBytes(salt + value));
+			// The salt is placed before the value, and a null salt concatenates as nothing. UTF-8
+			// encoding gives every character its own bytes, and ASCII text encodes as in ASCII.
+			MemoryStream MS = new MemoryStream(Encoding.UTF8.GetBytes(salt + value));
 			HashStream(MS);
 			return SB.ToString();
 		}

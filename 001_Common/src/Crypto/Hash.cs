@@ -148,8 +148,8 @@ namespace Common.Crypto
 		public string GetHashOverString(string value, string salt)
 		{
 			sb = new StringBuilder();
-			// Salt is prepended and a null salt adds nothing; non-ASCII characters encode as '?'.
-			MemoryStream stream = new MemoryStream(Encoding.ASCII.GetBytes(salt + value));
+			// Salt is prepended and a null salt adds nothing; UTF-8 gives every character its own bytes.
+			MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(salt + value));
 			ComputeHashOverStream(stream);
 			string result = sb.ToString();
 			return result;
