@@ -36,7 +36,7 @@ namespace Common.Util
                     }
                 }
 
-                if (!Directory.Exists(directory))
+                if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
                 {
                     // Creates the target folder so FileStream does not fail on a missing path.
                     Directory.CreateDirectory(directory);
