@@ -52,10 +52,10 @@ namespace SDKGartaFen
             var gartaFenResponse = new SendLogFilesResponse();
             try
             {
-                // The terminal id is appended directly after "api/file" with no separator, and the
+                // The terminal id is appended after "api/file/", and the
                 // fileName argument is read from disk as the file path. key, requestLogsId and
                 // logsFound do not take part in the upload.
-                gartaFenResponse = await this.SendFileWebService<SendLogFilesResponse>("api/file", terminalFisicoId.ToString(), fileName);
+                gartaFenResponse = await this.SendFileWebService<SendLogFilesResponse>("api/file", "/" + terminalFisicoId.ToString(), fileName);
             }
             catch (Exception e)
             {
@@ -312,6 +312,7 @@ namespace SDKGartaFen
             WebRequest request;
             var gartaFenResponse = default(T);
             _completeJsonResponse = string.Empty;
+            _message = null;
             try
             {
                 var urlAmbiente = GetUrlAmbiente(_ambienteGartaFen);
@@ -380,11 +381,13 @@ namespace SDKGartaFen
                 webResponse.Close();
 
                 gartaFenResponse = JsonConvert.DeserializeObject<T>(responseFromServer);
-                // These properties are set after parsing so the JSON can't replace them. _message
-                // keeps whatever an earlier failed call on this instance left in it.
-                gartaFenResponse.StatusCode = _httpStatusCode;
-                gartaFenResponse.Message = _message;
-                gartaFenResponse.CompleteJsonResponse = _completeJsonResponse;
+                // These properties are set after parsing so the JSON can't replace them.
+                if (gartaFenResponse != null)
+                {
+                    gartaFenResponse.StatusCode = _httpStatusCode;
+                    gartaFenResponse.Message = _message;
+                    gartaFenResponse.CompleteJsonResponse = _completeJsonResponse;
+                }
             }
             catch (WebException webException)
             {
@@ -472,6 +475,7 @@ namespace SDKGartaFen
             string responseFromServer = string.Empty;
             var gartaFenResponse = default(T);
             _completeJsonResponse = string.Empty;
+            _message = null;
             try
             {
                 var urlAmbiente = GetUrlAmbiente(_ambienteGartaFen);
@@ -505,9 +509,12 @@ namespace SDKGartaFen
                 LogResult($"Atividade {httpResource} respondida", new { Status = $"{(int)responseMessage.StatusCode} - {responseMessage.StatusCode}", ElapsedMs = ellapsedMilliseconds, JsonResposta = _completeJsonResponse });
 
                 gartaFenResponse = JsonConvert.DeserializeObject<T>(responseFromServer);
-                gartaFenResponse.StatusCode = _httpStatusCode;
-                gartaFenResponse.Message = _message;
-                gartaFenResponse.CompleteJsonResponse = _completeJsonResponse;
+                if (gartaFenResponse != null)
+                {
+                    gartaFenResponse.StatusCode = _httpStatusCode;
+                    gartaFenResponse.Message = _message;
+                    gartaFenResponse.CompleteJsonResponse = _completeJsonResponse;
+                }
             }
             catch (WebException webException)
             {

@@ -56,7 +56,7 @@ namespace Stubs.Api
         public JsonObject PGWebLib;
         /// <summary>Files served at /arquivos/{nome}.</summary>
         public Dictionary<string, byte[]> Arquivos = new Dictionary<string, byte[]>();
-        /// <summary>Log files uploaded to api/file{terminalFisicoId}.</summary>
+        /// <summary>Log files uploaded to api/file/{terminalFisicoId}.</summary>
         public Dictionary<int, List<byte[]>> Logs = new Dictionary<int, List<byte[]>>();
         public int UltimoId;
 
@@ -413,7 +413,7 @@ namespace Stubs.Api
             }));
 
             // Log files (multipart, one part "filename"), sent with no key.
-            app.MapPost("/api/file{terminalFisicoId:int}", async (HttpRequest request, int terminalFisicoId) =>
+            app.MapPost("/api/file/{terminalFisicoId:int}", async (HttpRequest request, int terminalFisicoId) =>
             {
                 IFormFile arquivo = request.HasFormContentType ? (await request.ReadFormAsync()).Files["filename"] : null;
                 if (arquivo == null) return Erro(400, "Envie o arquivo no campo filename.");
