@@ -218,6 +218,7 @@ namespace SDKGartaFen
 			var newResponse = default(T);
 			// Cleared first so a failed call does not report the previous call's JSON.
 			_completeJsonResponse = string.Empty;
+			_responseMessage = null;
 			try
 			{
 				var endpointUrl = GetUrlAmbiente(_ambiente);
