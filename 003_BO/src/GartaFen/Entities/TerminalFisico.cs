@@ -73,11 +73,11 @@ namespace BO.GartaFen.Entities
         /// <summary>
         /// The getter returns the stored text uppercased with the current culture, so "ab12" is
         /// read back as "AB12". The setter keeps the text as given. Reading before a value is set
-        /// throws.
+        /// returns null.
         /// </summary>
         public virtual string Senha
         {
-            get { return _senha.ToUpper(); }
+            get { return _senha == null ? null : _senha.ToUpper(); }
             set { _senha = value; }
         }
 
