@@ -95,9 +95,8 @@ namespace BO.Helpers
 
         /// <summary>
         /// Censors the value after "Key=". If an "&amp;" follows, the value up to and including it
-        /// is replaced by "Censored&amp;". With no "&amp;", the value after the first "=" in the
-        /// whole URL is only cleaned of symbols and of any trailing "http..." text. Any failure
-        /// returns the URL as it was.
+        /// is replaced by "Censored&amp;". With no "&amp;", the value after "Key=" up to the end of
+        /// the URL is replaced by "Censored". Any failure returns the URL as it was.
         /// </summary>
         public static string RemoveKey(string url)
         {
@@ -124,10 +123,10 @@ namespace BO.Helpers
                     }
                     else
                     {
-                        key = Regex.Replace(url.Split('=')[1], @"[^\w\-@]", string.Empty);
+                        key = Regex.Replace(url.Substring(indexInitKey + 4), @"[^\w\-@]", string.Empty);
                         key = Regex.Replace(key, @"http\S+", string.Empty);
 
-                        url = url.Replace(url.Split('=')[1], key);
+                        url = url.Substring(0, indexInitKey + 4) + "Censored";
                     }
                 }
 
