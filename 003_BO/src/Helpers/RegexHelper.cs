@@ -94,7 +94,7 @@ namespace BO.Helpers
                     int x = url.IndexOf("&", i + 1);
                     if (x >= 0)
                     {
-                        strResult = url.Substring(i, x - i + 1);
+                        strResult = url.Substring(i, x - i);
                         string strKey = Regex.Replace(strResult.Split('=')[1], @"[^0-9a-zA-Z]+", "*");
                         // Stars every word character except the first two and last two, so a value
                         // of four or fewer characters stays as is.
