@@ -130,6 +130,17 @@ namespace Tests
             }
         }
 
+        // A query for the pending payment that keeps failing (a closed session) reaches the caller, whose
+        // task ends, and the next status tick asks again.
+        [Fact]
+        public void PendingPaymentQueryThatFails_ReachesTheCaller()
+        {
+            var session = NHibernateHelper.OpenSession();
+            session.Close();
+
+            Assert.Throws<ObjectDisposedException>(() => new PagamentoExternoDAO(session).GetNaoFinalizado());
+        }
+
         // A stored sale: set in operation on the API, the card operation, finalized on the API with the
         // receipt, End. The card operation stops on Linux at the capture window, after RunTefTransaction
         // saved its PROCESSAMENTO record: the next pass takes it as a terminal restarted during the

@@ -47,9 +47,8 @@ namespace DAO.GartaFen
             catch (Exception ex)
             {
                 LogHelper.Error("Ocorreu um erro: ", ex);
-                // On any query error this logs and calls itself again with no limit, so a
-                // persistent failure keeps recursing.
-                pagExt = GetNaoFinalizado();
+                // On any query error this logs and passes the error on to the caller.
+                throw;
             }
             return pagExt;
         }
