@@ -133,11 +133,11 @@ namespace DAO.Helpers
             // gives a ratio of 5, which triggers the warning.
             if (_queryExecutions != 0 && (_connects / (double) _queryExecutions >= 5))
             {
-                sb.AppendFormat("{0}WARNING: High ratio of connects to queries.  Ratio ({1}/{2}) should be less than 5", lineBreak, semiColon);
+                sb.AppendFormat("{0}WARNING: High ratio of connects to queries.  Ratio ({1}/{2}) should be less than 5", lineBreak, _connects, _queryExecutions);
             }
             if (_queryExecutions != 0 && (_transactions / (double)_queryExecutions >= 5))
             {
-                sb.AppendFormat("{0}WARNING: High ratio of transactions to queries.  Ratio ({1}/{2}) should be less than 5", lineBreak, semiColon);
+                sb.AppendFormat("{0}WARNING: High ratio of transactions to queries.  Ratio ({1}/{2}) should be less than 5", lineBreak, _transactions, _queryExecutions);
             }
             if (_time > 3000)
             {
