@@ -18,9 +18,9 @@ namespace App.Presentation
             if (ulong.TryParse(BO.GartaFen.Services.Aplicacao.Pessoa.CpfCnpj, out var cnpj))
             {
                 if (BO.GartaFen.Services.Aplicacao.Pessoa.PessoaJuridica)
-                    return string.Format("CNPJ: {0}", cnpj);
+                    return string.Format("CNPJ: {0}", BO.GartaFen.Services.Aplicacao.Pessoa.CpfCnpj.Trim());
 
-                return string.Format("CPF: {0}", cnpj);
+                return string.Format("CPF: {0}", BO.GartaFen.Services.Aplicacao.Pessoa.CpfCnpj.Trim());
             }
 
             return "Não Fornecido";
