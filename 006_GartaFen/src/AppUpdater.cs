@@ -737,7 +737,7 @@ internal static partial class AppUpdater
             return true;
         }
 
-        if (ultimaReconexao.Day < DateTime.Now.Day && ultimaReconexao.Month < DateTime.Now.Month)
+        if (ultimaReconexao.Date < DateTime.Now.Date && fimJanela.TimeOfDay < DateTime.Now.TimeOfDay)
         {
             ultimaReconexao = DateTime.Now;
             if (Aplicacao.TentativasReconexao > 3)
