@@ -586,8 +586,8 @@ internal static class ApplicationUpdater
             _tempoUltimaExecucao = Convert.ToDateTime(Aplicacao.TerminalFisico.HoraConexao);
         else
             _tempoUltimaExecucao = _now;
-        if (_tempoUltimaExecucao.Day < _now.Day)
-            _tempoUltimaExecucao = _tempoUltimaExecucao.AddDays(_now.Day - _tempoUltimaExecucao.Day);
+        if (_tempoUltimaExecucao.Date < _now.Date)
+            _tempoUltimaExecucao = _now.Date + _tempoUltimaExecucao.TimeOfDay;
         if (_tempoUltimaExecucao.Month < _now.Month)
             _tempoUltimaExecucao = _tempoUltimaExecucao.AddMonths(_now.Month - _tempoUltimaExecucao.Month);
         if (_tempoUltimaExecucao.Year < _now.Year)
