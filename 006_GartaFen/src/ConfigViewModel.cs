@@ -934,27 +934,29 @@ internal partial class ConfigViewModel : AppViewModel
 
         try
         {
-            // The message is completed before it is parsed or checked. It is therefore removed
-            // from the queue even when it is ignored below or its processing fails, and it is not
-            // delivered again.
-            await tefQueueClient.CompleteAsync(message.SystemProperties.LockToken);
+            // The message is completed when the automation is disabled or once the checks below
+            // pass. It is then removed from the queue even when its processing fails, and it is
+            // not delivered again.
             body = message.GetBody<string>();
             LogHelper.Trace(StringResources.GetString(-1863665622), new MessageWrapper<string>(body));
             RaisePropertyChanged(() => TefAutomaticoAtivo);
 
             if (!Aplicacao.TefAutomaticoAtivo)
             {
+                await tefQueueClient.CompleteAsync(message.SystemProperties.LockToken);
                 LogHelper.Error(StringResources.GetString(-1863665610) + body);
                 return;
             }
 
-            // A message that arrives while another payment is in process is dropped, because it
-            // has already been completed.
+            // A message that arrives while another payment is in process is left uncompleted,
+            // so Service Bus offers it again after the lock expires.
             if (Aplicacao.PagamentoExternoInProcess)
             {
                 LogHelper.Trace(StringResources.GetString(-1863665564) + body);
                 return;
             }
+
+            await tefQueueClient.CompleteAsync(message.SystemProperties.LockToken);
         }
         catch (Exception ex)
         {

@@ -968,10 +968,8 @@ internal partial class IdleTimerService : ProcessingServiceBase
 
 		try
 		{
-			// The message is completed first, so if TEF is disabled or a payment is running, it is
-			// dropped rather than redelivered.
-			await tefQueueClient.CompleteAsync(message.SystemProperties.LockToken);
-
+			// The message is completed when TEF is disabled or once no payment is running; while
+			// one runs, it is left uncompleted and redelivered after the lock expires.
 			messageBody = message.GetBody<string>();
 
 			LogHelper.Trace(StringDecoder.DecodeString(-1820033619), new LogValue<string>(messageBody));
@@ -980,6 +978,7 @@ internal partial class IdleTimerService : ProcessingServiceBase
 
 			if (!Aplicacao.TefAutomaticoAtivo)
 			{
+				await tefQueueClient.CompleteAsync(message.SystemProperties.LockToken);
 				LogHelper.Error(StringDecoder.DecodeString(-1820033607) + messageBody);
 				return;
 			}
@@ -989,6 +988,8 @@ internal partial class IdleTimerService : ProcessingServiceBase
 				LogHelper.Trace(StringDecoder.DecodeString(-1820033681) + messageBody);
 				return;
 			}
+
+			await tefQueueClient.CompleteAsync(message.SystemProperties.LockToken);
 		}
 		catch (Exception ex)
 		{
