@@ -640,9 +640,19 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
         Zenriria.Lib.Services.Fluxos.ParamsAdd(Zenriria.Lib.ValueObjects.Enums.PWINFO.AUTCAP, 903.ToString());
         Zenriria.Lib.Services.Fluxos.ParamsAdd(Zenriria.Lib.ValueObjects.Enums.PWINFO.FISCALREF, 0.ToString());
 
-        // ContinueWith runs the continuation whether the flow succeeded or faulted. If it faulted,
+        // The continuation runs whether the flow succeeded or faulted. If it faulted,
         // _protecaoInstalada stays false from the reset above, and the error message is shown.
-        await ExecutarFluxoPrincipal().ContinueWith(ContinuarAposFluxo);
+        Task fluxo = ExecutarFluxoPrincipal();
+        try
+        {
+            await fluxo;
+        }
+        catch (Exception ex)
+        {
+            LogHelper.Error(oMain.Properties.Resources.ModuloProtecao, ex);
+        }
+
+        await ContinuarAposFluxo(fluxo);
     }
 
     /// <summary>
