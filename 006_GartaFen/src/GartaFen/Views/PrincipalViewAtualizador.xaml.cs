@@ -193,10 +193,10 @@ namespace GartaFen.Views
             }
 
             var uri = new Uri(imageSource.ToString());
-            // Authorities starting with "pack" are read from application resources, and a missing
+            // URIs with the "pack" scheme are read from application resources, and a missing
             // resource throws. Anything else is treated as a file path, and a missing file returns
             // null.
-            if (uri.Authority.StartsWith("pack"))
+            if (uri.Scheme.StartsWith("pack"))
             {
                 var resourceStream = System.Windows.Application.GetResourceStream(uri);
 
