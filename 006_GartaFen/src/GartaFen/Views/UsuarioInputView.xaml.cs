@@ -69,8 +69,8 @@ namespace GartaFen.Views
             {
                 TextBoxDominio.IsEnabled = false;
                 TextBoxNome.IsEnabled = false;
-                _nomeUsuario = TextBoxDominio.Text = _usuarios.Dominio;
-                _dominio =  TextBoxNome.Text = _usuarios.Nome;
+                _dominio = TextBoxDominio.Text = _usuarios.Dominio;
+                _nomeUsuario =  TextBoxNome.Text = _usuarios.Nome;
                 _perfil = _usuarios.Perfil;
                 btnSalvarUser.IsEnabled = true;
                 btnPesquisar.IsEnabled = false;
