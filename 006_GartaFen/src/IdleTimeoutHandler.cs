@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Xml.XPath;
 using System.Diagnostics;
 using System.Threading;
+using System.Globalization;
 
 using Zenriria.Lib;
 using Zenriria.Lib.Services;
@@ -41,11 +42,11 @@ internal partial class IdleTimeoutHandler : IdleHandlerBase {
         }
         #endregion
 
-        // The value must hold at least 12 characters, read as six two-digit pairs and joined with
-        // colons after a fixed date; a shorter value throws ArgumentOutOfRangeException. A zero or
+        // The value must hold at least 12 characters, read as day, month, year, hour, minute and
+        // second in two digits each; a shorter value throws ArgumentOutOfRangeException. A zero or
         // negative difference means the scheduled time has been reached.
         if ((
-            Convert.ToDateTime($"01/01/1900 {Aplicacao.IdleProcTime.Substring(0, 2)}:{Aplicacao.IdleProcTime.Substring(2, 2)}:{Aplicacao.IdleProcTime.Substring(4, 2)}:{Aplicacao.IdleProcTime.Substring(6, 2)}:{Aplicacao.IdleProcTime.Substring(8, 2)}:{Aplicacao.IdleProcTime.Substring(10, 2)}") - DateTime.Now
+            DateTime.ParseExact(Aplicacao.IdleProcTime.Substring(0, 12), "ddMMyyHHmmss", CultureInfo.InvariantCulture) - DateTime.Now
         ).TotalSeconds <= 0) {
             #region "Verifica se a matriz esta expirada."
             JanelaMatrizExpirada();

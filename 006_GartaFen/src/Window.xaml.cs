@@ -14,9 +14,9 @@ internal partial class IdleTimerService : ProcessingServiceBase
             return;
         }
 
-        // Twelve characters are split into six two-digit fields and parsed with the current
-        // culture. A shorter string makes Substring throw.
-        var configIdleProcTime = Convert.ToDateTime(string.Format(@"{0}\{1}\{2} {3}:{4}:{5}",
+        // Twelve characters are read as ddMMyyHHmmss and parsed as year-month-day. A shorter
+        // string makes Substring throw.
+        var configIdleProcTime = Convert.ToDateTime(string.Format(@"20{2}-{1}-{0} {3}:{4}:{5}",
             Aplicacao.IdleProcTime.Substring(0, 2), Aplicacao.IdleProcTime.Substring(2, 2), Aplicacao.IdleProcTime.Substring(4, 2),
             Aplicacao.IdleProcTime.Substring(6, 2), Aplicacao.IdleProcTime.Substring(8, 2), Aplicacao.IdleProcTime.Substring(10, 2)));
 
