@@ -169,8 +169,8 @@ internal sealed class InputDialogViewModel : AppViewModel
         }
         else
         {
-            // In question mode, OK closes with a false result, the same as cancel.
-            BoolResultDialog = false; RaiseRequestClose();
+            // In question mode, OK closes with a true result, unlike cancel.
+            BoolResultDialog = true; RaiseRequestClose();
         }
     }
 
