@@ -120,10 +120,10 @@ public sealed class MainViewModel : ViewModelBase
             IsBusy = true;
             bool instalado = false;
 
-            // The install body runs as an async lambda passed to a synchronous Invoke, so Invoke
-            // returns at the lambda's first await; the finally below clears IsBusy before the
-            // install finishes, and exceptions thrown after that await never reach the catch here.
-            Application.Current.Dispatcher.Invoke(new System.Action(async () =>
+            // The install body runs on the dispatcher and this thread waits for the returned task,
+            // so the finally below clears IsBusy only after the install finishes, and exceptions
+            // thrown after its await reach the catch here.
+            Application.Current.Dispatcher.Invoke<Task>(async () =>
             {
                 var instalaLegadoRequest = new TerminalFisicoInstalaLegadoRequest()
                 {
@@ -292,7 +292,7 @@ public sealed class MainViewModel : ViewModelBase
                     InfoDialogHelper.ShowInfoDialog("ATENÇÃO", resultado + StringResources.Get(-1863657711));
                     ConfiguraSDKGartaFen();
                 }
-            }));
+            }).GetAwaiter().GetResult();
         }
         catch (Exception ex)
         {
