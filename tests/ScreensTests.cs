@@ -182,6 +182,22 @@ namespace Tests
             Assert.Equal(new[] { pendente, emOperacao }, transacoes.PagamentoExterno.Select(p => p.id).OrderBy(i => i));
         }
 
+        // A payment with no sale intent, which "Continuar" stores as any other, doesn't stop the list's
+        // conversion of the payments after it.
+        [Fact]
+        public void Transactions_PaymentWithoutSaleIntent_DoesNotStopTheList()
+        {
+            lock (ApiStandIn.Estado) Aplicacao.TerminalFisicoId = ApiStandIn.Estado.NovoId();
+            JsonObject semIntencao = Pagamento(5, Aplicacao.TerminalFisicoId);
+            lock (ApiStandIn.Estado) semIntencao.Remove("intencaoVenda");
+            int comIntencao = (int)Pagamento(5, Aplicacao.TerminalFisicoId)["id"];
+
+            var transacoes = new PagamentoExternoViewModel();
+
+            Assert.Equal("01-03-2026", transacoes.PagamentoExterno.Single(p => p.id == comIntencao).intencaoVenda.data);
+            Assert.NotNull(transacoes.DataUltimaAtualizacao);
+        }
+
         // The theme the API names is fetched from it into the themes folder, over the application's one
         // HttpClient, which the update downloads then still use.
         [Fact]

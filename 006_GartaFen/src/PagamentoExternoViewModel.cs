@@ -296,7 +296,9 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
             foreach (GartaFenPagamentoExterno element in deserializeMessage.pagamentosExternos)
             {
                 // The sale date is rewritten as day-month-year text. A payment without a sale
-                // intent, or an unparsable date, throws here and the refresh is only logged.
+                // intent is left as it is; an unparsable date throws here and the refresh is only logged.
+                if (element.intencaoVenda == null)
+                    continue;
                 DateTime dateTimePagamento = DateTime.Parse(element.intencaoVenda.data);
                 element.intencaoVenda.data = dateTimePagamento.ToString("dd-MM-yyyy");
                 // The value round-trips through two-decimal text, so 12.345 becomes 12.35 with
