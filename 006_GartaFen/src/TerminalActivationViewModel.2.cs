@@ -341,7 +341,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                             nome = response.terminalFisico.nome,
                             status = GartaFenEnums.TerminalFisicoStatus.Error.ToString(),
                             obs = !string.IsNullOrEmpty(sessionId) ? sessionId : "Falha desconhecida",
-                            usaPinPad = (bool)response.terminalFisico.usaPinPad ? Boolean.TrueString : Boolean.FalseString,
+                            usaPinPad = response.terminalFisico.usaPinPad?.ToString(),
                             habilitaAcataDesfazimento = response.terminalFisico.habAcataDesfazimento.ToString(),
                             habTecladoVirtual = response.terminalFisico.habTecladoVirtual.ToString(),
                             AtualizacaoStatus = true
@@ -627,7 +627,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                         nome = response.terminalFisico.nome,
                         status = GartaFenEnums.TerminalFisicoStatus.Error.ToString(),
                         obs = !string.IsNullOrEmpty(sessionId) ? sessionId : "Falha desconhecida",
-                        usaPinPad = (bool)response.terminalFisico.usaPinPad ? Boolean.TrueString : Boolean.FalseString,
+                        usaPinPad = response.terminalFisico.usaPinPad?.ToString(),
                         habilitaAcataDesfazimento = response.terminalFisico.habAcataDesfazimento.ToString(),
                         habTecladoVirtual = response.terminalFisico.habTecladoVirtual.ToString(),
                         AtualizacaoStatus = true

@@ -147,6 +147,7 @@ internal sealed partial class TerminalActivationViewModel : ProcessingServiceBas
         if (_InstalacaoConcluida == false)
         {
             SetActivationState(false);
+            IsBusy = false;
             return;
         }
 
@@ -460,7 +461,7 @@ internal sealed partial class TerminalActivationViewModel : ProcessingServiceBas
         };
         // Falls back to a fixed text when the library returned no result message.
         terminalFisicoInsert.obs = !string.IsNullOrEmpty(mensagemErro) ? mensagemErro : StringDecoder.DecodeString(-1820059244);
-        terminalFisicoInsert.usaPinPad = terminalFisicoResponse.terminalFisico.usaPinPad.Value.ToString();
+        terminalFisicoInsert.usaPinPad = terminalFisicoResponse.terminalFisico.usaPinPad?.ToString();
         terminalFisicoInsert.habilitaAcataDesfazimento = terminalFisicoResponse.terminalFisico.habAcataDesfazimento.ToString();
         terminalFisicoInsert.habTecladoVirtual = terminalFisicoResponse.terminalFisico.habTecladoVirtual.ToString();
         terminalFisicoInsert.AtualizacaoStatus = true;
