@@ -145,14 +145,14 @@ internal sealed class UpdateDownloadDialog : AppViewModel
 			if (this.CloseAndExecuteAfterDownload.HasValue && this.CloseAndExecuteAfterDownload.Value)
 			{
 				// UseShellExecute together with the "runas" verb asks for elevation. FileName
-				// holds only the file name, and the process is started from the updates directory.
+				// holds the full path of the checked file, and the process is started from its directory.
 				Process.Start(new ProcessStartInfo()
 				{
-					FileName = this.fileName,
+					FileName = this.destinationPath,
 					UseShellExecute = true,
 					Arguments = "update",
 					Verb = "runas",
-					WorkingDirectory = Aplicacao.DiretorioAtualizacoes
+					WorkingDirectory = Path.GetDirectoryName(this.destinationPath)
 				});
 				// Clears the pending schedule so the settings saved below do not start the update
 				// again.
