@@ -153,7 +153,7 @@ sealed partial class UsersViewModel : AppViewModel
     {
         bool retorno = true;
         // Verifica se o controle de usuario esta ativom caso nao esteja ativo sempre retorna true
-        if (cu == null || cu.HabControleUsuarios == false) { return retorno; }
+        if (cu == null || cu.HabControleUsuarios != true) { return retorno; }
 
         string user =null;
         try
@@ -170,10 +170,10 @@ sealed partial class UsersViewModel : AppViewModel
 
                 // The name alone is not enough: a stored user with the same name but another
                 // domain is refused.
-                if (usuarioLogado != null && dominio == usuarioLogado.Dominio)
+                if (usuarioLogado != null && dominio == usuarioLogado.Dominio && usuarioLogado.Status == (byte)StatusUsuario.Ativo)
                 {
-                    // The lookup is by name only and does not check Status, so a user deactivated
-                    // by removal still gets the permissions of its stored profile here.
+                    // The lookup is by name, and only an active user gets the permissions of its
+                    // stored profile here; a user deactivated by removal is refused.
                     retorno = ConsultaPermissao(usuarioLogado, opcao);
                 } else
                 {
