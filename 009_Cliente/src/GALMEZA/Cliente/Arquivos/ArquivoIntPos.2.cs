@@ -178,10 +178,11 @@ namespace GALMEZA.Cliente.Arquivos
                     }
 
                     var fileTMP = new StreamWriter(_path + "\\" + Constants.PATH_INT + "\\" + Constants.PATH_TMP + "\\" + Constants.PATH_TMP);
+                    fileTMP.Dispose();
                     GerPadr.GP_iStartOutFile(_path + "\\" + Constants.PATH_INT + "\\" + Constants.PATH_TMP + "\\" + Constants.PATH_TMP);
                     GerPadr.GP_iPutField(0, 0, (int)Zenriria.Lib.ValueObjects.Enums.TIPO.TIPO_TEXTO, _versao);
                     GerPadr.GP_iPutField((int)CAMPOS.GPID_TIMESTAMP, 0, (int)Zenriria.Lib.ValueObjects.Enums.TIPO.TIPO_TEXTO, _mensagem);
-                    GerPadr.GP_iFinishOutFile(0, out _mensagem);
+                    GerPadr.GP_iFinishOutFile(0, out _);
                 }
             }
             catch (Exception e)

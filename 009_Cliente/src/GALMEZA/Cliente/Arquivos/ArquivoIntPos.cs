@@ -110,10 +110,11 @@ namespace GALMEZA.Cliente.Arquivos
 					}
 
 					var writer = new StreamWriter(caminho + "\\Resp" + Alive);
+					writer.Dispose();
 					GerPadr.GP_iStartOutFile(caminho + "\\Resp" + Alive);
 					GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, kAlive);
 					GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMELOCAL, 0, -3, timestamp);
-					GerPadr.GP_iFinishOutFile(Status, out timestamp);
+					GerPadr.GP_iFinishOutFile(Status, out _);
 				}
 			}
 			catch (Exception e)
