@@ -341,11 +341,10 @@ namespace GALMEZA.Cliente.Arquivos
                 "GPHL_iPrintLine",
                 string.Format("Format -> {0}", pszFormat)
             });
-            // The stopwatch is discarded and StopLogMeasure is never called, so
-            // EndCallPGWebLibCallback does not fire for this call.
-            StartLogMeasure(new[] { "GPHL_iPrintLine" });
+            var watch = StartLogMeasure(new[] { "GPHL_iPrintLine" });
 
             int iRetorno = NativePrintLine(pszFormat, args);
+            StopLogMeasure(watch, new[] { "GPHL_iPrintLine" });
 
             EscreveArquivoIntPos("GPHL_iPrintLine", new { Format = pszFormat, Args = args, Retorno = CheckInpFileReturnCode((short)iRetorno) });
             return iRetorno;

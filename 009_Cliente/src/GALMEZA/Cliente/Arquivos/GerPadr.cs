@@ -181,9 +181,6 @@ namespace GALMEZA.Cliente.Arquivos
             // bitness surfaces later as BadImageFormatException.
             ResourceHelper.SaveResourceToFile(gerPadr, _gerPadrAddress);
 
-            // Every later GetProcAddress call uses this handle, so GP_Init must run before any
-            // other method in this class.
-            gerPadr_Loded = LoadLibrary(_gerPadrAddress);
             try
             {
                 var fileInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(_gerPadrAddress);
@@ -199,6 +196,10 @@ namespace GALMEZA.Cliente.Arquivos
                 // Authenticode verification happens before any exported function is invoked. If it
                 // throws, GP_Init is not called.
                 Zenriria.Lib.Helpers.AuthenticodeSignature.VerifyFile(_gerPadrAddress);
+
+                // Every later GetProcAddress call uses this handle, so GP_Init must run before any
+                // other method in this class.
+                gerPadr_Loded = LoadLibrary(_gerPadrAddress);
 
                 var stopwatch = CallBeginCallPGWebLibCallback("GP_Init_");
                 IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GP_Init");
@@ -390,6 +391,7 @@ namespace GALMEZA.Cliente.Arquivos
             var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GPHL_iPrintLine_));
             // The arguments are passed as a string array, matching the delegate declaration.
             var iRet = (func as GPHL_iPrintLine_)(pszFormat, args);
+            CallEndCallPGWebLibCallback(stopwatch, "GPHL_iPrintLine");
             CallDebugCallback("GPHL_iPrintLine()", new
             {
                 Mensagem = pszFormat,
