@@ -115,6 +115,18 @@ namespace Tests
             Assert.Equal("\"" + recibo[0] + "\"", resp["1029-001"]);
         }
 
+        // A pre-dated sale (financing type 4) sends its date (024, DDMMYYYY) to the library as PREDATE,
+        // DDMMYY, and the answer gives it back.
+        [Fact]
+        public void PreDatedCrt_SendsThePreDateAndAnswersIt()
+        {
+            var resultado = new List<Info>();
+            Assert.Equal(0, Processa("000-000 = CRT\n001-000 = 42\n003-000 = 1500\n018-000 = 3\n024-000 = 15082030\n731-000 = 1\n732-000 = 4\n", resultado));
+
+            Assert.Equal("150830", PGTransacao.ProcuraItemNaListaPWInfo(PWINFO.PREDATE, resultado));
+            Assert.Equal("15082030", Le(Resp)["024-000"]);
+        }
+
         // The CNF carries the FINALIZACAO of the sale: with it the library's pending sale is
         // confirmed (the next sale goes through); with another code it is refused (104) and stays
         // pending.

@@ -498,7 +498,7 @@ namespace GALMEZA.Cliente.Arquivos
 					valor = ProcuraItemNaListaPWInfo(PWINFO.PWINFO_TRNORIGDATE, resultado);
 					if (ProcuraItemNaListaPWInfo(PWINFO.PWINFO_TRNORIGTIME, resultado) != null)
 					{
-						transacaoFin.dataHoraOriginal = Convert.ToDouble(string.Format("{0}/{1}", valor.Substring(0, 4), ProcuraItemNaListaPWInfo(PWINFO.PWINFO_TRNORIGTIME, resultado)));
+						transacaoFin.dataHoraOriginal = Convert.ToDouble(string.Format("{0}{1}", valor.Substring(0, 4), ProcuraItemNaListaPWInfo(PWINFO.PWINFO_TRNORIGTIME, resultado)));
 					}
 					else
 					{
@@ -737,7 +737,7 @@ namespace GALMEZA.Cliente.Arquivos
 						break;
 					case 4:
 					case 5:
-						Fluxos.ParamsAdd(PWINFO.PWINFO_INSTALLMDATE, this.quantidadeParcelas.ToString());
+						Fluxos.ParamsAdd(PWINFO.PWINFO_INSTALLMDATE, this.dataPreDatado.ToString());
 						break;
 					}
 				}
@@ -769,11 +769,11 @@ namespace GALMEZA.Cliente.Arquivos
 			}
 			if (this.taxaServico != null && this.taxaServico.Length > 0)
 			{
-				Fluxos.ParamsAdd(PWINFO.PWINFO_BOARDINGTAX, this.taxaServico);
+				Fluxos.ParamsAdd(PWINFO.PWINFO_TIPAMOUNT, this.taxaServico);
 			}
 			if (this.taxaEmbarque != null && this.taxaEmbarque.Length > 0)
 			{
-				Fluxos.ParamsAdd(PWINFO.PWINFO_TIPAMOUNT, this.taxaEmbarque);
+				Fluxos.ParamsAdd(PWINFO.PWINFO_BOARDINGTAX, this.taxaEmbarque);
 			}
 			if (this.dadosAdd1 != null)
 			{

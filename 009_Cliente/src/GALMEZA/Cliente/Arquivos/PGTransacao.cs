@@ -1016,8 +1016,8 @@ namespace GALMEZA.Cliente.Arquivos
             var result = 0;
             string valorconvertido;            
             // FINTYPE and its extras are sent only when the conversion returns a value. Types 2
-            // and 3 send quantidadeParcelas as the installment count, and types 4 and 5 send the
-            // same field as PREDATE.
+            // and 3 send quantidadeParcelas as the installment count, and types 4 and 5 send
+            // dataPreDatado (DDMMYYYY) as PREDATE in DDMMYY.
             if (oper == PWOPER.SALE)
             {
                 valorconvertido = Conversao.ConverteTipoFinac(tipoFinanciamento, true);
@@ -1034,7 +1034,7 @@ namespace GALMEZA.Cliente.Arquivos
                             break;
                         case 4:
                         case 5:
-                            Fluxos.ParamsAdd(PWINFO.PREDATE, quantidadeParcelas.ToString());
+                            Fluxos.ParamsAdd(PWINFO.PREDATE, dataPreDatado.ToString("00000000").Remove(4, 2));
                             break;
                     }
                 }
