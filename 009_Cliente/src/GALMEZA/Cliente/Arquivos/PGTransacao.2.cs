@@ -440,12 +440,11 @@ namespace GALMEZA.Cliente.Arquivos
 				{
 					transacaoFin.identificacaoPortadorCarteiraDig = ProcuraItemNaListaPWInfo(PWINFO.PWINFO_WALLETUSERIDTYPE, resultado) == null ? identificacaoPortadorCarteiraDig : Convert.ToInt32(ProcuraItemNaListaPWInfo(PWINFO.PWINFO_WALLETUSERIDTYPE, resultado));
 				}
-				// The test always compares a masked enum with a boxed int, so it is never true,
-				// and nsuOrigital is cut to 12 characters. A value shorter than 12 characters
-				// throws.
+				// Without the extended NSU capability, nsuOrigital is cut to 12 characters. A value
+				// shorter than 12 characters throws.
 				if (nsuOrigital != null)
 				{
-					if (object.Equals((PGO_AUTCAP)(capacidadeAutomacao & 128L), 64))
+					if (object.Equals((PGO_AUTCAP)(capacidadeAutomacao & 128L), PGO_AUTCAP.PGO_AUTCAP_EXTNSU))
 					{
 						transacaoFin.nsuOrigital = nsuOrigital;
 					}
