@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using BO.GartaFen.DAO;
@@ -46,7 +47,7 @@ internal sealed class UserDataValidator
 		document = document.Trim();
 		document = document.Replace(StringDecoder.GetString(-476434247), string.Empty).Replace(StringDecoder.GetString(-476434303), string.Empty);
 		bool result;
-		if (document.Length != 11)
+		if (document.Length != 11 || document.Any(c => c < '0' || c > '9'))
 		{
 			result = false;
 		}
