@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using AuthenticodeExaminer;
 
 namespace Zenriria.Lib.Helpers
@@ -30,7 +31,7 @@ namespace Zenriria.Lib.Helpers
 
         /// <summary>
         /// True only when the file exists, the signature validates and some signing certificate
-        /// subject contains the expected name.
+        /// subject name value (CN, O, ...) equals the expected name.
         /// </summary>
         public static bool Verify(string providedFilePath, string expectedSubjectName)
         {
@@ -61,8 +62,8 @@ namespace Zenriria.Lib.Helpers
             {
                 foreach (var signature in fileInspector.GetSignatures())
                 {
-                    // Substring match: any subject containing expectedSubjectName anywhere passes.
-                    nameMatches = signature.SigningCertificate.Subject.Contains(expectedSubjectName);
+                    // Exact match: some subject name value (CN, O, ...) must equal expectedSubjectName.
+                    nameMatches = signature.SigningCertificate.SubjectName.EnumerateRelativeDistinguishedNames().Any(rdn => !rdn.HasMultipleElements && rdn.GetSingleElementValue() == expectedSubjectName);
                     if (nameMatches)
                         break;
                 }
