@@ -89,6 +89,17 @@ namespace Tests
         }
 
         [Fact]
+        public async Task UnresolvableHostPrintsErrorAndExitsMinusOne()
+        {
+            var ips = Entradas(1);
+            ips[0]["hostname"] = "host.invalid";
+
+            var (retorno, saida) = await RodaPrograma(ips);
+            Assert.Contains("Error - Falha na resolução do host.invalid. Porta [1]", saida);
+            Assert.Equal(-1, retorno);
+        }
+
+        [Fact]
         public async Task ServerErrorMessageIsPrinted()
         {
             var (_, saida) = await RodaPrograma(null);

@@ -44,9 +44,20 @@ namespace CommTestePGWin
             foreach (EnvironmentIP ip in ipList)
             {
                 // Every address a hostname resolves to is tried, so one host can produce several
-                // lines. A DNS failure here is outside the try and ends the program with an
-                // exception.
-                foreach (IPAddress ipTeste in Dns.GetHostEntry(ip.Hostname).AddressList)
+                // lines. A DNS failure here is reported as a failed check.
+                IPAddress[] addresses;
+                try
+                {
+                    addresses = Dns.GetHostEntry(ip.Hostname).AddressList;
+                }
+                catch
+                {
+                    errorsHappened = true;
+                    Console.Error.WriteLine(Environment.NewLine + $"Error - Falha na resolução do {ip.Hostname}. Porta [{ip.Port}]");
+                    Console.ReadLine();
+                    return -1;
+                }
+                foreach (IPAddress ipTeste in addresses)
                 {
                     error = false;
                     TcpClient socketClient = new TcpClient();
