@@ -440,12 +440,11 @@ namespace GALMEZA.Cliente.Arquivos
 				{
 					transacaoFin.identificacaoPortadorCarteiraDig = ProcuraItemNaListaPWInfo(PWINFO.PWINFO_WALLETUSERIDTYPE, resultado) == null ? identificacaoPortadorCarteiraDig : Convert.ToInt32(ProcuraItemNaListaPWInfo(PWINFO.PWINFO_WALLETUSERIDTYPE, resultado));
 				}
-				// The test always compares a masked enum with a boxed int, so it is never true,
-				// and nsuOrigital is cut to 12 characters. A value shorter than 12 characters
-				// throws.
+				// Without the extended NSU capability, nsuOrigital is cut to 12 characters. A value
+				// shorter than 12 characters throws.
 				if (nsuOrigital != null)
 				{
-					if (object.Equals((PGO_AUTCAP)(capacidadeAutomacao & 128L), 64))
+					if (object.Equals((PGO_AUTCAP)(capacidadeAutomacao & 128L), PGO_AUTCAP.PGO_AUTCAP_EXTNSU))
 					{
 						transacaoFin.nsuOrigital = nsuOrigital;
 					}
@@ -498,7 +497,7 @@ namespace GALMEZA.Cliente.Arquivos
 					valor = ProcuraItemNaListaPWInfo(PWINFO.PWINFO_TRNORIGDATE, resultado);
 					if (ProcuraItemNaListaPWInfo(PWINFO.PWINFO_TRNORIGTIME, resultado) != null)
 					{
-						transacaoFin.dataHoraOriginal = Convert.ToDouble(string.Format("{0}/{1}", valor.Substring(0, 4), ProcuraItemNaListaPWInfo(PWINFO.PWINFO_TRNORIGTIME, resultado)));
+						transacaoFin.dataHoraOriginal = Convert.ToDouble(string.Format("{0}{1}", valor.Substring(0, 4), ProcuraItemNaListaPWInfo(PWINFO.PWINFO_TRNORIGTIME, resultado)));
 					}
 					else
 					{
@@ -737,7 +736,7 @@ namespace GALMEZA.Cliente.Arquivos
 						break;
 					case 4:
 					case 5:
-						Fluxos.ParamsAdd(PWINFO.PWINFO_INSTALLMDATE, this.quantidadeParcelas.ToString());
+						Fluxos.ParamsAdd(PWINFO.PWINFO_INSTALLMDATE, this.dataPreDatado.ToString());
 						break;
 					}
 				}
@@ -769,11 +768,11 @@ namespace GALMEZA.Cliente.Arquivos
 			}
 			if (this.taxaServico != null && this.taxaServico.Length > 0)
 			{
-				Fluxos.ParamsAdd(PWINFO.PWINFO_BOARDINGTAX, this.taxaServico);
+				Fluxos.ParamsAdd(PWINFO.PWINFO_TIPAMOUNT, this.taxaServico);
 			}
 			if (this.taxaEmbarque != null && this.taxaEmbarque.Length > 0)
 			{
-				Fluxos.ParamsAdd(PWINFO.PWINFO_TIPAMOUNT, this.taxaEmbarque);
+				Fluxos.ParamsAdd(PWINFO.PWINFO_BOARDINGTAX, this.taxaEmbarque);
 			}
 			if (this.dadosAdd1 != null)
 			{
