@@ -444,7 +444,7 @@ namespace BO.GartaFen.Services
         #region CONTROLE DE USUÁRIOS
         public static ControleUsuarios ControleUsuario { get => _controleUsuario; set => _controleUsuario = value; }
         #endregion
-        #region MUXXSELFATT
+        #region ZENRIRIASELFATT
 
         public static bool ZenririaSelfAtt { get => _zenririaSelfAtt; set => _zenririaSelfAtt = value; }
         #endregion
@@ -673,7 +673,7 @@ namespace BO.GartaFen.Services
 
             string pontocaptura = Parametro.GetParametro(parametroDAO, ParametroNome.PontoCaptura);
 
-            string terminalFisicoPgWebLibChave = Parametro.GetParametro(parametroDAO, ParametroNome.TerminalFisicoChave, ParametroNome.chaveTransporte);
+            string terminalfisicochave = Parametro.GetParametro(parametroDAO, ParametroNome.TerminalFisicoChave, ParametroNome.chaveTransporte);
 
             string terminalfisicokey = Parametro.GetParametro(parametroDAO, ParametroNome.TerminalFisicoKey);
 
@@ -695,7 +695,7 @@ namespace BO.GartaFen.Services
             _terminalfisico.HabilitaAcataDesfazimento = terminalfisicohabilitaacatadesfazimento;
             _terminalfisico.HabilitaResolucaoPendencia = terminalfisicohabilitaresolucaopendencia;
             _terminalfisico.HabilitaTecladoVirtual = terminalfisicoTecladoVirtual;
-            _terminalfisico.Chave = terminalFisicoPgWebLibChave;
+            _terminalfisico.Chave = terminalfisicochave;
             _terminalfisico.Key = terminalfisicokey;
             _terminalfisico.Ativo = Common.Util.ConvertEx.TryParseNullable(terminalfisicoativo, bool.TryParse, false).Value;
             _terminalfisico.PontoCaptura = pontocaptura;
@@ -714,8 +714,8 @@ namespace BO.GartaFen.Services
 
             _pessoaCnpj = pessoaCpfCnpj;
 
-            string temaftiefsativo = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.TefAutomaticoAtivo, ParametroNome.servicoTef), false);
-            _tefAutomaticoAtivo = Common.Util.ConvertEx.TryParseNullable(temaftiefsativo, bool.TryParse, false).Value;
+            string tefatoativo = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.TefAutomaticoAtivo, ParametroNome.servicoTef), false);
+            _tefAutomaticoAtivo = Common.Util.ConvertEx.TryParseNullable(tefatoativo, bool.TryParse, false).Value;
 
 
             string impressaoatoativo = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.ImpressaoAutomaticoAtiva, ParametroNome.servicoImpressao), false);
@@ -768,11 +768,11 @@ namespace BO.GartaFen.Services
             string logarArquivos = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.LogarArquivos), false);
             _logarArquivos = Common.Util.ConvertEx.TryParseNullable(logarArquivos, bool.TryParse, false).Value;
 
-            string muxxselfatt = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.ZenririaSelfAtt), false);
-            _zenririaSelfAtt = Common.Util.ConvertEx.TryParseNullable(muxxselfatt, bool.TryParse, false).Value;
+            string zenririaSelfAtt = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.ZenririaSelfAtt), false);
+            _zenririaSelfAtt = Common.Util.ConvertEx.TryParseNullable(zenririaSelfAtt, bool.TryParse, false).Value;
 
-            string naoMostrarNotasAtualizacao = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.MostrarNotasAtualizacao), false);
-            _mostrarNotasAtualizacao = Common.Util.ConvertEx.TryParseNullable(naoMostrarNotasAtualizacao, bool.TryParse, true).Value;
+            string mostrarNotasAtualizacao = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.MostrarNotasAtualizacao), false);
+            _mostrarNotasAtualizacao = Common.Util.ConvertEx.TryParseNullable(mostrarNotasAtualizacao, bool.TryParse, true).Value;
 
             string versaoAnterior = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.VersaoAnterior), false);
             _versaoAnterior = string.IsNullOrEmpty(versaoAnterior) ? Versao : versaoAnterior;
@@ -843,9 +843,9 @@ namespace BO.GartaFen.Services
 
             #region HoraConexao
 
-            string tempHI = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.HoraConexao), false);
+            string tempHoraConexao = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.HoraConexao), false);
 
-            if (!string.IsNullOrEmpty(TerminalFisico.HoraConexao) && tempHI != TerminalFisico.HoraConexao)
+            if (!string.IsNullOrEmpty(TerminalFisico.HoraConexao) && tempHoraConexao != TerminalFisico.HoraConexao)
             {
                 Parametro.SetParametro(parametroDAO, ParametroNome.HoraConexao, TerminalFisico.HoraConexao, ParametroTipo.Configuracao);
             }
@@ -923,8 +923,8 @@ namespace BO.GartaFen.Services
             if (terminalfisicousapinpad != _terminalfisico.UsaPinPad)
                 Parametro.SetParametro(parametroDAO, ParametroNome.TerminalFisicoUsaPinPad, _terminalfisico.UsaPinPad.ToString(), ParametroTipo.Configuracao);
 
-            string usuarioAtualemnteId = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.ControleUsuariosID), false);
-            if (usuarioAtualemnteId != ControleUsuario?.Id.ToString())
+            string controleUsuariosId = Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.ControleUsuariosID), false);
+            if (controleUsuariosId != ControleUsuario?.Id.ToString())
                 Parametro.SetParametro(parametroDAO, ParametroNome.ControleUsuariosID, ControleUsuario?.Id.ToString(), ParametroTipo.Configuracao);
 
             bool? habControleUsuarios = Common.Util.ConvertEx.TryParseNullable(Common.Util.ConvertEx.ToStringNullSafe(Parametro.GetParametro(parametroDAO, ParametroNome.HabControleUsuarios), false), bool.TryParse, false).Value;
