@@ -101,9 +101,9 @@ namespace GartaFen.Base.ViewModels {
         public void SetGartaFenAmbiente(GARTAFEN_AMBIENTE gartaFenAmbiente, Action<GARTAFEN_AMBIENTE> setGartaFenAmbienteTheme) {
             LogHelper.Trace("SetGartaFenAmbiente", $"De {gartaFenAmbiente}");
 
-            // The return value is true only when the environment changed to test. Only in that
-            // case is the choice saved below.
-            var ambienteMudouParaTeste = Aplicacao.SetGartaFenAmbiente(gartaFenAmbiente, setGartaFenAmbienteTheme);
+            // The return value is true only when the environment changed. Only in that case is the
+            // choice saved below.
+            var ambienteMudou = Aplicacao.SetGartaFenAmbiente(gartaFenAmbiente, setGartaFenAmbienteTheme);
 
             // The client is rebuilt on every call, even when the environment stays the same. Any
             // earlier SdkGartaFen reference is replaced.
@@ -112,10 +112,10 @@ namespace GartaFen.Base.ViewModels {
 
             // Saving opens its own database session, which is disposed right after the parameter
             // is written.
-            if (ambienteMudouParaTeste) {
+            if (ambienteMudou) {
                 using (var session = NHibernateHelper.OpenSession()) {
-                    var daoMagento = new ParametroDAO(session);
-                    Aplicacao.SaveGartaFenAmbiente(daoMagento, true);
+                    var parametroDAO = new ParametroDAO(session);
+                    Aplicacao.SaveGartaFenAmbiente(parametroDAO, true);
                 }
             }
         }
