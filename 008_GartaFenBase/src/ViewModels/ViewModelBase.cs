@@ -160,11 +160,9 @@ namespace GartaFen.Base.ViewModels {
         /// Raise action
         /// </summary>
         private void Raise(EventHandler action) {
-            // The null check uses a snapshot, so the UI-thread call is skipped when there are no
-            // subscribers. The lambda still reads the captured delegate and checks it for null
-            // again.
-            var tmp = action;
-            if (tmp != null) {
+            // The UI-thread call is skipped when there are no subscribers. The lambda checks the
+            // captured delegate for null again.
+            if (action != null) {
                 // Handlers always run through ThreadInvoker, so they reach the UI thread once an
                 // invoker has been set.
                 ThreadInvoker.Instance.RunByUiThread(() => action?.Invoke(this, new EventArgs()));
