@@ -13,8 +13,8 @@ namespace Common.Web
         {
             try
             {
-                using (var googleRequest = new HttpClient())
-                using (var response = googleRequest.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead))
+                using (var client = new HttpClient())
+                using (var response = client.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead))
                 {
                     // .Result blocks the calling thread until headers arrive.
                     return response.Result.StatusCode == HttpStatusCode.OK;
