@@ -47,8 +47,8 @@ namespace Common.Util
                 {
                     byte[] bytes = new byte[stream.Length];
                     // Reads the whole resource in one call.
-                    stream.Read(bytes, 0,(int)bytes.Length);
-                    file.Write(bytes, 0, (int)bytes.Length);
+                    stream.Read(bytes, 0, bytes.Length);
+                    file.Write(bytes, 0, bytes.Length);
                 }
             }
         }
