@@ -89,7 +89,7 @@ namespace BO.GartaFen.Entities
         {
             var retorno = new Transacao
             {
-                Tipo = 5,
+                Tipo = (byte)ValueObjects.Enums.TransacaoTipo.PESetOperacao,
                 Enviado = string.Empty,
                 Recebido = string.Empty,
             };
@@ -100,7 +100,7 @@ namespace BO.GartaFen.Entities
         {
             var retorno = new Transacao
             {
-                Tipo = 15,
+                Tipo = (byte)ValueObjects.Enums.TransacaoTipo.TEFTransaction,
                 Enviado = string.Empty,
                 Recebido = string.Empty,
             };
@@ -111,7 +111,7 @@ namespace BO.GartaFen.Entities
         {
             var retorno = new Transacao
             {
-                Tipo = 25,
+                Tipo = (byte)ValueObjects.Enums.TransacaoTipo.PEFinalizar,
                 Enviado = string.Empty,
                 Recebido = string.Empty,
             };
@@ -122,7 +122,7 @@ namespace BO.GartaFen.Entities
         {
             var retorno = new Transacao
             {
-                Tipo = 35,
+                Tipo = (byte)ValueObjects.Enums.TransacaoTipo.TEFConfirm,
                 Enviado = string.Empty,
                 Recebido = string.Empty,
             };
