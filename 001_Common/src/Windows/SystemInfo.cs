@@ -51,43 +51,43 @@ namespace Common.Windows
                     int releaseKey = (int)ndpKey.GetValue("Release");
                     // Checks run from highest to lowest, so each returns the newest version
                     // reached.
-                    if (releaseKey >= 528040)
+                    if (releaseKey >= (int)CheckNetFrameworkVersionResult.Version48OrLater)
                     {
                         return CheckNetFrameworkVersionResult.Version48OrLater;
                     }
-                    if (releaseKey >= 461808)
+                    if (releaseKey >= (int)CheckNetFrameworkVersionResult.Version472)
                     {
                         return CheckNetFrameworkVersionResult.Version472;
                     }
-                    if (releaseKey >= 461308)
+                    if (releaseKey >= (int)CheckNetFrameworkVersionResult.Version471)
                     {
                         return CheckNetFrameworkVersionResult.Version471;
                     }
-                    if (releaseKey >= 460798)
+                    if (releaseKey >= (int)CheckNetFrameworkVersionResult.Version47)
                     {
                         return CheckNetFrameworkVersionResult.Version47;
                     }
-                    if (releaseKey >= 394802)
+                    if (releaseKey >= (int)CheckNetFrameworkVersionResult.Version462)
                     {
                         return CheckNetFrameworkVersionResult.Version462;
                     }
-                    if (releaseKey >= 394254)
+                    if (releaseKey >= (int)CheckNetFrameworkVersionResult.Version461)
                     {
                         return CheckNetFrameworkVersionResult.Version461;
                     }
-                    if (releaseKey >= 393295)
+                    if (releaseKey >= (int)CheckNetFrameworkVersionResult.Version46)
                     {
                         return CheckNetFrameworkVersionResult.Version46;
                     }
-                    if (releaseKey >= 379893)
+                    if (releaseKey >= (int)CheckNetFrameworkVersionResult.Version452)
                     {
                         return CheckNetFrameworkVersionResult.Version452;
                     }
-                    if (releaseKey >= 378675)
+                    if (releaseKey >= (int)CheckNetFrameworkVersionResult.Version451)
                     {
                         return CheckNetFrameworkVersionResult.Version451;
                     }
-                    if (releaseKey >= 378389)
+                    if (releaseKey >= (int)CheckNetFrameworkVersionResult.Version45)
                     {
                         return CheckNetFrameworkVersionResult.Version45;
                     }
