@@ -444,7 +444,7 @@ namespace GALMEZA.Cliente.Arquivos
 				// shorter than 12 characters throws.
 				if (nsuOrigital != null)
 				{
-					if (object.Equals((PGO_AUTCAP)(capacidadeAutomacao & 128L), PGO_AUTCAP.PGO_AUTCAP_EXTNSU))
+					if (object.Equals((PGO_AUTCAP)(capacidadeAutomacao & (long)PGO_AUTCAP.PGO_AUTCAP_EXTNSU), PGO_AUTCAP.PGO_AUTCAP_EXTNSU))
 					{
 						transacaoFin.nsuOrigital = nsuOrigital;
 					}

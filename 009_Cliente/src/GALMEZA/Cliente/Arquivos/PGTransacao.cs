@@ -750,7 +750,7 @@ namespace GALMEZA.Cliente.Arquivos
                 }
                 if (nsuOrigital != null)
                 {
-                    if (((PGO_AUTCAP) (capacidadeAutomacao & 0x80)).Equals(PGO_AUTCAP.PGO_AUTCAP_EXTNSU)) // capacidade estendida
+                    if (((PGO_AUTCAP) (capacidadeAutomacao & (long)PGO_AUTCAP.PGO_AUTCAP_EXTNSU)).Equals(PGO_AUTCAP.PGO_AUTCAP_EXTNSU)) // capacidade estendida
                         transacaoFin.nsuOrigital = nsuOrigital;
                     else // ATENÇÃO: ESTOU limitando o NSU para 12 digitos ou ele ficara errado na transação do reservada (e talvez dê erro)
                         transacaoFin.nsuOrigital =
