@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using Zenriria.Lib.ValueObjects.Enums;
 using static Zenriria.Lib.ValueObjects.Enums.ZenririaEnums;
 
 namespace Zenriria.Lib.Helpers
@@ -129,19 +130,19 @@ namespace Zenriria.Lib.Helpers
         {
             switch (libParam)
             {
-                case 193:
+                case (ushort)PWINFO.CARDHOLDERNUMBER:
                     maskType = MaskType.Pan;
                     return true;
 
-                case 28:
-                case 56:
+                case (ushort)PWINFO.MERCHCNPJCPF:
+                case (ushort)PWINFO.PWINFO_CPF_CUPOM:
                     maskType = MaskType.CpfCnpj;
                     return true;
 
-                case 82:
-                case 83:
-                case 84:
-                case 85:
+                case (ushort)PWINFO.PW_iSTAT_TIP_DESCRITIVO:
+                case (ushort)PWINFO.PW_iSTAT_COMP_REDUZIDO_LOJ:
+                case (ushort)PWINFO.PW_iSTAT_COMP_REDUZIDO_CLI:
+                case (ushort)PWINFO.PW_OPERACAO:
                     maskType = MaskType.Receipt;
                     return false;
 
