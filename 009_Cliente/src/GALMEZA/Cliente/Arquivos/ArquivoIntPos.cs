@@ -290,13 +290,13 @@ namespace GALMEZA.Cliente.Arquivos
             }
 
             #region DADOS DO COMPROVANTE
-            numeroLinhas = ContaNumeroLinhas((PWINFO)82, resultado);
+            numeroLinhas = ContaNumeroLinhas(PWINFO.PW_iSTAT_TIP_DESCRITIVO, resultado);
             GerPadr.GP_iPutField((uint)CAMPOS.GPID_QUANTLIN, 0, -3, numeroLinhas.ToString());
             if (numeroLinhas > 0)
             {
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_LINCOMPROV_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)82, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_LINCOMPROV_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao(PWINFO.PW_iSTAT_TIP_DESCRITIVO, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
@@ -324,7 +324,7 @@ namespace GALMEZA.Cliente.Arquivos
                 GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_DESCONTO, 0, -3, transacaoFinalizada.valorDesconto);
             }
 
-            numeroLinhas = ContaNumeroLinhas((PWINFO)85, resultado);
+            numeroLinhas = ContaNumeroLinhas(PWINFO.PW_OPERACAO, resultado);
 
             if (numeroLinhas > 0)
             {
@@ -332,12 +332,12 @@ namespace GALMEZA.Cliente.Arquivos
 
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CUPOMREDU_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)85, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CUPOMREDU_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao(PWINFO.PW_OPERACAO, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
 
-            numeroLinhas = ContaNumeroLinhas((PWINFO)84, resultado);
+            numeroLinhas = ContaNumeroLinhas(PWINFO.PW_iSTAT_COMP_REDUZIDO_CLI, resultado);
             if (numeroLinhas > 0)
             {
 
@@ -346,12 +346,12 @@ namespace GALMEZA.Cliente.Arquivos
 
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECCLIENTE_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)84, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECCLIENTE_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao(PWINFO.PW_iSTAT_COMP_REDUZIDO_CLI, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
 
-            numeroLinhas = ContaNumeroLinhas((PWINFO)83, resultado);
+            numeroLinhas = ContaNumeroLinhas(PWINFO.PW_iSTAT_COMP_REDUZIDO_LOJ, resultado);
             if (numeroLinhas > 0)
             {
                 transacaoFinalizada.viasComprovantes += 2;
@@ -359,7 +359,7 @@ namespace GALMEZA.Cliente.Arquivos
 
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECESTAB_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao((PWINFO)83, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECESTAB_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao(PWINFO.PW_iSTAT_COMP_REDUZIDO_LOJ, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
