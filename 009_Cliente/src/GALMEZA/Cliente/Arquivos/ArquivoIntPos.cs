@@ -112,8 +112,8 @@ namespace GALMEZA.Cliente.Arquivos
 					var writer = new StreamWriter(caminho + "\\Resp" + Alive);
 					writer.Dispose();
 					GerPadr.GP_iStartOutFile(caminho + "\\Resp" + Alive);
-					GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, kAlive);
-					GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMELOCAL, 0, -3, timestamp);
+					GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, (int)PGO_GPType.GPBA_SZ, kAlive);
+					GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMELOCAL, 0, (int)PGO_GPType.GPBA_SZ, timestamp);
 					GerPadr.GP_iFinishOutFile(Status, out _);
 				}
 			}
@@ -171,9 +171,9 @@ namespace GALMEZA.Cliente.Arquivos
 			LogQuadaNexClient.LogArquivoIntPos("GeraArquivoResp", string.Format("Error = {0}", Error));
             GerPadr.GP_iStartOutFile(CaminhoUtilizado + "\\Resp" + IntPos);
 
-			GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, TransacaoFinalizada.comando);
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDENT, 0, -3, TransacaoFinalizada.identificacao);
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_STATUS, 0, -3, Conversao.ConverteRetorno(Error));
+			GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, (int)PGO_GPType.GPBA_SZ, TransacaoFinalizada.comando);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDENT, 0, (int)PGO_GPType.GPBA_SZ, TransacaoFinalizada.identificacao);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_STATUS, 0, (int)PGO_GPType.GPBA_SZ, Conversao.ConverteRetorno(Error));
 			
 			string mensagem;
 			GerPadr.GP_iFinishOutFile(0, out mensagem);
@@ -190,45 +190,45 @@ namespace GALMEZA.Cliente.Arquivos
             if (Status != 0)
                 return Abort(Status);
 
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, transacaoFinalizada.comando);
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDENT, 0, -3, transacaoFinalizada.identificacao);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.comando);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDENT, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.identificacao);
 
             if (transacaoFinalizada.docFiscal != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DOCFISCAL, 0, -3, transacaoFinalizada.docFiscal.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DOCFISCAL, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.docFiscal.ToString());
             }
 
             if (transacaoFinalizada.comando.Equals(TransCRT) || transacaoFinalizada.comando.Equals(TransCNC))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALTOTAL, 0, -3, transacaoFinalizada.valTransac);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALTOTAL, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.valTransac);
             }				
 
             if (transacaoFinalizada.comando.Equals(TransCRT) || transacaoFinalizada.comando.Equals(TransCNC))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_MOEDA, 0, -3, transacaoFinalizada.moeda.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_MOEDA, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.moeda.ToString());
             }
 
             if (transacaoFinalizada.comando.Equals(TransCDP))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOPESSOA, 0, -3, transacaoFinalizada.entidadeCliente.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOPESSOA, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.entidadeCliente.ToString());
             }
             if (transacaoFinalizada.statusResult == 0 && transacaoFinalizada.comando.Equals(TransCDP))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DOCPESSOA, 0, -3, transacaoFinalizada.identificacaoCliente.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DOCPESSOA, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.identificacaoCliente.ToString());
             }
 
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_STATUS, 0, -3, Conversao.ConverteRetorno(transacaoFinalizada.statusResult));
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_STATUS, 0, (int)PGO_GPType.GPBA_SZ, Conversao.ConverteRetorno(transacaoFinalizada.statusResult));
 
             if (!transacaoFinalizada.comando.Equals(TransCDP))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEREDE, 0, -3, transacaoFinalizada.redeAdq);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEREDE, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.redeAdq);
             }
 				
             if (transacaoFinalizada.operacao != 0)
             {
                 transacaoFinalizada.tipoTransac = Conversao.ConverteTipoTr(transacaoFinalizada.operacao, transacaoFinalizada.tipoFinanciamento, transacaoFinalizada.tipoCartao);
 
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOTR, 0, -3, transacaoFinalizada.tipoTransac.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPOTR, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.tipoTransac.ToString());
             }
 
             if (transacaoFinalizada.nsu != null)
@@ -236,9 +236,9 @@ namespace GALMEZA.Cliente.Arquivos
                 int tamNsu = (transacaoFinalizada.capacidadeAutomacao & (long)PGO_AUTCAP.PGO_AUTCAP_EXTNSU) == (long)PGO_AUTCAP.PGO_AUTCAP_EXTNSU ? 40 : 12;
                 
                 if (transacaoFinalizada.nsu.Length > tamNsu)
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUTR, 0, -3, transacaoFinalizada.nsu.ToString().Substring(transacaoFinalizada.nsu.Length - tamNsu, tamNsu));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUTR, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.nsu.ToString().Substring(transacaoFinalizada.nsu.Length - tamNsu, tamNsu));
                 else
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUTR, 0, -3, transacaoFinalizada.nsu.ToString());
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUTR, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.nsu.ToString());
             }
 
             if ((transacaoFinalizada.codAut != null) && (!transacaoFinalizada.codAut.Equals("      ")))
@@ -246,8 +246,8 @@ namespace GALMEZA.Cliente.Arquivos
                 GerPadr.GP_iPutField((uint)CAMPOS.GPID_CODAUTTR, 0, 6, transacaoFinalizada.codAut);
             }
 
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMEHOST, 0, -3, transacaoFinalizada.horaDataHost);
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMELOCAL, 0, -3, transacaoFinalizada.horaDataLocal);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMEHOST, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.horaDataHost);
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMELOCAL, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.horaDataLocal);
 
             if (transacaoFinalizada.tipoParcelas > 0)
             {
@@ -256,47 +256,47 @@ namespace GALMEZA.Cliente.Arquivos
 
             if (transacaoFinalizada.quantidadeParcelas != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QUANTPARC, 0, -3, transacaoFinalizada.quantidadeParcelas.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_QUANTPARC, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.quantidadeParcelas.ToString());
             }
 
             if (transacaoFinalizada.dataComprovante != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATATR, 0, -3, transacaoFinalizada.dataComprovante);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATATR, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.dataComprovante);
             }
 
             if (transacaoFinalizada.horaComprovante != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_HORATR, 0, -3, transacaoFinalizada.horaComprovante);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_HORATR, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.horaComprovante);
             }
 
             if (transacaoFinalizada.dataPreDatado != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAPRE, 0, -3, transacaoFinalizada.dataPreDatado.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_DATAPRE, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.dataPreDatado.ToString());
             }				
 
             if (transacaoFinalizada.nsuOrigital != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUCANC, 0, -3, transacaoFinalizada.nsuOrigital.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NSUCANC, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.nsuOrigital.ToString());
             }
 
             if (transacaoFinalizada.dataHoraOriginal != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMECANC, 0, -3, transacaoFinalizada.dataHoraOriginal.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIMECANC, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.dataHoraOriginal.ToString());
             }
 
             if (transacaoFinalizada.codControle != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_FINALIZACAO, 0, -3, transacaoFinalizada.codControle);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_FINALIZACAO, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.codControle);
             }
 
             #region DADOS DO COMPROVANTE
             numeroLinhas = ContaNumeroLinhas(PWINFO.PW_iSTAT_TIP_DESCRITIVO, resultado);
-            GerPadr.GP_iPutField((uint)CAMPOS.GPID_QUANTLIN, 0, -3, numeroLinhas.ToString());
+            GerPadr.GP_iPutField((uint)CAMPOS.GPID_QUANTLIN, 0, (int)PGO_GPType.GPBA_SZ, numeroLinhas.ToString());
             if (numeroLinhas > 0)
             {
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_LINCOMPROV_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao(PWINFO.PW_iSTAT_TIP_DESCRITIVO, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_LINCOMPROV_M, (uint)(contaLinha + 1), (int)PGO_GPType.GPBA_SZ, RetornaLinhaImpressao(PWINFO.PW_iSTAT_TIP_DESCRITIVO, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
@@ -304,35 +304,35 @@ namespace GALMEZA.Cliente.Arquivos
             if (transacaoFinalizada.mensagemOperador != null)
             {
                 mensagem = Util.UpdateEFT_Message(transacaoFinalizada.mensagemOperador);
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TEXTOOPER, 0, -3, mensagem);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TEXTOOPER, 0, (int)PGO_GPType.GPBA_SZ, mensagem);
             }
 
             if (transacaoFinalizada.nomeDoCartaoPradronizado != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CARDNAMEEX, 0, -3, transacaoFinalizada.nomeDoCartao);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CARDNAMEEX, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.nomeDoCartao);
             }
             if (transacaoFinalizada.valorOriginal != null && transacaoFinalizada.valorOriginal.Length > 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_ORIGINAL, 0, -3, transacaoFinalizada.valorOriginal);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_ORIGINAL, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.valorOriginal);
             }
             if (transacaoFinalizada.valorTroco != null && transacaoFinalizada.valorTroco.Length > 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_TROCO, 0, -3, transacaoFinalizada.valorTroco);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_TROCO, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.valorTroco);
             }
             if (transacaoFinalizada.valorDesconto != null && transacaoFinalizada.valorDesconto.Length > 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_DESCONTO, 0, -3, transacaoFinalizada.valorDesconto);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_DESCONTO, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.valorDesconto);
             }
 
             numeroLinhas = ContaNumeroLinhas(PWINFO.PW_OPERACAO, resultado);
 
             if (numeroLinhas > 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CUPOMREDU_QUANTLIN, 0, -3, numeroLinhas.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CUPOMREDU_QUANTLIN, 0, (int)PGO_GPType.GPBA_SZ, numeroLinhas.ToString());
 
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CUPOMREDU_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao(PWINFO.PW_OPERACAO, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_CUPOMREDU_LINHA_M, (uint)(contaLinha + 1), (int)PGO_GPType.GPBA_SZ, RetornaLinhaImpressao(PWINFO.PW_OPERACAO, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
@@ -342,11 +342,11 @@ namespace GALMEZA.Cliente.Arquivos
             {
 
                 transacaoFinalizada.viasComprovantes += 1;
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECCLIENTE_QUANTLIN, 0, -3, numeroLinhas.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECCLIENTE_QUANTLIN, 0, (int)PGO_GPType.GPBA_SZ, numeroLinhas.ToString());
 
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECCLIENTE_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao(PWINFO.PW_iSTAT_COMP_REDUZIDO_CLI, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECCLIENTE_LINHA_M, (uint)(contaLinha + 1), (int)PGO_GPType.GPBA_SZ, RetornaLinhaImpressao(PWINFO.PW_iSTAT_COMP_REDUZIDO_CLI, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
@@ -355,11 +355,11 @@ namespace GALMEZA.Cliente.Arquivos
             if (numeroLinhas > 0)
             {
                 transacaoFinalizada.viasComprovantes += 2;
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECESTAB_QUANTLIN, 0, -3, numeroLinhas.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECESTAB_QUANTLIN, 0, (int)PGO_GPType.GPBA_SZ, numeroLinhas.ToString());
 
                 for (int contaLinha = 0; contaLinha <= numeroLinhas - 1; contaLinha++)
                 {
-                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECESTAB_LINHA_M, (uint)(contaLinha + 1), -3, RetornaLinhaImpressao(PWINFO.PW_iSTAT_COMP_REDUZIDO_LOJ, contaLinha, resultado));
+                    GerPadr.GP_iPutField((uint)CAMPOS.GPID_RECESTAB_LINHA_M, (uint)(contaLinha + 1), (int)PGO_GPType.GPBA_SZ, RetornaLinhaImpressao(PWINFO.PW_iSTAT_COMP_REDUZIDO_LOJ, contaLinha, resultado));
                 }
                 numeroLinhas = 0;
             }
@@ -367,97 +367,97 @@ namespace GALMEZA.Cliente.Arquivos
 
             if (transacaoFinalizada.numeroLogicoTerminal != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TERMINAL_ID, 0, -3, transacaoFinalizada.numeroLogicoTerminal);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TERMINAL_ID, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.numeroLogicoTerminal);
             }
 
             if (transacaoFinalizada.codigoEstabelecimento != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_ESTAB_ID, 0, -3, transacaoFinalizada.codigoEstabelecimento);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_ESTAB_ID, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.codigoEstabelecimento);
             }
 
             if (transacaoFinalizada.statusConfirmacao != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_STATUS_CONFIRMACAO, 0, -3, transacaoFinalizada.statusConfirmacao.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_STATUS_CONFIRMACAO, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.statusConfirmacao.ToString());
             }
 
             if (transacaoFinalizada.operacao != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_OPERACAO, 0, -3, transacaoFinalizada.operacao.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_OPERACAO, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.operacao.ToString());
             }
 
             if (transacaoFinalizada.tipoCartao != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPO_CARTAO, 0, -3, transacaoFinalizada.tipoCartao.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_TIPO_CARTAO, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.tipoCartao.ToString());
             }
 
             if (transacaoFinalizada.tipoFinanciamento != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_FINANCIAMENTO, 0, -3, transacaoFinalizada.tipoFinanciamento.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_FINANCIAMENTO, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.tipoFinanciamento.ToString());
             }
 
             if (transacaoFinalizada.viasComprovantes != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VIAS_COMPROV, 0, -3, transacaoFinalizada.viasComprovantes.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VIAS_COMPROV, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.viasComprovantes.ToString());
             }
 
             if (transacaoFinalizada.indiceRedeAdq != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDREDE, 0, -3, transacaoFinalizada.indiceRedeAdq);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDREDE, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.indiceRedeAdq);
             }
 
             if (transacaoFinalizada.numeroCartao != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CARTAO_PORTADOR, 0, -3, transacaoFinalizada.numeroCartao);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CARTAO_PORTADOR, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.numeroCartao);
             }
 
             if (transacaoFinalizada.nomeCliente != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOME_PORTADOR, 0, -3, transacaoFinalizada.nomeCliente);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOME_PORTADOR, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.nomeCliente);
             }
 
             if (transacaoFinalizada.nomeProduto != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOME_PRODUTO, 0, -3, transacaoFinalizada.nomeProduto);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOME_PRODUTO, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.nomeProduto);
             }
 
             if ((transacaoFinalizada.valorDevido != null) && (transacaoFinalizada.valorDevido.Length > 0))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_DEVIDO, 0, -3, transacaoFinalizada.valorDevido);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_DEVIDO, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.valorDevido);
             }
 
             if ((transacaoFinalizada.valorReajustado != null) && (transacaoFinalizada.valorReajustado.Length > 0))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_REAJUSTADO, 0, -3, transacaoFinalizada.valorReajustado);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_VALOR_REAJUSTADO, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.valorReajustado);
             }
 
             if (transacaoFinalizada.dataVencimento != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CARDEXPDATE, 0, -3, transacaoFinalizada.dataVencimento);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CARDEXPDATE, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.dataVencimento);
             }
 
             if (transacaoFinalizada.nomeDoCartaoPradronizado != null)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEADMIN, 0, -3, transacaoFinalizada.nomeDoCartaoPradronizado);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEADMIN, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.nomeDoCartaoPradronizado);
             }
 
             if (transacaoFinalizada.formaDePagamento != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_PAYMNTTYPE, 0, -3, transacaoFinalizada.formaDePagamento.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_PAYMNTTYPE, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.formaDePagamento.ToString());
             }
 
             if (transacaoFinalizada.identificacaoPortadorCarteiraDig != 0)
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_WALLETTYPE, 0, -3, transacaoFinalizada.identificacaoPortadorCarteiraDig.ToString());
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_WALLETTYPE, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.identificacaoPortadorCarteiraDig.ToString());
             }
 
             if (!string.IsNullOrEmpty(transacaoFinalizada.CPFCNPJEntidadePagadora))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CPFCNPJENTIDADEPAGADORA, 0, -3, transacaoFinalizada.CPFCNPJEntidadePagadora);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_CPFCNPJENTIDADEPAGADORA, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.CPFCNPJEntidadePagadora);
             }
 
             if (!string.IsNullOrEmpty(transacaoFinalizada.NomeEntidadePagadora))
             {
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEENTIDADEPAGADORA, 0, -3, transacaoFinalizada.NomeEntidadePagadora);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_NOMEENTIDADEPAGADORA, 0, (int)PGO_GPType.GPBA_SZ, transacaoFinalizada.NomeEntidadePagadora);
             }
 
             GerPadr.GP_iFinishOutFile(0, out mensagem);
@@ -509,7 +509,7 @@ namespace GALMEZA.Cliente.Arquivos
             if (Status == 0)
             {
                 NovaTransac.comando = inValue;
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, -3, inValue);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_HEADER, 0, (int)PGO_GPType.GPBA_SZ, inValue);
             }
             else
             {
@@ -547,7 +547,7 @@ namespace GALMEZA.Cliente.Arquivos
             if (Status == 0)
             {
                 NovaTransac.identificacao = inValue;
-                GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDENT, 0, -3, inValue);
+                GerPadr.GP_iPutField((uint)CAMPOS.GPID_IDENT, 0, (int)PGO_GPType.GPBA_SZ, inValue);
             }
             else if (NovaTransac.comando.Equals(TransCRT))
             {
