@@ -147,7 +147,7 @@ namespace GALMEZA.Cliente.Arquivos
                     catch (Exception e)
 					{
 						LogQuadaNexClient.LogArquivoErr("VerificaTransac", e);
-						Status = -2006;
+						Status = (int)ErroGp.GP_INVPAR;
 					}
 					
 					GerPadr.GP_iEraseInpFile();
@@ -155,11 +155,11 @@ namespace GALMEZA.Cliente.Arquivos
 				}
 				else
 				{
-					Status = -2001;
+					Status = (int)ErroGp.GP_NOFILE;
 				}
 			}
 
-			if (Status != -2001)
+			if (Status != (int)ErroGp.GP_NOFILE)
 				LogQuadaNexClient.LogArquivoIntPos("VerificaArquivo", string.Format("Status = {0}", Status));
 
 			return (Status);
@@ -514,7 +514,7 @@ namespace GALMEZA.Cliente.Arquivos
             else
             {
                 LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_HEADER));
-                return -2002;
+                return (int)ErroGp.GP_NOFIELD;
             }
 
             if (NovaTransac.comando.Equals(TransCNF) || NovaTransac.comando.Equals(TransNCN))
@@ -552,7 +552,7 @@ namespace GALMEZA.Cliente.Arquivos
             else if (NovaTransac.comando.Equals(TransCRT))
             {
                 LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_IDENT));
-                return -2002;
+                return (int)ErroGp.GP_NOFIELD;
             }
 
             GerPadr.GP_iFinishOutFile(0, out outValue);
@@ -577,7 +577,7 @@ namespace GALMEZA.Cliente.Arquivos
                 if (Convert.ToDouble(inValue) > uint.MaxValue)
                 {
                     LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} acima do permitido!", CAMPOS.GPID_VALTOTAL));
-                    return 103;
+                    return (int)ErrPGClient.ERR_INPUTFILE_AMOUNT;
                 }
                 else
                     NovaTransac.valTransac = inValue;
@@ -602,7 +602,7 @@ namespace GALMEZA.Cliente.Arquivos
             else if (NovaTransac.comando.Equals(TransCDP))
             {
                 LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_TIPOPESSOA));
-                return -2002;
+                return (int)ErroGp.GP_NOFIELD;
             }
 
             Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DOCPESSOA | GerPadr.GP_OPTIONAL, 0, out inValue);
@@ -629,7 +629,7 @@ namespace GALMEZA.Cliente.Arquivos
             else if (NovaTransac.comando.Equals(TransCNC))
             {
                 LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_NSUTR));
-                return -2002;
+                return (int)ErroGp.GP_NOFIELD;
             }
 
             Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_CODAUTTR | GerPadr.GP_OPTIONAL, 0, out inValue);
@@ -652,7 +652,7 @@ namespace GALMEZA.Cliente.Arquivos
             else if (NovaTransac.comando.Equals(TransCNC))
             {
                 LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_DATATR));
-                return -2002;
+                return (int)ErroGp.GP_NOFIELD;
             }
 
             Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_HORATR, 0, out inValue);
@@ -663,7 +663,7 @@ namespace GALMEZA.Cliente.Arquivos
             else if (NovaTransac.comando.Equals(TransCNC))
             {
                 LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_HORATR));
-                return -2002;
+                return (int)ErroGp.GP_NOFIELD;
             }
 
             Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_DATAPRE | GerPadr.GP_OPTIONAL, 0, out inValue);
@@ -680,7 +680,7 @@ namespace GALMEZA.Cliente.Arquivos
             else if (NovaTransac.comando.Equals(TransCNF) || NovaTransac.comando.Equals(TransNCN))
             {
                 LogHelper.Trace(String.Format("[ArquivoInitPos] VerificaTransac - Campo {0} ausente!", CAMPOS.GPID_FINALIZACAO));
-                return -2002;
+                return (int)ErroGp.GP_NOFIELD;
             }
 
             Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_INDICEESTAB | GerPadr.GP_OPTIONAL, 0, out inValue);
