@@ -549,7 +549,7 @@ namespace GALMEZA.Cliente.Arquivos
                     break;
                 default:
                     // An unknown command returns 2 without starting any flow.
-                    statusResult = 2;
+                    statusResult = (int)ErrPGClient.ERR_INVALID_COMMAND;
                     break;
             }
             LogQuadaNexClient.LogTransac("ExecutaTransac", $"StatusResult = {statusResult}");
@@ -984,7 +984,7 @@ namespace GALMEZA.Cliente.Arquivos
             if (string.IsNullOrEmpty(lastCodControle)) //Erro de confirmação (Não houve nenhuma transação previa)
             {
                 LogQuadaNexClient.LogTransac("ValidaConfirmacao", "Unexpected confirmation!");
-                return 106;
+                return (int)ErrPGClient.ERR_UNEXPECTED_COMMAND;
             }
             if (Convert.ToInt32(lastStatusConf) == 1)
                 return 0; // já foi confirmada
@@ -998,7 +998,7 @@ namespace GALMEZA.Cliente.Arquivos
                 if (!string.Equals(redeAdq, lastRede))
                 {
                     LogQuadaNexClient.LogTransac("ValidaConfirmacao", "Arquivo de confirmação inválido (NOME DA REDE)!");
-                    return 102;
+                    return (int)ErrPGClient.ERR_INPUTFILE_NETWORK;
                 }
             }
             // codControle must be set on this request whenever the stored status is not 1, because
@@ -1006,7 +1006,7 @@ namespace GALMEZA.Cliente.Arquivos
             if (!codControle.Equals(lastCodControle))
             {
                 LogQuadaNexClient.LogTransac("ValidaConfirmacao", "Arquivo de confirmação inválido (FINALIZAÇÃO)!");
-                return 104; //"Erro 104:Arquivo de confirmação inválido (FINALIZAÇÃO)!"                                        
+                return (int)ErrPGClient.ERR_INPUTFILE_FISCALNO; //"Erro 104:Arquivo de confirmação inválido (FINALIZAÇÃO)!"                                        
             }
             return result;
         }
