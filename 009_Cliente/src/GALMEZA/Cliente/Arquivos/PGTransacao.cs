@@ -12,6 +12,7 @@ using Zenriria.Lib.Services;
 using Zenriria.Lib.ValueObjects.Enums;
 using NHibernate;
 using GALMEZA.Cliente.ValueObjects;
+using BO.ClienteLib.ValueObjects;
 
 namespace GALMEZA.Cliente.Arquivos
 {
@@ -544,7 +545,7 @@ namespace GALMEZA.Cliente.Arquivos
                 case "CRT":                    
                     // operacao is forced to 1 so the sale does not reuse an ADM code left in this
                     // field.
-                    operacao = 1;
+                    operacao = (int)OperacaoEx.TransacaoBasica;
                     statusResult = Transacao(PWOPER.SALE);
                     break;
                 default:
@@ -688,7 +689,7 @@ namespace GALMEZA.Cliente.Arquivos
                     transacaoFin.quantidadeParcelas =
                         Convert.ToInt32(ProcuraItemNaListaPWInfo(PWINFO.INSTALLMENT, resultado));
                 if (transacaoFin.tipoFinanciamento > 0)
-                    transacaoFin.tipoParcelas = transacaoFin.tipoFinanciamento == 2 ? 1 : 0;
+                    transacaoFin.tipoParcelas = transacaoFin.tipoFinanciamento == (int)TipoFinanciamento.ADM_PARCELADO ? 1 : 0;
                 // HOSTDATETIME is read as YYYYMMDDhhmmss. horaDataHost and horaDataLocal become
                 // DDMMhhmmss, dataComprovante DDMMYYYY and horaComprovante hhmmss. A value shorter
                 // than 14 characters makes Substring throw.
@@ -710,10 +711,10 @@ namespace GALMEZA.Cliente.Arquivos
                 }
                 switch (transacaoFin.tipoFinanciamento)
                 {
-                    case 2:
+                    case (int)TipoFinanciamento.ADM_PARCELADO:
                         transacaoFin.tipoParcelas = 1;
                         break;
-                    case 3:
+                    case (int)TipoFinanciamento.ESTAB_PARCELADO:
                         transacaoFin.tipoParcelas = 0;
                         break;
                     default:
@@ -1028,12 +1029,12 @@ namespace GALMEZA.Cliente.Arquivos
                     {
                         case 0:
                             break;
-                        case 2:
-                        case 3:
+                        case (int)TipoFinanciamento.ADM_PARCELADO:
+                        case (int)TipoFinanciamento.ESTAB_PARCELADO:
                             Fluxos.ParamsAdd(PWINFO.INSTALLMENT, quantidadeParcelas.ToString());
                             break;
-                        case 4:
-                        case 5:
+                        case (int)TipoFinanciamento.ADM_PRE_PARCELADO:
+                        case (int)TipoFinanciamento.ESTABELECIMENTO_PRE_PARCELADO:
                             Fluxos.ParamsAdd(PWINFO.PREDATE, dataPreDatado.ToString("00000000").Remove(4, 2));
                             break;
                     }
