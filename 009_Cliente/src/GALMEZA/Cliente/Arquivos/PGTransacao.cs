@@ -964,7 +964,7 @@ namespace GALMEZA.Cliente.Arquivos
             }
             else if ((ret != -2559) && (ret!=-2499)) //cancelada                                            
             {
-                ret = -2491;
+                ret = (int)PWRET.CANCEL;
                 mensagemOperador = MSG_CANCEL;
             }
             LogQuadaNexClient.LogTransac("CapturaDeDados", $"{(mensagemOperador == null ? "NULL" : mensagemOperador)} - {ret}");
