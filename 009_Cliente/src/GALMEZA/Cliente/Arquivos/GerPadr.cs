@@ -227,8 +227,8 @@ namespace GALMEZA.Cliente.Arquivos
             {
                 CallDebugCallback("Fluxo GP_iCheckInpFile", FormattingHelper.TabForLog() + "ArquivoComCaminho = " + ArquivoComCaminho);
             }
-            IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GP_iCheckInpFile");
-            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GP_iCheckInpFile_));
+            IntPtr funcPtr = GetProcAddress(gerPadr_Loded, "GP_iCheckInpFile");
+            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(GP_iCheckInpFile_));
             var iRet = (func as GP_iCheckInpFile_)(ArquivoComCaminho);
             if (LogGerPadr && LogCheckInpFile)
             {
@@ -260,8 +260,8 @@ namespace GALMEZA.Cliente.Arquivos
                 CallDebugCallback("Fluxo GP_iGetField", mensagem);
             }
 
-            IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GP_iGetField");
-            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GP_iGetField_));
+            IntPtr funcPtr = GetProcAddress(gerPadr_Loded, "GP_iGetField");
+            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(GP_iGetField_));
             // The buffer size goes in the iBufAttr position of the native signature.
             var iRet = (func as GP_iGetField_)(uiFieldId, uiFieldSeq, bufSize, sb);
             pBufData = sb.ToString();
@@ -279,8 +279,8 @@ namespace GALMEZA.Cliente.Arquivos
         public static int GP_iEraseInpFile()
         {
             CallDebugCallback("Fluxo GP_iEraseInpFile");
-            IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GP_iEraseInpFile");
-            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GP_iEraseInpFile_));
+            IntPtr funcPtr = GetProcAddress(gerPadr_Loded, "GP_iEraseInpFile");
+            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(GP_iEraseInpFile_));
             var iRet = (func as GP_iEraseInpFile_)();
             CallDebugCallback("GP_iEraseInpFile_()", new
             {
@@ -292,8 +292,8 @@ namespace GALMEZA.Cliente.Arquivos
         public static int GP_iStartOutFile(string ArquivoSaida)
         {
             CallDebugCallback("Fluxo GP_iStartOutFile", FormattingHelper.TabForLog() + "ArquivoSaida = " + ArquivoSaida);
-            IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GP_iStartOutFile");
-            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GP_iStartOutFile_));
+            IntPtr funcPtr = GetProcAddress(gerPadr_Loded, "GP_iStartOutFile");
+            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(GP_iStartOutFile_));
             var iRet = (func as GP_iStartOutFile_)(ArquivoSaida);
             CallDebugCallback("GP_iStartOutFile_()", new
             {
@@ -318,8 +318,8 @@ namespace GALMEZA.Cliente.Arquivos
                 // calls, which always log.
                 CallDebugCallback("Fluxo GP_iStartOutFile", mensagem);
             }
-            IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GP_iPutField");
-            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GP_iPutField_));
+            IntPtr funcPtr = GetProcAddress(gerPadr_Loded, "GP_iPutField");
+            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(GP_iPutField_));
             var iRet = (func as GP_iPutField_)(uiFieldId, uiFieldSeq, iBufAttr, sb);
             if (LogGerPadr)
             {
@@ -341,8 +341,8 @@ namespace GALMEZA.Cliente.Arquivos
             StringBuilder sb = new StringBuilder(bufSize);
             var mensagem = $"{FormattingHelper.TabForLog()}fPrnLin0 = {fPrnLin0}";
             CallDebugCallback("Fluxo GP_iStartOutFile", mensagem);
-            IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GP_iFinishOutFile");
-            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GP_iFinishOutFile_));
+            IntPtr funcPtr = GetProcAddress(gerPadr_Loded, "GP_iFinishOutFile");
+            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(GP_iFinishOutFile_));
             var iRet = (func as GP_iFinishOutFile_)(fPrnLin0, bufSize, sb);
             // Whatever the native call left in the buffer is returned, regardless of the return
             // code.
@@ -359,8 +359,8 @@ namespace GALMEZA.Cliente.Arquivos
         public static int GP_iAbortOutFile()
         {
             CallDebugCallback("Fluxo GP_iAbortOutFile");
-            IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GP_iAbortOutFile");
-            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GP_iAbortOutFile_));
+            IntPtr funcPtr = GetProcAddress(gerPadr_Loded, "GP_iAbortOutFile");
+            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(GP_iAbortOutFile_));
             var iRet = (func as GP_iAbortOutFile_)();
             CallDebugCallback("GP_iAbortOutFile_()", new
             {
@@ -372,8 +372,8 @@ namespace GALMEZA.Cliente.Arquivos
         public static int GP_iClearReceipt()
         {
             CallDebugCallback("Fluxo GP_iClearReceipt");
-            IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GP_iClearReceipt");
-            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GP_iClearReceipt_));
+            IntPtr funcPtr = GetProcAddress(gerPadr_Loded, "GP_iClearReceipt");
+            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(GP_iClearReceipt_));
             var iRet = (func as GP_iClearReceipt_)();
             CallDebugCallback("GP_iClearReceipt()", new
             {
@@ -387,8 +387,8 @@ namespace GALMEZA.Cliente.Arquivos
             var mensagem = FormattingHelper.TabForLog() + "pszFormat = " + pszFormat;
             CallDebugCallback("Fluxo GPHL_iPrintLine", mensagem);
             var stopwatch = CallBeginCallPGWebLibCallback("GPHL_iPrintLine");
-            IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GPHL_iPrintLine");
-            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GPHL_iPrintLine_));
+            IntPtr funcPtr = GetProcAddress(gerPadr_Loded, "GPHL_iPrintLine");
+            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(GPHL_iPrintLine_));
             // The arguments are passed as a string array, matching the delegate declaration.
             var iRet = (func as GPHL_iPrintLine_)(pszFormat, args);
             CallEndCallPGWebLibCallback(stopwatch, "GPHL_iPrintLine");
@@ -404,8 +404,8 @@ namespace GALMEZA.Cliente.Arquivos
         public static int GPHL_iPrintLineEx(uint uiFieldId, string pszFormat, string[] args)
         {
             CallDebugCallback("Fluxo GPHL_iPrintLineEx", FormattingHelper.TabForLog() + $"uiFieldId = {uiFieldId}" + FormattingHelper.TabForLog() + "pszFormat = " + pszFormat);
-            IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GPHL_iPrintLineEx");
-            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GPHL_iPrintLineEx_));
+            IntPtr funcPtr = GetProcAddress(gerPadr_Loded, "GPHL_iPrintLineEx");
+            var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(GPHL_iPrintLineEx_));
             var iRet = (func as GPHL_iPrintLineEx_)(uiFieldId, pszFormat, args);
             CallDebugCallback("GPHL_iPrintLineEx_()", new
             {
