@@ -205,7 +205,7 @@ namespace GALMEZA.Cliente.Arquivos
                 IntPtr GP_InitLibPtr = GetProcAddress(gerPadr_Loded, "GP_Init");
                 var func = System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(GP_InitLibPtr, typeof(GP_Init_));
                 (func as GP_Init_)(RECEIPT_WIDTH);
-                var elapsedTime = CallEndCallPGWebLibCallback(stopwatch, "GP_Init_");
+                CallEndCallPGWebLibCallback(stopwatch, "GP_Init_");
             }
             catch (BadImageFormatException ex)
             {
