@@ -53,7 +53,7 @@ namespace GALMEZA.Cliente.Arquivos
         /// Flag bit OR-ed into a field id to mark the field optional; the logging below strips it,
         /// so 0x8005 is logged as 5.
         /// </summary>
-        public static uint GP_OPTIONAL = (uint)0x8000;
+        public static uint GP_OPTIONAL = 0x8000;
 
         #endregion
 
