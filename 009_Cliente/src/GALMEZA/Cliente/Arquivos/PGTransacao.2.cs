@@ -235,7 +235,7 @@ namespace GALMEZA.Cliente.Arquivos
 				this.statusResult = this.CheckOperation(PWOPER.PWOPER_SALE);
 				break;
 			default:
-				this.statusResult = 2;
+				this.statusResult = (int)ErrPGClient.ERR_INVALID_COMMAND;
 				break;
 			}
 			LogQuadaNexClient.LogTransac("ExecutaTransac()", string.Format("RET = {0} ", this.statusResult));
@@ -691,7 +691,7 @@ namespace GALMEZA.Cliente.Arquivos
 			if (string.IsNullOrEmpty(referenciaLocal_DB))
 			{
 				LogQuadaNexClient.LogTransac("CheckStatus", "Status codControle cleared.");
-				return 106;
+				return (int)ErrPGClient.ERR_UNEXPECTED_COMMAND;
 			}
 			// A stored status of 1 skips the acquirer and control-code comparisons.
 			// Convert.ToInt32 returns 0 for a null status and throws FormatException on
@@ -705,14 +705,14 @@ namespace GALMEZA.Cliente.Arquivos
 			if ((string.IsNullOrEmpty(this.redeAdq) || string.IsNullOrEmpty(redeAdq_PP)) && !string.Equals(this.redeAdq, redeAdq_PP))
 			{
 				LogQuadaNexClient.LogTransac("CheckStatus", "Erro entre redes de Adquirencias do QuadaNex e do DB.");
-				return 102;
+				return (int)ErrPGClient.ERR_INPUTFILE_NETWORK;
 			}
 			// codControle must already be set by the caller, otherwise this throws
 			// NullReferenceException.
 			if (!this.codControle.Equals(referenciaLocal_DB))
 			{
 				LogQuadaNexClient.LogTransac("CheckStatus", "Transacao Pendente nao bate com Referencia Local do BD.");
-				return 104;
+				return (int)ErrPGClient.ERR_INPUTFILE_FISCALNO;
 			}
 			return ret;
 		}
