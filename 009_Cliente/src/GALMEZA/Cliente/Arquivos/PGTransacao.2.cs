@@ -660,7 +660,7 @@ namespace GALMEZA.Cliente.Arquivos
 			}
 			else if (ccr != -2559 && ccr != -2499)
 			{
-				ccr = -2491;
+				ccr = (int)PWRET.CANCEL;
 				this.mensagemOperador = "ERRO AO CAPTURAR DADOS";
 			}
 			LogQuadaNexClient.LogTransac("CaptraDeDados()", string.Format("Status = {0} RET = {1}", (this.mensagemOperador != null) ? this.mensagemOperador : "NULL", ccr));
