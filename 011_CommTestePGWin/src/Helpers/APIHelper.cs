@@ -39,8 +39,7 @@ namespace CommTestePGWin.Helpers
                     // prints the exception instead of the server message.
                     try
                     {
-                        BadRequestResponse errorResponseObj = new BadRequestResponse();
-                        errorResponseObj = JsonConvert.DeserializeObject<BadRequestResponse>(resultFromAPI.ToString());
+                        BadRequestResponse errorResponseObj = JsonConvert.DeserializeObject<BadRequestResponse>(resultFromAPI);
 
                         Console.WriteLine("Houve um erro durante a recuperação de IPs do servidor!" + Environment.NewLine);                        
                         Console.WriteLine("Resposta do servidor: " + errorResponseObj.Message);
@@ -55,8 +54,7 @@ namespace CommTestePGWin.Helpers
 
                 }
 
-                var  getResponseObj = new GetIPsResponse();
-                getResponseObj = JsonConvert.DeserializeObject<GetIPsResponse>(resultFromAPI.ToString());
+                var getResponseObj = JsonConvert.DeserializeObject<GetIPsResponse>(resultFromAPI);
                 
                 Console.WriteLine("IPs recuperados com sucesso!");
 
