@@ -804,37 +804,37 @@ namespace GALMEZA.Cliente.Arquivos
         {
             // Rede is cut with Util.Truncate to 9 before storing. The other Grava methods store
             // their value as given.
-            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "Rede", Util.Truncate(Rede, 9), 10);
+            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "Rede", Util.Truncate(Rede, 9), (byte)ConfirmEnum.ParametroConfirm.Rede);
         }
 
         public void GravaOper(String UltimaOperacao, BO.GartaFen.DAO.IParametroDAO parametroDAO)
         {
-            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "Operacao", UltimaOperacao, 15);
+            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "Operacao", UltimaOperacao, (byte)ConfirmEnum.ParametroConfirm.Operacao);
         }
 
         public void GravaStatusConfirm(String Status, BO.GartaFen.DAO.IParametroDAO parametroDAO)
         {
-            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "StatusConfirm", Status, 20);
+            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "StatusConfirm", Status, (byte)ConfirmEnum.ParametroConfirm.StatusCnf);
         }
 
         public void GravaReqNum(String ReqNum, BO.GartaFen.DAO.IParametroDAO parametroDAO)
         {
-            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "ReqNum", ReqNum, 25);
+            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "ReqNum", ReqNum, (byte)ConfirmEnum.ParametroConfirm.ReqNum);
         }
 
         public void GravaLocRef(String LocRef, BO.GartaFen.DAO.IParametroDAO parametroDAO)
         {
-            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "LocRef", LocRef, 30);
+            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "LocRef", LocRef, (byte)ConfirmEnum.ParametroConfirm.LocRef);
         }
 
         public void GravaExtRef(String ExtRef, BO.GartaFen.DAO.IParametroDAO parametroDAO)
         {
-            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "ExtRef", ExtRef, 35);
+            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "ExtRef", ExtRef, (byte)ConfirmEnum.ParametroConfirm.ExtRef);
         }
 
         public void GravaIDEstab(String IDEstab, BO.GartaFen.DAO.IParametroDAO parametroDAO)
         {
-            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "IDEstab", IDEstab, 40);
+            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "IDEstab", IDEstab, (byte)ConfirmEnum.ParametroConfirm.IDEstab);
         }
 
         public String GeraCodControleGrava(String Data, String hora, String NSU, BO.GartaFen.DAO.IParametroDAO parametroDAO)
@@ -852,7 +852,7 @@ namespace GALMEZA.Cliente.Arquivos
 
             // The same CodControle string is stored and returned, so the caller and the saved
             // parameter always match.
-            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "CodControle", CodControle, 1);
+            BO.GartaFen.Entities.Parametro.SetParametro(parametroDAO, "CodControle", CodControle, (byte)ConfirmEnum.ParametroConfirm.CodControle);
             return CodControle;
         }
     }
