@@ -12,6 +12,7 @@ using Zenriria.Lib.Services;
 using Zenriria.Lib.ValueObjects.Enums;
 using NHibernate;
 using GALMEZA.Cliente.ValueObjects;
+using BO.ClienteLib.ValueObjects;
 
 namespace GALMEZA.Cliente.Arquivos
 {
@@ -544,12 +545,12 @@ namespace GALMEZA.Cliente.Arquivos
                 case "CRT":                    
                     // operacao is forced to 1 so the sale does not reuse an ADM code left in this
                     // field.
-                    operacao = 1;
+                    operacao = (int)OperacaoEx.TransacaoBasica;
                     statusResult = Transacao(PWOPER.SALE);
                     break;
                 default:
                     // An unknown command returns 2 without starting any flow.
-                    statusResult = 2;
+                    statusResult = (int)ErrPGClient.ERR_INVALID_COMMAND;
                     break;
             }
             LogQuadaNexClient.LogTransac("ExecutaTransac", $"StatusResult = {statusResult}");
@@ -688,7 +689,7 @@ namespace GALMEZA.Cliente.Arquivos
                     transacaoFin.quantidadeParcelas =
                         Convert.ToInt32(ProcuraItemNaListaPWInfo(PWINFO.INSTALLMENT, resultado));
                 if (transacaoFin.tipoFinanciamento > 0)
-                    transacaoFin.tipoParcelas = transacaoFin.tipoFinanciamento == 2 ? 1 : 0;
+                    transacaoFin.tipoParcelas = transacaoFin.tipoFinanciamento == (int)TipoFinanciamento.ADM_PARCELADO ? 1 : 0;
                 // HOSTDATETIME is read as YYYYMMDDhhmmss. horaDataHost and horaDataLocal become
                 // DDMMhhmmss, dataComprovante DDMMYYYY and horaComprovante hhmmss. A value shorter
                 // than 14 characters makes Substring throw.
@@ -710,10 +711,10 @@ namespace GALMEZA.Cliente.Arquivos
                 }
                 switch (transacaoFin.tipoFinanciamento)
                 {
-                    case 2:
+                    case (int)TipoFinanciamento.ADM_PARCELADO:
                         transacaoFin.tipoParcelas = 1;
                         break;
-                    case 3:
+                    case (int)TipoFinanciamento.ESTAB_PARCELADO:
                         transacaoFin.tipoParcelas = 0;
                         break;
                     default:
@@ -750,7 +751,7 @@ namespace GALMEZA.Cliente.Arquivos
                 }
                 if (nsuOrigital != null)
                 {
-                    if (((PGO_AUTCAP) (capacidadeAutomacao & 0x80)).Equals(PGO_AUTCAP.PGO_AUTCAP_EXTNSU)) // capacidade estendida
+                    if (((PGO_AUTCAP) (capacidadeAutomacao & (long)PGO_AUTCAP.PGO_AUTCAP_EXTNSU)).Equals(PGO_AUTCAP.PGO_AUTCAP_EXTNSU)) // capacidade estendida
                         transacaoFin.nsuOrigital = nsuOrigital;
                     else // ATENÇÃO: ESTOU limitando o NSU para 12 digitos ou ele ficara errado na transação do reservada (e talvez dê erro)
                         transacaoFin.nsuOrigital =
@@ -963,7 +964,7 @@ namespace GALMEZA.Cliente.Arquivos
             }
             else if ((ret != -2559) && (ret!=-2499)) //cancelada                                            
             {
-                ret = -2491;
+                ret = (int)PWRET.CANCEL;
                 mensagemOperador = MSG_CANCEL;
             }
             LogQuadaNexClient.LogTransac("CapturaDeDados", $"{(mensagemOperador == null ? "NULL" : mensagemOperador)} - {ret}");
@@ -984,7 +985,7 @@ namespace GALMEZA.Cliente.Arquivos
             if (string.IsNullOrEmpty(lastCodControle)) //Erro de confirmação (Não houve nenhuma transação previa)
             {
                 LogQuadaNexClient.LogTransac("ValidaConfirmacao", "Unexpected confirmation!");
-                return 106;
+                return (int)ErrPGClient.ERR_UNEXPECTED_COMMAND;
             }
             if (Convert.ToInt32(lastStatusConf) == 1)
                 return 0; // já foi confirmada
@@ -998,7 +999,7 @@ namespace GALMEZA.Cliente.Arquivos
                 if (!string.Equals(redeAdq, lastRede))
                 {
                     LogQuadaNexClient.LogTransac("ValidaConfirmacao", "Arquivo de confirmação inválido (NOME DA REDE)!");
-                    return 102;
+                    return (int)ErrPGClient.ERR_INPUTFILE_NETWORK;
                 }
             }
             // codControle must be set on this request whenever the stored status is not 1, because
@@ -1006,7 +1007,7 @@ namespace GALMEZA.Cliente.Arquivos
             if (!codControle.Equals(lastCodControle))
             {
                 LogQuadaNexClient.LogTransac("ValidaConfirmacao", "Arquivo de confirmação inválido (FINALIZAÇÃO)!");
-                return 104; //"Erro 104:Arquivo de confirmação inválido (FINALIZAÇÃO)!"                                        
+                return (int)ErrPGClient.ERR_INPUTFILE_FISCALNO; //"Erro 104:Arquivo de confirmação inválido (FINALIZAÇÃO)!"                                        
             }
             return result;
         }
@@ -1028,12 +1029,12 @@ namespace GALMEZA.Cliente.Arquivos
                     {
                         case 0:
                             break;
-                        case 2:
-                        case 3:
+                        case (int)TipoFinanciamento.ADM_PARCELADO:
+                        case (int)TipoFinanciamento.ESTAB_PARCELADO:
                             Fluxos.ParamsAdd(PWINFO.INSTALLMENT, quantidadeParcelas.ToString());
                             break;
-                        case 4:
-                        case 5:
+                        case (int)TipoFinanciamento.ADM_PRE_PARCELADO:
+                        case (int)TipoFinanciamento.ESTABELECIMENTO_PRE_PARCELADO:
                             Fluxos.ParamsAdd(PWINFO.PREDATE, dataPreDatado.ToString("00000000").Remove(4, 2));
                             break;
                     }
