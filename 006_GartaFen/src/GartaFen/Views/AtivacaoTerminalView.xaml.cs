@@ -7,6 +7,7 @@ using Common.Util;
 using SDKGartaFen.ValueObjects.Enums;
 using DAO.Helpers;
 using System.Threading.Tasks;
+using static Estatistica.Valores.TagsEstatistica;
 
 namespace GartaFen.Views
 {
@@ -29,7 +30,7 @@ namespace GartaFen.Views
             Common.Log.LogHelper.Trace("CONSTRUTOR AtivacaoTerminalView");
 
             _estatistica.TempoInicio = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(20); //TELA INICIAL ATIVAÇÃO
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWATIVATERMINAL); //TELA INICIAL ATIVAÇÃO
 
             IsModal = false;
 
@@ -94,7 +95,7 @@ namespace GartaFen.Views
 
             // The next window is already shown before this one closes.
             _estatistica.TempoFim = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(109); //FECHA TELA INICIAL ATIVAÇÃO
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERVWATIVATER); //FECHA TELA INICIAL ATIVAÇÃO
             Close();
         }
 
@@ -140,7 +141,7 @@ namespace GartaFen.Views
 
                 // This uses a separate statistics instance, so this window's start and end times
                 // are left untouched.
-                new Estatistica.LogicaEstatistica().AdicionaEvento(31); //CLICK BOTÃO ALTERAR AMBIENTE
+                new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_INPUTAMBIENTE); //CLICK BOTÃO ALTERAR AMBIENTE
 
                 using (NHibernateHelper.OpenSession())
                 {
@@ -169,7 +170,7 @@ namespace GartaFen.Views
             // Statistics are recorded first because Environment.Exit ends the whole process with
             // code -1 and does not return.
             _estatistica.TempoFim = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(109); //FECHA TELA INICIAL ATIVAÇÃO
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERVWATIVATER); //FECHA TELA INICIAL ATIVAÇÃO
 
             Environment.Exit(-1);
         }

@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using static Estatistica.Valores.TagsEstatistica;
 
 namespace GartaFen.Views
 {
@@ -25,7 +26,7 @@ namespace GartaFen.Views
             IsModal = false;
 
             _estatistica.TempoInicio = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(21); //TELA CONFIGURAÇÕES
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWCONFIG); //TELA CONFIGURAÇÕES
 
             ConfiguracaoViewModel configuracaoVM = new ConfiguracaoViewModel(principalViewModel);
             // The view model can close this window through OnRequestClose.
@@ -52,7 +53,7 @@ namespace GartaFen.Views
         private void CloseWindowEstatistica(object sender, EventArgs e)
         {
             _estatistica.TempoFim = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(110); //FECHA TELA CONFIGURAÇÕES
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERVWCONFIG); //FECHA TELA CONFIGURAÇÕES
         }
 
         /// <summary>
@@ -101,7 +102,7 @@ namespace GartaFen.Views
 
         private void BtnControleUsuarios_Click(object sender, RoutedEventArgs e)
         {
-            new Estatistica.LogicaEstatistica().AdicionaEvento(32); //CLICK BOTÃO CONTROLE DE USUARIO            
+            new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNCONTROLEUSUARIOS); //CLICK BOTÃO CONTROLE DE USUARIO            
 
             // When no user control is configured this passes null, and the opened window treats
             // null as disabled.

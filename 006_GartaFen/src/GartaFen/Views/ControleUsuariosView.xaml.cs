@@ -5,6 +5,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using static Estatistica.Valores.TagsEstatistica;
 
 namespace GartaFen.Views
 {
@@ -27,7 +28,7 @@ namespace GartaFen.Views
             Common.Log.LogHelper.Trace("CONSTRUTOR ControleUsuariosView");
 
             _estatistica.TempoInicio = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(22); //TELA CONTROLE USUARIOS
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWCONTROLEUSUARIOS); //TELA CONTROLE USUARIOS
 
             IsModal = false;
 
@@ -55,7 +56,7 @@ namespace GartaFen.Views
         private void CloseWindowEstatistica(object sender, EventArgs e)
         {
             _estatistica.TempoFim = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(111); //FECHA TELA CONTROLE USUARIOS
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERVWCONTROLEUSUARIOS); //FECHA TELA CONTROLE USUARIOS
         }
 
         private void ControleUsuariosView_Click(object sender, EventArgs e)

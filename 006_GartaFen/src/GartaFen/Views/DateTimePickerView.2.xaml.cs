@@ -6,6 +6,7 @@ using System.Windows.Markup;
 using Common.Log;
 using BO.GartaFen.ValueObjects.Enums;
 using Estatistica;
+using static Estatistica.Valores.TagsEstatistica;
 
 namespace GartaFen.Views
 {
@@ -32,7 +33,7 @@ namespace GartaFen.Views
         {
             LogHelper.Trace("Entrando em DateTimePicker");
             _estatistica.TempoInicio = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(58);
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWDATETIME);
 
             var dateTimePickerVm = new ScheduleUpdateViewModel(intervalo, idAplicativoParaInstalar,
                 nomeAplicativoParaInstalar, pathAplicativoParaInstalar, agendamentoQuestion, buttonTextAllCaps);
@@ -65,7 +66,7 @@ namespace GartaFen.Views
         private void CloseWindowEstatistica(object sender, EventArgs e)
         {
             _estatistica.TempoFim = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(112);
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERVWDIALOG);
         }
 
         private void CloseEventParameters(ScheduleUpdateViewModel dateTimePickerVm)

@@ -5,6 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Common.Log;
 using Estatistica;
+using static Estatistica.Valores.TagsEstatistica;
 
 namespace GartaFen.Views
 {
@@ -25,7 +26,7 @@ namespace GartaFen.Views
         {
             LogHelper.Trace("Entrando em DialogView", "Pergunta: " + question);
             _estatistica.TempoInicio = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(23);
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWDIALOG);
 
             var dialogVm = new QuestionDialogViewModel(question, defaultAnswer, mandatory, isPassword, buttonTextAllCaps);
             IsModal = true;
@@ -72,7 +73,7 @@ namespace GartaFen.Views
         private void CloseWindowEstatistica(object sender, EventArgs e)
         {
             _estatistica.TempoFim = DateTime.UtcNow;
-            _estatistica.AdicionaEvento(112);
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERVWDIALOG);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System.Windows;
 using static BO.GartaFen.ValueObjects.Enums;
 using Common.Log;
+using static Estatistica.Valores.TagsEstatistica;
 
 namespace GartaFen.Views
 {
@@ -18,7 +19,7 @@ namespace GartaFen.Views
         public DownloadView()
         {
             LogHelper.Trace("Entrando em DownloadView");
-            _estatistica.AdicionaEvento(24);
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWDOWNLOAD);
 
             IsModal = false;
 
@@ -35,7 +36,7 @@ namespace GartaFen.Views
         public DownloadView(bool hideProgressBar, bool coletaLogs = true)
         {
             LogHelper.Trace("Entrando em DownloadView");
-            _estatistica.AdicionaEvento(24);
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWDOWNLOAD);
 
             IsModal = false;
 
@@ -63,7 +64,7 @@ namespace GartaFen.Views
             _estatistica = new Estatistica.LogicaEstatistica();
             LogHelper.Trace("Entrando em DownloadView genérico");
             IsModal = false;
-            _estatistica.AdicionaEvento(24);
+            _estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWDOWNLOAD);
 
             var downloadVm = new UpdateDownloadDialog(urlArquivo,caminhoGenerico,isDonwloadGenerico);
             downloadVm.OnRequestClose += (s, e) => { CloseEventParameters(downloadVm); };

@@ -6,6 +6,7 @@ using System.Windows.Media.Animation;
 using Common.Log;
 using static BO.GartaFen.ValueObjects.Enums;
 using Estatistica;
+using static Estatistica.Valores.TagsEstatistica;
 
 namespace GartaFen.Views
 {
@@ -28,7 +29,7 @@ namespace GartaFen.Views
             {
                 _estatistica = new LogicaEstatistica();
                 _estatistica.TempoInicio = DateTime.UtcNow;
-                _estatistica.AdicionaEvento(25);
+                _estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWINFODIALOG);
 
 
             }
@@ -69,7 +70,7 @@ namespace GartaFen.Views
                 // Only reached when _estatistica was created in the constructor, because both
                 // depend on the same noStatistics flag.
                 _estatistica.TempoFim = DateTime.UtcNow;
-                _estatistica.AdicionaEvento(113);
+                _estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERVWINFODIALOG);
             }
 
             WindowVisibilityHelper.SetViewsVisibility(false);

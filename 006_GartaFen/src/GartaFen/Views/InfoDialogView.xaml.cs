@@ -4,6 +4,7 @@ using System.Windows.Input;
 using BO.GartaFen.ValueObjects.Enums;
 using Common.Extension;
 using Common.Log;
+using static Estatistica.Valores.TagsEstatistica;
 
 namespace GartaFen.Views
 {
@@ -108,7 +109,7 @@ namespace GartaFen.Views
             if (!noStatistics)
             {
                 _estatistica.TempoFim = DateTime.UtcNow;
-                _estatistica.AdicionaEvento(113);
+                _estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERVWINFODIALOG);
             }
 
             // Cleared on every way of closing, since this runs from Closing.

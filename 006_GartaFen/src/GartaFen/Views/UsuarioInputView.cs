@@ -1,5 +1,6 @@
 using static BO.GartaFen.ValueObjects.Enums;
 using Estatistica;
+using static Estatistica.Valores.TagsEstatistica;
 using System;
 using System.DirectoryServices;
 using System.Text;
@@ -32,7 +33,7 @@ namespace GartaFen.Views
             // Start time is taken first so the statistic covers the window's whole lifetime;
             // CloseWindowEstatistica sets the matching end time.
             this._estatistica.TempoInicio = DateTime.UtcNow;
-            this._estatistica.AdicionaEvento(29);
+            this._estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWUSUARIOINPUT);
             this._controleUsuariosVm = new UsersViewModel();
             this.DataContext = this._controleUsuariosVm;
             //reagindo a sinais do VM ao fechamento da janela
@@ -103,7 +104,7 @@ namespace GartaFen.Views
             // Runs on every close path, including Salvar_Click and the view model's close request.
             this._estatistica.TempoFim = DateTime.UtcNow;
             //Evento fim da janela UsuarioInputView
-            this._estatistica.AdicionaEvento(111);
+            this._estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERVWCONTROLEUSUARIOS);
         }
 
         /// <summary>
@@ -131,7 +132,7 @@ namespace GartaFen.Views
         /// <param name="e"></param>
         private void CkbGerencial_Click(object sender, RoutedEventArgs e)
         {
-            new Estatistica.LogicaEstatistica().AdicionaEvento(56);
+            new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_CKBGERENCIALUSR);
             // Clearing the other box keeps only one profile checked, matching _perfil.
             if (ckbAdministrador.IsChecked.Equals(true))
             {
@@ -149,7 +150,7 @@ namespace GartaFen.Views
         /// <param name="e"></param>
         private void CkbAdministrador_Click(object sender, RoutedEventArgs e)
         {
-            new Estatistica.LogicaEstatistica().AdicionaEvento(57);
+            new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_CKBADMUSR);
             if (ckbGerencial.IsChecked.Equals(true))
             {
                 ckbGerencial.IsChecked = false;
@@ -165,7 +166,7 @@ namespace GartaFen.Views
         /// <param name="e"></param>
         private void PesquisaUsuario_Click(object sender, RoutedEventArgs e)
         {
-            new Estatistica.LogicaEstatistica().AdicionaEvento(55);
+            new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNPESQUISAUSUARIO);
             /*Caso o TextBox esteja vazio pesquisa no domínio atual da máquina,
              caso contrario pesquisa no dominio desejado*/
             var caminhoAd = string.IsNullOrEmpty(TextBoxDominio.Text) ? new DirectoryEntry() : new DirectoryEntry($"LDAP://{TextBoxDominio.Text}");
