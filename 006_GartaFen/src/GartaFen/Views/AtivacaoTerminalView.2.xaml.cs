@@ -110,8 +110,6 @@ namespace GartaFen.Views
 
         private void Ttb_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
-            const bool RESPOSTA_YES = true;
-
             // This is a hidden entry point: only a triple right-click opens the environment
             // selector.
             if (e.ClickCount == 3)
@@ -131,7 +129,7 @@ namespace GartaFen.Views
                                                       false);
                     // ShowDialog returns bool?, and only an explicit true takes the answer. On
                     // cancel the empty string is still passed to SetGartaFenAmbiente.
-                    if (answerWindow.ShowDialog() == RESPOSTA_YES)
+                    if (answerWindow.ShowDialog() == true)
                     {
                         respostaOperadorAux = answerWindow.Answer;
                     }

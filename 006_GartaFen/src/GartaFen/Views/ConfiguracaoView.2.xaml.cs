@@ -53,12 +53,11 @@ namespace GartaFen.Views
 
         private void ConfiguracaoLoad(object sender, EventArgs e)
         {
-            const bool constTrue = true;
             // Permission checks apply only when a user-control record exists and user control is
             // enabled. Otherwise every control keeps its XAML state.
             if (Aplicacao.ControleUsuario != null)
             {
-                if (Aplicacao.ControleUsuario?.HabControleUsuarios == constTrue)
+                if (Aplicacao.ControleUsuario?.HabControleUsuarios == true)
                 {
                     // Each denied permission disables one control. This method only disables these
                     // controls and never re-enables them.

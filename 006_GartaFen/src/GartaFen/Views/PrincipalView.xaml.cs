@@ -64,11 +64,9 @@ namespace GartaFen.Views
         /// </summary>
         private void PrincipalLoad(object sender, EventArgs e)
         {
-            bool teste = true;
-
             // With no user control object, or with user control switched off, every button keeps
             // its default enabled state.
-            if (Aplicacao.ControleUsuario is null || Aplicacao.ControleUsuario.HabControleUsuarios != teste)
+            if (Aplicacao.ControleUsuario is null || Aplicacao.ControleUsuario.HabControleUsuarios != true)
             {
                 return;
             }

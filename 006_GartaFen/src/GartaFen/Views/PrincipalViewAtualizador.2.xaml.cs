@@ -63,11 +63,9 @@ namespace GartaFen.Views
         /// </summary>
         private void PrincipalLoad(object sender, EventArgs e)
         {
-            bool teste = true;
-
             // Only the settings button is gated here, by permission 1 on the principal screen, and
             // only when user control is present and enabled.
-            if ((Aplicacao.ControleUsuario != null) && (Aplicacao.ControleUsuario.HabControleUsuarios == teste)
+            if ((Aplicacao.ControleUsuario != null) && (Aplicacao.ControleUsuario.HabControleUsuarios == true)
                 && (!UsersViewModel.CheckPermission(Aplicacao.ControleUsuario, 1, TelasAplicacao.PrincipalView)))
             {
                 btnConfiguracoes.IsEnabled = false;
