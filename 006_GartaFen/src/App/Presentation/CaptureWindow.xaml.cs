@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using static BO.GartaFen.ValueObjects.Enums;
-using GartaFen.Base.Helpers;
 using Zenriria.Lib.Helpers;
 using Zenriria.Lib.Services;
 using Zenriria.Lib.ValueObjects.Capturas;
@@ -79,7 +78,7 @@ namespace App.Presentation
         public void DisplayMessage(string message, bool isError)
         {
             Log.PrintThread(nameof(DisplayMessage));
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(() =>
             {
                 UpdateDisplay(message, isError);
             });
@@ -140,7 +139,7 @@ namespace App.Presentation
 
         public void NotifyFinished(bool isVisible)
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(() =>
             {
                 ApplyFinished(isVisible);
             });
@@ -159,7 +158,7 @@ namespace App.Presentation
             if (messageMonitor != null)
                 messageMonitor.SetHookState(CaptureResult.None);
 
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(Show);
+            UiThreadInvoker.GetInstance().RunByUiThread(Show);
         }
 
         public void OpenCaptureDialog()
@@ -178,7 +177,7 @@ namespace App.Presentation
             if (messageMonitor != null)
                 messageMonitor.SetHookState(CaptureResult.None);
 
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(() =>
             {
                 ShowDialog();
             });
@@ -190,7 +189,7 @@ namespace App.Presentation
 
             state = CaptureState.Hidden;
 
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(Hide);
+            UiThreadInvoker.GetInstance().RunByUiThread(Hide);
         }
 
         public void ReleaseCapture()
