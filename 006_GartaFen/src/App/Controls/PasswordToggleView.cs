@@ -18,23 +18,23 @@ namespace App.Presentation
 			return PasswordInput.Password;
 		}
 
-		public void SetPassword(string e)
+		public void SetPassword(string password)
 		{
-			PasswordInput.Password = e;
+			PasswordInput.Password = password;
 		}
 
 		/// <summary>
 		/// Lock-free add that retries Combine until CompareExchange finds the field unchanged, so a
 		/// concurrent add or remove is never lost.
 		/// </summary>
-		public void AddPasswordChanged(EventHandler e)
+		public void AddPasswordChanged(EventHandler handler)
 		{
 			EventHandler eventHandler = passwordChanged;
 			EventHandler eventHandler2;
 			do
 			{
 				eventHandler2 = eventHandler;
-				EventHandler value = (EventHandler)Delegate.Combine(eventHandler2, e);
+				EventHandler value = (EventHandler)Delegate.Combine(eventHandler2, handler);
 				eventHandler = Interlocked.CompareExchange(ref passwordChanged, value, eventHandler2);
 			}
 			while ((object)eventHandler != eventHandler2);
@@ -43,28 +43,28 @@ namespace App.Presentation
 		/// <summary>
 		/// Removing a handler that was never added leaves the list as it was.
 		/// </summary>
-		public void RemovePasswordChanged(EventHandler e)
+		public void RemovePasswordChanged(EventHandler handler)
 		{
 			EventHandler eventHandler = passwordChanged;
 			EventHandler eventHandler2;
 			do
 			{
 				eventHandler2 = eventHandler;
-				EventHandler value = (EventHandler)Delegate.Remove(eventHandler2, e);
+				EventHandler value = (EventHandler)Delegate.Remove(eventHandler2, handler);
 				eventHandler = Interlocked.CompareExchange(ref passwordChanged, value, eventHandler2);
 			}
 			while ((object)eventHandler != eventHandler2);
 		}
 
-		private void PasswordInput_PasswordChanged(object e, RoutedEventArgs i)
+		private void PasswordInput_PasswordChanged(object sender, RoutedEventArgs e)
 		{
 			if (passwordChanged != null)
 			{
-				passwordChanged(this, i);
+				passwordChanged(this, e);
 			}
 		}
 
-		private void RevealCheckBox_Unchecked(object e, RoutedEventArgs i)
+		private void RevealCheckBox_Unchecked(object sender, RoutedEventArgs e)
 		{
 			// PlainTextBox is declared after the check box in the markup, so its field may still
 			// be null if this runs while the markup loads.
@@ -84,7 +84,7 @@ namespace App.Presentation
 			}
 		}
 
-		private void RevealCheckBox_Checked(object e, RoutedEventArgs i)
+		private void RevealCheckBox_Checked(object sender, RoutedEventArgs e)
 		{
 			if (PlainTextBox != null && PasswordInput != null)
 			{
@@ -106,12 +106,12 @@ namespace App.Presentation
 		/// Focus events bubble up from any child, so the check box shows while any part of the
 		/// field has focus.
 		/// </summary>
-		private void Grid_GotFocus(object e, RoutedEventArgs i)
+		private void Grid_GotFocus(object sender, RoutedEventArgs e)
 		{
 			RevealCheckBox.Visibility = Visibility.Visible;
 		}
 
-		private void Grid_LostFocus(object e, RoutedEventArgs i)
+		private void Grid_LostFocus(object sender, RoutedEventArgs e)
 		{
 			RevealCheckBox.Visibility = Visibility.Hidden;
 		}
@@ -120,7 +120,7 @@ namespace App.Presentation
 		/// Typing here writes into PasswordInput, which raises PasswordChanged, so subscribers hear
 		/// edits made in either mode.
 		/// </summary>
-		private void PlainTextBox_TextChanged(object e, TextChangedEventArgs i)
+		private void PlainTextBox_TextChanged(object sender, TextChangedEventArgs e)
 		{
 			PasswordInput.Password = PlainTextBox.Text;
 			SetPassword(PlainTextBox.Text);

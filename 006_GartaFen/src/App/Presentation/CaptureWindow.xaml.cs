@@ -47,19 +47,19 @@ namespace App.Presentation
             return UiThreadInvoker.GetInstance().RunByUiThread(() => instance ?? (instance = new CaptureWindow()));
         }
 
-        public void SetBusy(bool e) => isBusy = e;
+        public void SetBusy(bool value) => isBusy = value;
         public bool IsBusy()
         {
             return isBusy;
         }
 
         public int? GetTimeout() => timeout;
-        public void SetTimeout(int? e) => timeout = e;
+        public void SetTimeout(int? value) => timeout = value;
 
         public string GetDefaultPassword() => defaultPassword;
-        public void SetDefaultPassword(string e) => defaultPassword = e;
+        public void SetDefaultPassword(string value) => defaultPassword = value;
         public string GetAlternatePassword() => alternatePassword;
-        public void SetAlternatePassword(string e) => alternatePassword = e;
+        public void SetAlternatePassword(string value) => alternatePassword = value;
 
         public void RegisterCallbacks()
         {
