@@ -15,7 +15,7 @@ namespace App.Presentation
         }
         public string GetDocumentText()
         {
-            if (ulong.TryParse(BO.GartaFen.Services.Aplicacao.Pessoa.CpfCnpj, out var cnpj))
+            if (ulong.TryParse(BO.GartaFen.Services.Aplicacao.Pessoa.CpfCnpj, out _))
             {
                 if (BO.GartaFen.Services.Aplicacao.Pessoa.PessoaJuridica)
                     return string.Format("CNPJ: {0}", BO.GartaFen.Services.Aplicacao.Pessoa.CpfCnpj.Trim());
