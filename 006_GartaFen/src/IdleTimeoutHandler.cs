@@ -54,7 +54,7 @@ internal partial class IdleTimeoutHandler : IdleHandlerBase {
 
             #region "Executa evento IdleProc"
             Trace.WriteLine($"================> Ínicio Evento IdleProc Programado");
-            CalraRixLib.PW_iIdleProc();
+            PGWebLib.PW_iIdleProc();
 
             Fluxos.FluxoIdleProcTime();
             // Storing the time returned by the flow moves the schedule forward, so later ticks
