@@ -6,9 +6,9 @@ using System;
 /// </summary>
 internal static class AmbienteDefaults
 {
-    public static void PreferenciaCodigoAferidoPeriodo(out string codigo) => codigo = Le("PDV_ID");
+    public static void GetCodigoAtivacao(out string codigo) => codigo = Le("PDV_ID");
 
-    public static void SincStatus(out string idLegado) => idLegado = Le("PDV_ID");
+    public static void GetIdLegado(out string idLegado) => idLegado = Le("PDV_ID");
 
     public static void GetGARTAFEN_AMBIENTE(out string ambiente) => ambiente = Le("GARTAFEN_AMBIENTE");
 

@@ -107,7 +107,7 @@ public sealed class MainViewModel : ViewModelBase
         StopRefreshTimer();
         string idLegado;
 
-        AmbienteDefaults.SincStatus(out idLegado);
+        AmbienteDefaults.GetIdLegado(out idLegado);
         TimerEvent(idLegado);
 
         StartRefreshTimer();

@@ -74,7 +74,7 @@ namespace App.Presentation
 
                 // An empty code means no stored activation code; the process then falls back to
                 // credentials in user environment variables and finally to the activation screen.
-                AmbienteDefaults.PreferenciaCodigoAferidoPeriodo(out codigoAtivacaoTerminal);
+                AmbienteDefaults.GetCodigoAtivacao(out codigoAtivacaoTerminal);
 
                 if (string.IsNullOrEmpty(codigoAtivacaoTerminal)) {
                     string usuario;
