@@ -24,7 +24,7 @@ public sealed class PaymentFlow
     /// Cancellation predicate installed by InitializeFlow; returning false means the flow is never
     /// cancelled through it.
     /// </summary>
-    static bool IsGhost()
+    static bool NeverCancel()
     {
         return false;
     }
@@ -175,7 +175,7 @@ public sealed class PaymentFlow
     {
         // Reset all parameter and result lists before adding identification params, so nothing
         // leaks from a previous operation.
-        Fluxos.CancelarOperacaoFunc=IsGhost;
+        Fluxos.CancelarOperacaoFunc=NeverCancel;
         PGWebLib.DebugCallback = BO.GartaFen.Services.Aplicacao.LogPGWebLib;
         Fluxos.ParamsClear();
         Fluxos.ParamsFonteDadosClear();
