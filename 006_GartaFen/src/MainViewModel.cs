@@ -44,7 +44,7 @@ public sealed class MainViewModel : ViewModelBase
     public async static Task<MainViewModel> CreateAsync()
     {
         var model = new MainViewModel();
-        await model.Teste();
+        await model.InitializeAsync();
         return model;
     }
 
@@ -511,7 +511,7 @@ public sealed class MainViewModel : ViewModelBase
         ExecuteUpdateDatabase(newApp);
     }
 
-    private async Task<int> Teste()
+    private async Task<int> InitializeAsync()
     {
         StartRefreshTimer();            
         await Task.FromResult(0);
