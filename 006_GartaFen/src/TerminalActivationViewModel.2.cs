@@ -332,7 +332,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                         ApplicationUpdater.BackupDatabase(true);
                         // The text of the function result becomes the error note sent to the
                         // server. When it is empty, "Falha desconhecida" is sent instead.
-                        var sessionId = Fluxos.ResultsEnviadosToString(PWINFO.PWINFO_FUNCRESULT);
+                        var resultado = Fluxos.ResultsEnviadosToString(PWINFO.PWINFO_FUNCRESULT);
 
                         TerminalFisicoInsertRequest terminalFisicoInsert = new TerminalFisicoInsertRequest()
                         {
@@ -340,7 +340,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                             tipo = response.terminalFisico.Tipo,
                             nome = response.terminalFisico.nome,
                             status = GartaFenEnums.TerminalFisicoStatus.Error.ToString(),
-                            obs = !string.IsNullOrEmpty(sessionId) ? sessionId : "Falha desconhecida",
+                            obs = !string.IsNullOrEmpty(resultado) ? resultado : "Falha desconhecida",
                             usaPinPad = response.terminalFisico.usaPinPad?.ToString(),
                             habilitaAcataDesfazimento = response.terminalFisico.habAcataDesfazimento.ToString(),
                             habTecladoVirtual = response.terminalFisico.habTecladoVirtual.ToString(),
@@ -350,7 +350,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                         // one just returned by the server.
                         _sdkGartaFen.TerminalFisicoInsert(pessoa.Key, terminalFisicoInsert);
 
-                        InfoDialogHelper.ShowInfoDialog("Terminal - QuadaNex", sessionId + " CancelloSandbox==", false, "OK", "Cancelar", InfoDialogImage.Warning, false);
+                        InfoDialogHelper.ShowInfoDialog("Terminal - QuadaNex", resultado + " CancelloSandbox==", false, "OK", "Cancelar", InfoDialogImage.Warning, false);
                         // In credential mode a failed CAPTUREPARAMS ends the process. The legacy
                         // path calls the offline callback instead.
                         Environment.Exit(-1);
@@ -618,7 +618,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                     LogHelper.Trace(string.Empty, "----------", "ERRO GET INFO PWOPER.CAPTUREPARAMS LEGADO", "----------");
 
                     ApplicationUpdater.BackupDatabase(false);
-                    var sessionId = Fluxos.ResultsEnviadosToString(PWINFO.PWINFO_FUNCRESULT);
+                    var resultado = Fluxos.ResultsEnviadosToString(PWINFO.PWINFO_FUNCRESULT);
 
                     TerminalFisicoInsertRequest terminalFisicoInsert = new TerminalFisicoInsertRequest()
                     {
@@ -626,7 +626,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                         tipo = response.terminalFisico.Tipo,
                         nome = response.terminalFisico.nome,
                         status = GartaFenEnums.TerminalFisicoStatus.Error.ToString(),
-                        obs = !string.IsNullOrEmpty(sessionId) ? sessionId : "Falha desconhecida",
+                        obs = !string.IsNullOrEmpty(resultado) ? resultado : "Falha desconhecida",
                         usaPinPad = response.terminalFisico.usaPinPad?.ToString(),
                         habilitaAcataDesfazimento = response.terminalFisico.habAcataDesfazimento.ToString(),
                         habTecladoVirtual = response.terminalFisico.habTecladoVirtual.ToString(),
@@ -634,7 +634,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                     };
                     _sdkGartaFen.TerminalFisicoInsert(pessoa.Key, terminalFisicoInsert);
 
-                    InfoDialogHelper.ShowInfoDialog("Terminal - QuadaNex", sessionId + " CancelloSandbox==", false, "OK", "Cancelar", InfoDialogImage.Warning, false);
+                    InfoDialogHelper.ShowInfoDialog("Terminal - QuadaNex", resultado + " CancelloSandbox==", false, "OK", "Cancelar", InfoDialogImage.Warning, false);
 
                     // The offline callback runs after the error has been reported to the server
                     // and shown to the operator.
