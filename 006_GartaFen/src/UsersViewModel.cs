@@ -649,12 +649,12 @@ sealed partial class UsersViewModel : AppViewModel
             usuariosSdk.dominio = usuario.Dominio;
             usuariosSdk.perfil = usuario.Perfil;
             usuariosSdk.status = usuario.Status;
-            var razResponse = new ControleUsuariosRequest
+            var request = new ControleUsuariosRequest
             {
                 terminalFisicoId = Aplicacao.TerminalFisico.Id,
                 usuario = usuariosSdk
             };
-            var response = _sdkGartaFen.UsuarioEdit(Aplicacao.TerminalFisicoKey, razResponse);
+            var response = _sdkGartaFen.UsuarioEdit(Aplicacao.TerminalFisicoKey, request);
             return response.StatusCode;
         }
         catch (Exception ex)
@@ -681,12 +681,12 @@ sealed partial class UsersViewModel : AppViewModel
             usuariosSdk.dominio = usuario.Dominio;
             usuariosSdk.perfil = usuario.Perfil;
             usuariosSdk.status = usuario.Status;
-            var razResponse = new ControleUsuariosRequest
+            var request = new ControleUsuariosRequest
             {
                 terminalFisicoId = Aplicacao.TerminalFisico.Id,
                 usuario = usuariosSdk
             };
-            var response = _sdkGartaFen.UsuarioInsert(Aplicacao.TerminalFisicoKey, razResponse);
+            var response = _sdkGartaFen.UsuarioInsert(Aplicacao.TerminalFisicoKey, request);
             return response.StatusCode;
         }
         catch (Exception ex)
