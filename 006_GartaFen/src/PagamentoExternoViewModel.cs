@@ -226,12 +226,12 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
                     IntencaoVendaDAO intencaoVendaDAO = new IntencaoVendaDAO(session);
                     objPayloadIntencaoVenda = objModalPayload.intencaoVenda;
 
-                    BO.GartaFen.Entities.IntencaoVenda newIntencaoVendaDAO = BO.GartaFen.Entities.IntencaoVenda.Create(objPayloadIntencaoVenda);
+                    BO.GartaFen.Entities.IntencaoVenda newIntencaoVenda = BO.GartaFen.Entities.IntencaoVenda.Create(objPayloadIntencaoVenda);
 
-                    intencaoVendaDAO.Insert(newIntencaoVendaDAO);
+                    intencaoVendaDAO.Insert(newIntencaoVenda);
                     // The payment is attached to the sale intent before its own insert below. The
                     // intent is only created when the payload carries one.
-                    newIntencaoVendaDAO.Add(newPagamento);
+                    newIntencaoVenda.Add(newPagamento);
                 }
 
                 // A payment already sent is stored locally as cancelled. New payments and any
