@@ -165,8 +165,8 @@ sealed partial class UsersViewModel : AppViewModel
 
             using (ISession session = NHibernateHelper.OpenSession())
             {
-                UsuariosDAO ny = new UsuariosDAO(session);
-                Usuarios usuarioLogado = ny.GetByNome(user);
+                UsuariosDAO ud = new UsuariosDAO(session);
+                Usuarios usuarioLogado = ud.GetByNome(user);
 
                 // The name alone is not enough: a stored user with the same name but another
                 // domain is refused.
