@@ -19,12 +19,12 @@ public sealed class ShortcutInstaller
         // target, icon and working directory.
         if (File.Exists(desktopLnkName))
         {
-            CriaLnkCaso(desktopLnkName);
+            ApagaLnk(desktopLnkName);
         }
-        Lnk(desktopLnkName, "GartaFen.exe", arquivosPrograma + @"\GartaFen");
+        CriaLnk(desktopLnkName, "GartaFen.exe", arquivosPrograma + @"\GartaFen");
     }
 
-    private static void Lnk(string caminhoNome, string executavel, string workingDirectory)
+    private static void CriaLnk(string caminhoNome, string executavel, string workingDirectory)
     {
         var caminhoIcon = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
@@ -40,7 +40,7 @@ public sealed class ShortcutInstaller
         shortcut.Save();
     }
 
-    private static void CriaLnkCaso(string caminhoNome)
+    private static void ApagaLnk(string caminhoNome)
     {
         File.Delete(caminhoNome);
     }
