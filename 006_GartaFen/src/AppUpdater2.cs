@@ -27,19 +27,19 @@ public static class AppUpdateInstaller
 	/// async void: callers cannot await this or see when it ends, and the work keeps running after
 	/// the call returns.
 	/// </summary>
-	public static async void UpdatePGWebLibSilently(AtualizacaoAppResponse e)
+	public static async void UpdatePGWebLibSilently(AtualizacaoAppResponse resposta)
 	{
 		LogHelper.Trace("Iniciando download das atualizações");
 		string text = "PGWebLibX64.exe";
 		try
 		{
-			LogHelper.Trace("Baixando nova versão da PGWebLib (" + e.PGWebLibFile.Versao + ")...");
-			string path = e.PGWebLibFile.Path;
+			LogHelper.Trace("Baixando nova versão da PGWebLib (" + resposta.PGWebLibFile.Versao + ")...");
+			string path = resposta.PGWebLibFile.Path;
 			// Assumes the last 15 characters (the length of "PGWebLibX64.exe") are the file name
 			// and swaps them. For example, "files/PGWebLibX86.exe" becomes
 			// "files/PGWebLibX64.exe". A path shorter than 15 characters makes Remove throw, which
 			// the catch then logs.
-			string pathX64 = string.Format("{0}{1}", e.PGWebLibFile.Path.Remove(e.PGWebLibFile.Path.Length - text.Length), text);
+			string pathX64 = string.Format("{0}{1}", resposta.PGWebLibFile.Path.Remove(resposta.PGWebLibFile.Path.Length - text.Length), text);
 			string fileName = Path.GetFileName(path);
 			string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, fileName);
 			string caminhoAtualizacaoX64 = Path.Combine(Aplicacao.DiretorioAtualizacoes_x64, fileName);
@@ -70,13 +70,13 @@ public static class AppUpdateInstaller
 				CaminhoAtualizacao_x64 = caminhoAtualizacaoX64,
 				ExisteAtualizacao = true
 			};
-			LogHelper.Trace("Download da nova versão da PGWebLib (" + e.Aplicativo.Versao + ") concluída!");
+			LogHelper.Trace("Download da nova versão da PGWebLib (" + resposta.Aplicativo.Versao + ") concluída!");
 			ApplicationUpdater.ConfigurePGWebLib();
 			UpdateState.Refresh();
 		}
 		catch (Exception ex2)
 		{
-			LogHelper.Error("Ao fazer o download da nova versão da PGWebLib (" + e.Aplicativo.Versao + "), aconteceu o seguinte erro:", ex2);
+			LogHelper.Error("Ao fazer o download da nova versão da PGWebLib (" + resposta.Aplicativo.Versao + "), aconteceu o seguinte erro:", ex2);
 		}
 		finally
 		{
@@ -88,10 +88,10 @@ public static class AppUpdateInstaller
 		}
 	}
 
-	public static void ShowManualUpdate(AtualizacaoManualResponse e)
+	public static void ShowManualUpdate(AtualizacaoManualResponse resposta)
 	{
 		LogHelper.Trace("Iniciando download das atualizações");
-		if (new DownloadView(e.Aplicativo.Path, null, false, true).ShowDialog().GetValueOrDefault())
+		if (new DownloadView(resposta.Aplicativo.Path, null, false, true).ShowDialog().GetValueOrDefault())
 		{
 			return;
 		}
@@ -99,15 +99,15 @@ public static class AppUpdateInstaller
 		InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema fazer o download de um ou mais arquivos para atualizações. Havendo falhas, tente realizar o download novamente!", false, "Sim", "Não", InfoDialogImage.Warning, false);
 	}
 
-	public static async void DownloadUpdateSilently(AtualizacaoAppResponse e, Action i)
+	public static async void DownloadUpdateSilently(AtualizacaoAppResponse resposta, Action callback)
 	{
 		LogHelper.Trace("Iniciando download das atualizações");
 		bool concluido = false;
-		string path = e.Aplicativo.Path;
+		string path = resposta.Aplicativo.Path;
 		string fileName = Path.GetFileName(path);
 		try
 		{
-			LogHelper.Trace("Baixando nova versão do Painel de Atualização (" + e.Aplicativo.Versao + ")...");
+			LogHelper.Trace("Baixando nova versão do Painel de Atualização (" + resposta.Aplicativo.Versao + ")...");
 			string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, fileName);
 			DependencyInstaller.DeleteFile(caminhoAtualizacao);
 			HttpResponseMessage result = await Aplicacao.ApplicationHttpClient.GetAsync(path);
@@ -115,7 +115,7 @@ public static class AppUpdateInstaller
 			{
 				await result.Content.CopyToAsync(fileStream);
 			}
-			LogHelper.Trace("Download da nova versão do Painel de Atualização (" + e.Aplicativo.Versao + ") concluída!");
+			LogHelper.Trace("Download da nova versão do Painel de Atualização (" + resposta.Aplicativo.Versao + ") concluída!");
 			concluido = true;
 		}
 		catch (Exception ex2)
@@ -126,7 +126,7 @@ public static class AppUpdateInstaller
 			Aplicacao.IdAplicativoParaInstalar = 0;
 			Aplicacao.NomeAplicativoParaInstalar = string.Empty;
 			Aplicacao.ExisteAtualizacaoObrigatoria = false;
-			LogHelper.Error("Ao fazer o download da nova versão da PGWebLib (" + e.Aplicativo.Versao + "), aconteceu o seguinte erro:", ex2);
+			LogHelper.Error("Ao fazer o download da nova versão da PGWebLib (" + resposta.Aplicativo.Versao + "), aconteceu o seguinte erro:", ex2);
 		}
 		finally
 		{
@@ -148,34 +148,34 @@ public static class AppUpdateInstaller
 		// Reached only after the finally has run, and only when the file was fully written.
 		if (concluido)
 		{
-			InstallUpdate(e, i);
+			InstallUpdate(resposta, callback);
 		}
 	}
 
-	public static void DownloadUpdate(AtualizacaoAppResponse e, Action i)
+	public static void DownloadUpdate(AtualizacaoAppResponse resposta, Action callback)
 	{
 		string messageBody = "Existe uma versão mais recente da interface do Painel de Atualização." + Environment.NewLine + Environment.NewLine + "Deseja prosseguir? Caso não queira a atualização não será possível utilizar o painel.";
 		InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, messageBody, false, "Sim", "Não", InfoDialogImage.Warning, false);
 		LogHelper.Trace("Iniciando download das atualizações");
-		if (new DownloadView(e.Aplicativo.Path, null, false, false).ShowDialog().GetValueOrDefault())
+		if (new DownloadView(resposta.Aplicativo.Path, null, false, false).ShowDialog().GetValueOrDefault())
 		{
 			LogHelper.Trace("Download de arquivos para atualização concluído!");
-			InstallUpdate(e, i);
+			InstallUpdate(resposta, callback);
 			return;
 		}
 		LogHelper.Trace("Download das atualizações não concluído. Havendo falhas, tente realizar o download novamente!");
 		InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema fazer o download de um ou mais arquivos para atualizações. Havendo falhas, tente realizar o download novamente!", false, "Sim", "Não", InfoDialogImage.Warning, false);
 	}
 
-	public static void UpdatePGWebLib(AtualizacaoAppResponse e, Action i)
+	public static void UpdatePGWebLib(AtualizacaoAppResponse resposta, Action callback)
 	{
 		string text = "PGWebLibX64.exe";
-		string path = string.Format("{0}{1}", e.PGWebLibFile.Path.Remove(e.PGWebLibFile.Path.Length - text.Length), text);
+		string path = string.Format("{0}{1}", resposta.PGWebLibFile.Path.Remove(resposta.PGWebLibFile.Path.Length - text.Length), text);
 		// The x64 download goes to its own directory, which has to exist first. Creating it is a
 		// no-op if it is already there.
 		Directory.CreateDirectory(Aplicacao.DiretorioAtualizacoes_x64);
 		PGWebLib.PW_FileIsExist(out var bizCaminho, out var bizCaminho2, true);
-		DownloadView by = new DownloadView(e.PGWebLibFile.Path, Aplicacao.DiretorioAtualizacoes, true, true);
+		DownloadView by = new DownloadView(resposta.PGWebLibFile.Path, Aplicacao.DiretorioAtualizacoes, true, true);
 		by.ShowDialog();
 		by.Close();
 		new DownloadView(path, Aplicacao.DiretorioAtualizacoes_x64, true, true).ShowDialog();
@@ -204,18 +204,18 @@ public static class AppUpdateInstaller
 		ApplicationUpdater.ConfigurePGWebLib();
 	}
 
-	public static void SavePendingUpdate(string e, string i, int s, bool x, bool y)
+	public static void SavePendingUpdate(string caminho, string nome, int id, bool obrigatoria, bool permiteAgendamento)
 	{
-		Aplicacao.PathAplicativoParaInstalar = e;
-		Aplicacao.NomeAplicativoParaInstalar = i;
-		Aplicacao.IdAplicativoParaInstalar = s;
-		Aplicacao.ExisteAtualizacaoObrigatoria = x;
+		Aplicacao.PathAplicativoParaInstalar = caminho;
+		Aplicacao.NomeAplicativoParaInstalar = nome;
+		Aplicacao.IdAplicativoParaInstalar = id;
+		Aplicacao.ExisteAtualizacaoObrigatoria = obrigatoria;
 		// Turning scheduling off also drops any existing schedule.
-		if (!y)
+		if (!permiteAgendamento)
 		{
 			Aplicacao.ExisteAgendamento = false;
 		}
-		Aplicacao.PermiteAgendamento = y;
+		Aplicacao.PermiteAgendamento = permiteAgendamento;
 		// For an optional update, setting the time to now lets the time check in CanInstall pass
 		// at once. A mandatory update keeps its stored time.
 		if (!Aplicacao.ExisteAtualizacaoObrigatoria)
@@ -226,7 +226,7 @@ public static class AppUpdateInstaller
 		Aplicacao.Save(new ParametroDAO(s2));
 	}
 
-	public static void InstallUpdate(AtualizacaoAppResponse resposta, Action e)
+	public static void InstallUpdate(AtualizacaoAppResponse resposta, Action callback)
 	{
 		LogHelper.Trace("Instalado o executável do aplicativo de atualizações...");
 		// CanInstall runs first so the reason for postponing is logged even when nothing is
@@ -236,12 +236,12 @@ public static class AppUpdateInstaller
 			LogHelper.Trace("Existe executável ou confirmou a instalação do aplicativo de atualizações");
 			if (!string.IsNullOrEmpty(Aplicacao.PathAplicativoParaInstalar) && IsInstallerReady())
 			{
-				ScheduleInstall(e);
+				ScheduleInstall(callback);
 			}
 		}
 	}
 
-	public static void ScheduleInstall(Action e)
+	public static void ScheduleInstall(Action callback)
 	{
 		string text = "Existe uma atualização disponível." + Environment.NewLine + "Deseja prosseguir?";
 		bool? flag = false;
@@ -266,13 +266,13 @@ public static class AppUpdateInstaller
 						LogHelper.Trace($"Resultado do 2o questionamento sobre se vai disparar a atualização ou reagendar - {flag}");
 						if (flag.HasValue && flag.Value)
 						{
-							if (ScheduleDefaultInstall(e))
+							if (ScheduleDefaultInstall(callback))
 							{
 								return;
 							}
 							InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema ao tentar fazer a atualização do painel.", false, "Sim", "Não", InfoDialogImage.Warning, false);
 							LogHelper.Trace("Disparar a atualização agora");
-							InstallUpdate(e);
+							InstallUpdate(callback);
 							ApplicationUpdater.ExitApplication();
 						}
 						else
@@ -286,7 +286,7 @@ public static class AppUpdateInstaller
 								{
 									ApplicationUpdater.ExitApplication();
 								}
-								InstallUpdate(e);
+								InstallUpdate(callback);
 								ApplicationUpdater.ExitApplication();
 							}
 							else
@@ -301,7 +301,7 @@ public static class AppUpdateInstaller
 					}
 					else
 					{
-						InstallUpdate(e);
+						InstallUpdate(callback);
 						ApplicationUpdater.ExitApplication();
 					}
 				}
@@ -325,7 +325,7 @@ public static class AppUpdateInstaller
 						{
 							ApplicationUpdater.ExitApplication();
 						}
-						InstallUpdate(e);
+						InstallUpdate(callback);
 						ApplicationUpdater.ExitApplication();
 						return;
 					}
@@ -354,7 +354,7 @@ public static class AppUpdateInstaller
 							Aplicacao.Save(new ParametroDAO(s2));
 							return;
 						}
-						InstallUpdate(e);
+						InstallUpdate(callback);
 						ApplicationUpdater.ExitApplication();
 						return;
 					}
@@ -410,7 +410,7 @@ public static class AppUpdateInstaller
 				return;
 			}
 		}
-		InstallUpdate(e);
+		InstallUpdate(callback);
 		ApplicationUpdater.ExitApplication();
 	}
 
@@ -477,7 +477,7 @@ public static class AppUpdateInstaller
 		return result;
 	}
 
-	internal static void InstallUpdate(Action e)
+	internal static void InstallUpdate(Action callback)
 	{
 		try
 		{
@@ -491,8 +491,8 @@ public static class AppUpdateInstaller
 			{
 				Aplicacao.Save(new ParametroDAO(s));
 			}
-			// e may be null. It runs before the installer starts.
-			e?.Invoke();
+			// callback may be null. It runs before the installer starts.
+			callback?.Invoke();
 			LaunchInstaller();
 		}
 		catch (Exception ex)
@@ -554,12 +554,12 @@ public static class AppUpdateInstaller
 		}
 	}
 
-	internal static bool ScheduleDefaultInstall(Action e)
+	internal static bool ScheduleDefaultInstall(Action callback)
 	{
-		return ScheduleInstallWithInterval(null, e);
+		return ScheduleInstallWithInterval(null, callback);
 	}
 
-	internal static bool ScheduleInstallWithInterval(AtualizacaoAppResponse e, Action i)
+	internal static bool ScheduleInstallWithInterval(AtualizacaoAppResponse resposta, Action callback)
 	{
 		IntervaloAgendamento result;
 		if (!Aplicacao.ExisteAtualizacaoObrigatoria)
@@ -591,7 +591,7 @@ public static class AppUpdateInstaller
 			flag2 = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Qual ação quer realizar?", true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 		}
 		while (!flag2.HasValue || !flag2.Value);
-		InstallUpdate(i);
+		InstallUpdate(callback);
 		ApplicationUpdater.ExitApplication();
 		return true;
 	}
