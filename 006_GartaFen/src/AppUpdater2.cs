@@ -174,10 +174,10 @@ public static class AppUpdateInstaller
 		// The x64 download goes to its own directory, which has to exist first. Creating it is a
 		// no-op if it is already there.
 		Directory.CreateDirectory(Aplicacao.DiretorioAtualizacoes_x64);
-		PGWebLib.PW_FileIsExist(out var bizCaminho, out var bizCaminho2, true);
-		DownloadView by = new DownloadView(resposta.PGWebLibFile.Path, Aplicacao.DiretorioAtualizacoes, true, true);
-		by.ShowDialog();
-		by.Close();
+		PGWebLib.PW_FileIsExist(out var caminhoApp, out var caminhoAppX64, true);
+		DownloadView downloadView = new DownloadView(resposta.PGWebLibFile.Path, Aplicacao.DiretorioAtualizacoes, true, true);
+		downloadView.ShowDialog();
+		downloadView.Close();
 		new DownloadView(path, Aplicacao.DiretorioAtualizacoes_x64, true, true).ShowDialog();
 		string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, text);
 		string caminhoAtualizacaoX64 = Path.Combine(Aplicacao.DiretorioAtualizacoes_x64, text);
@@ -195,8 +195,8 @@ public static class AppUpdateInstaller
 		}
 		Aplicacao.PGWebLib = new PGWebLibApp
 		{
-			CaminhoApp = bizCaminho,
-			CaminhoApp_x64 = bizCaminho2,
+			CaminhoApp = caminhoApp,
+			CaminhoApp_x64 = caminhoAppX64,
 			CaminhoAtualizacao = caminhoAtualizacao,
 			CaminhoAtualizacao_x64 = caminhoAtualizacaoX64,
 			ExisteAtualizacao = true
