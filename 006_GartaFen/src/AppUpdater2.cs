@@ -81,9 +81,9 @@ public static class AppUpdateInstaller
 		finally
 		{
 			// Parameters are saved on both success and failure.
-			using (ISession iSession = NHibernateHelper.OpenSession())
+			using (ISession session = NHibernateHelper.OpenSession())
 			{
-				Aplicacao.Save(new ParametroDAO(iSession));
+				Aplicacao.Save(new ParametroDAO(session));
 			}
 		}
 	}
@@ -130,18 +130,18 @@ public static class AppUpdateInstaller
 		}
 		finally
 		{
-			using (ISession val = NHibernateHelper.OpenSession())
+			using (ISession session = NHibernateHelper.OpenSession())
 			{
 				// When the database file is missing, the parameters are not saved; only the
 				// message is shown.
-				if (!NHibernateHelper.ExisteBanco(Aplicacao.DiretorioData + val.Connection.DataSource + ".db"))
+				if (!NHibernateHelper.ExisteBanco(Aplicacao.DiretorioData + session.Connection.DataSource + ".db"))
 				{
 					InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, string.Format("Base de dados não encontrada, o aplicativo será fechado.", Array.Empty<object>()), false, "Sim", "Não", InfoDialogImage.Warning, false);
 					LogHelper.Trace("Base de dados não encontrada, o aplicativo será fechado.");
 				}
 				else
 				{
-					Aplicacao.Save(new ParametroDAO(val));
+					Aplicacao.Save(new ParametroDAO(session));
 				}
 			}
 		}
@@ -222,8 +222,8 @@ public static class AppUpdateInstaller
 		{
 			Aplicacao.DataHoraAgendamento = DateTime.Now;
 		}
-		using ISession s2 = NHibernateHelper.OpenSession();
-		Aplicacao.Save(new ParametroDAO(s2));
+		using ISession session = NHibernateHelper.OpenSession();
+		Aplicacao.Save(new ParametroDAO(session));
 	}
 
 	public static void InstallUpdate(AtualizacaoAppResponse resposta, Action callback)
@@ -294,8 +294,8 @@ public static class AppUpdateInstaller
 								// Pushes the prompt back one day. A choice made at 10:00 blocks
 								// CanInstall until 10:00 the next day.
 								Aplicacao.DataHoraAgendamento = DateTime.Now.AddDays(1.0);
-								using ISession s = NHibernateHelper.OpenSession();
-								Aplicacao.Save(new ParametroDAO(s));
+								using ISession session = NHibernateHelper.OpenSession();
+								Aplicacao.Save(new ParametroDAO(session));
 							}
 						}
 					}
@@ -350,8 +350,8 @@ public static class AppUpdateInstaller
 						if (flag.HasValue && !flag.Value)
 						{
 							Aplicacao.DataHoraAgendamento = DateTime.Now.AddDays(1.0);
-							using ISession s2 = NHibernateHelper.OpenSession();
-							Aplicacao.Save(new ParametroDAO(s2));
+							using ISession session = NHibernateHelper.OpenSession();
+							Aplicacao.Save(new ParametroDAO(session));
 							return;
 						}
 						InstallUpdate(callback);
@@ -373,9 +373,9 @@ public static class AppUpdateInstaller
 			if (Aplicacao.ExisteAgendamento)
 			{
 				Aplicacao.ExisteAgendamento = false;
-				using (ISession s3 = NHibernateHelper.OpenSession())
+				using (ISession session = NHibernateHelper.OpenSession())
 				{
-					Aplicacao.Save(new ParametroDAO(s3));
+					Aplicacao.Save(new ParametroDAO(session));
 				}
 			}
 			text += " Essa versão do painel é obrigatória, para continuar é necessário atualizá-la. Qual ação deseja realizar?";
@@ -392,9 +392,9 @@ public static class AppUpdateInstaller
 			if (Aplicacao.ExisteAgendamento)
 			{
 				Aplicacao.ExisteAgendamento = false;
-				using (ISession s4 = NHibernateHelper.OpenSession())
+				using (ISession session = NHibernateHelper.OpenSession())
 				{
-					Aplicacao.Save(new ParametroDAO(s4));
+					Aplicacao.Save(new ParametroDAO(session));
 				}
 			}
 			text += "Qual ação quer realizar?";
@@ -405,8 +405,8 @@ public static class AppUpdateInstaller
 			if (flag.HasValue && !flag.Value)
 			{
 				Aplicacao.DataHoraAgendamento = DateTime.Now.AddDays(1.0);
-				using ISession s5 = NHibernateHelper.OpenSession();
-				Aplicacao.Save(new ParametroDAO(s5));
+				using ISession session = NHibernateHelper.OpenSession();
+				Aplicacao.Save(new ParametroDAO(session));
 				return;
 			}
 		}
@@ -487,9 +487,9 @@ public static class AppUpdateInstaller
 			Aplicacao.VersaoAnterior = Aplicacao.Versao;
 			Aplicacao.AreDependenciesInstalled = false;
 			DeleteMarkerFile();
-			using (ISession s = NHibernateHelper.OpenSession())
+			using (ISession session = NHibernateHelper.OpenSession())
 			{
-				Aplicacao.Save(new ParametroDAO(s));
+				Aplicacao.Save(new ParametroDAO(session));
 			}
 			// callback may be null. It runs before the installer starts.
 			callback?.Invoke();
@@ -543,9 +543,9 @@ public static class AppUpdateInstaller
 			// Cleared and saved before exiting, so the next start does not find this installer
 			// still pending.
 			Aplicacao.PathAplicativoParaInstalar = string.Empty;
-			using (ISession s = NHibernateHelper.OpenSession())
+			using (ISession session = NHibernateHelper.OpenSession())
 			{
-				Aplicacao.Save(new ParametroDAO(s));
+				Aplicacao.Save(new ParametroDAO(session));
 			}
 			// Always ends the process with code -1, whether or not the installer started. No
 			// caller ever resumes after LaunchInstaller, so anything that must persist is saved
