@@ -240,7 +240,7 @@ internal static class ApplicationUpdater
             if (!String.IsNullOrEmpty(_response.Mensagem))
                 LogHelper.Trace(StringResources.Get(-1863647757) + _response.Mensagem);
             if (_response.Parametro != null && !string.IsNullOrEmpty(_response.Parametro.valor))
-                Aplicacao.RobotAtualizacaoAppInterval = (double)Convert.ToInt32(_response.Parametro.valor);
+                Aplicacao.RobotAtualizacaoAppInterval = Convert.ToInt32(_response.Parametro.valor);
             Aplicacao.TentativasReconexao = 0;
             Aplicacao.TerminalFisico.HoraConexao = _response.horaConexao.ToString();
             if (_response.PGWebLibFile != null && !string.IsNullOrEmpty(_response.PGWebLibFile.NovaVersao))

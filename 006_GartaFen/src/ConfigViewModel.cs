@@ -252,7 +252,7 @@ internal partial class ConfigViewModel : AppViewModel
         get => tefStatus;
         set
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(new Action(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(new Action(() =>
             {
                 this.RaiseAndSetIfChanged(ref tefStatus, value);
             }));
@@ -309,7 +309,7 @@ internal partial class ConfigViewModel : AppViewModel
         get => impressaoStatus;
         set
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(new Action(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(new Action(() =>
             {
                 this.RaiseAndSetIfChanged(ref impressaoStatus, value);
             }));
@@ -339,7 +339,7 @@ internal partial class ConfigViewModel : AppViewModel
         get => gartaFenStatus;
         set
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(new Action(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(new Action(() =>
             {
                 this.RaiseAndSetIfChanged(ref gartaFenStatus, value);
             }));
@@ -379,7 +379,7 @@ internal partial class ConfigViewModel : AppViewModel
         get => pinpadStatus;
         set
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(new Action(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(new Action(() =>
             {
                 this.RaiseAndSetIfChanged(ref pinpadStatus, value);
             }));
@@ -391,7 +391,7 @@ internal partial class ConfigViewModel : AppViewModel
         get => protecaoStatus;
         set
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(new Action(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(new Action(() =>
             {
                 this.RaiseAndSetIfChanged(ref protecaoStatus, value, StringResources.GetString(-1863663777));
             }));
@@ -2451,7 +2451,7 @@ internal partial class ConfigViewModel : AppViewModel
         // point leaves the loop within the next two passes.
         pagamentoExterno.PagamentoExternoStatusLocal = 55;
         transacao.Recebido = string.Format(StringResources.GetString(-1863655712), PWINFO.CNFREQ, cnfReq);
-        transacao.Retorno = (int)Fluxos.Ret;
+        transacao.Retorno = Fluxos.Ret;
         dao.Update(pagamentoExterno);
     }
 

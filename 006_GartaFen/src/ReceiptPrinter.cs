@@ -38,7 +38,7 @@ public sealed class ReceiptPrinter
         if (line != string.Empty && (line.Length < 8 || !(line.Substring(0, 8) == StringResources.Get(-1863662298))))
           text += line;
       }
-      new PrintDialog().PrintDocument(((IDocumentPaginatorSource) new FlowDocument(new Paragraph((Inline) new Run(text)))).DocumentPaginator, StringResources.Get(-1863662281));
+      new PrintDialog().PrintDocument(((IDocumentPaginatorSource) new FlowDocument(new Paragraph(new Run(text)))).DocumentPaginator, StringResources.Get(-1863662281));
       LogHelper.Trace(StringResources.Get(-1863662248));
     }
     catch (Exception ex)
@@ -213,7 +213,7 @@ public sealed class ReceiptPrinter
           // failure midway leaves partial output on the printer.
           serialPort.Write(stringBuilder.ToString());
           LogHelper.Trace(string.Empty, StringResources.Get(-1863662731), string.Empty);
-          LogHelper.Trace(string.Empty, string.Format(StringResources.Get(-1863663470), (object) stringBuilder.ToString()), string.Empty);
+          LogHelper.Trace(string.Empty, string.Format(StringResources.Get(-1863663470), stringBuilder.ToString()), string.Empty);
         }
         catch (Exception ex)
         {

@@ -105,7 +105,7 @@ internal sealed class UpdateDownloadDialog : AppViewModel
 		private set
 		{
 			this.progressBar.Value = value;
-			base.RaisePropertyChanged<double>((Expression<Func<double>>)(() => this.CurrentProgress));
+			base.RaisePropertyChanged<double>(() => this.CurrentProgress);
 		}
 	}
 
@@ -113,7 +113,7 @@ internal sealed class UpdateDownloadDialog : AppViewModel
 	{
 		// ProgressPercentage runs from 0 to 100. The value is stored in the progress bar rather
 		// than in a field.
-		this.CurrentProgress = (double)args.ProgressPercentage;
+		this.CurrentProgress = args.ProgressPercentage;
 	}
 
 	private void OnDownloadCompleted(object sender, AsyncCompletedEventArgs args)
