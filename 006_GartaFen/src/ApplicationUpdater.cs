@@ -457,8 +457,7 @@ internal static class ApplicationUpdater
             {
                 Application.Current.Dispatcher.Invoke(new Action(delegate
                 {
-                    string s = _response.VersionMessages;
-                    VersionMessagesView.Show(s);
+                    VersionMessagesView.Show(_response.VersionMessages);
                 }));
             }
         }

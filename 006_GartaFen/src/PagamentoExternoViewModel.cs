@@ -268,7 +268,6 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
     {
         // Statuses and origins are joined with ", " into one filter string each, for example
         // "Novo, Enviado".
-        PagamentoExternoStatus[] statusArray = statusList;
         PagamentoExternoOrigem[] origemArray = new PagamentoExternoOrigem[2]
         {
                 PagamentoExternoOrigem.TEF,
@@ -276,7 +275,7 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
         };
         PagamentoExternoRequestFilter requestFilter = new PagamentoExternoRequestFilter()
         {
-            status = string.Join(", ", statusArray),
+            status = string.Join(", ", statusList),
             terminalFisicoId = Aplicacao.TerminalFisicoId.ToString(),
             origem = string.Join(", ", origemArray)
         };
@@ -303,8 +302,7 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
                 element.intencaoVenda.data = dateTimePagamento.ToString("dd-MM-yyyy");
                 // The value round-trips through two-decimal text, so 12.345 becomes 12.35 with
                 // away-from-zero rounding; both steps use the current culture.
-                string str1 = element.intencaoVenda.valorFinal.ToString("F2");
-                element.intencaoVenda.valorFinal = Decimal.Parse(str1);
+                element.intencaoVenda.valorFinal = Decimal.Parse(element.intencaoVenda.valorFinal.ToString("F2"));
             }
             this.DataUltimaAtualizacao = $"Atualizado em {DateTime.Now.ToString("HH:mm:ss")}";
             return;

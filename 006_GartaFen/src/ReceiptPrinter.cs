@@ -161,9 +161,7 @@ public sealed class ReceiptPrinter
         // Order on the wire: pre blank lines, one separator, pre command, body, post blank lines,
         // one separator, post command.
         string payload = preLines + StringResources.Get(-1863662102) + preCommand + body.ToString();
-        string trailer = postLines;
-        string withTrailer = payload + trailer;
-        string message = withTrailer + StringResources.Get(-1863662102) + postCommand;
+        string message = payload + postLines + StringResources.Get(-1863662102) + postCommand;
         // ASCII encoding turns any char above 127 into '?', so byte values 128-255 from the
         // commands do not reach the printer unchanged.
         byte[] bytes = Encoding.ASCII.GetBytes(message);
@@ -268,8 +266,7 @@ public sealed class ReceiptPrinter
           }
           else
           {
-            string text = line;
-            serialPort.WriteLine(text);
+            serialPort.WriteLine(line);
           }
         }
       }

@@ -69,9 +69,7 @@ internal sealed class UpdateWindow : ConfigViewModel {
 		
 		private async Task<int> InitializeAsync(){
 			ExecutouInicializacao = true;
-			int temp = await Task.FromResult(0);
-			
-			return temp;
+			return await Task.FromResult(0);
 		}
 
 	/// <summary>
