@@ -2678,7 +2678,7 @@ internal partial class ConfigViewModel : AppViewModel
 
     public ReactiveCommand<Unit, Unit> VerificarAtualizacaoCmd => verificarAtualizacaoCommand;
 
-    private void RecordExitEvent()
+    private void VerificarAtualizacao()
     {
         // The event is recorded before the update check. A failed check ends the process.
         new LogicaEstatistica().AdicionaEvento(51);

@@ -2800,7 +2800,7 @@ internal partial class IdleTimerService : ProcessingServiceBase
 
 	public ReactiveCommand<Unit, Unit> VerificarAtualizacaoCmd => checkUpdateCommand;
 
-	private void LogStartupEvent()
+	private void VerificarAtualizacao()
 	{
 		new LogicaEstatistica().AdicionaEvento(51);
 
