@@ -32,6 +32,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
+using static Estatistica.Valores.TagsEstatistica;
 
 internal partial class ConfigViewModel : AppViewModel
 {
@@ -2681,7 +2682,7 @@ internal partial class ConfigViewModel : AppViewModel
     private void VerificarAtualizacao()
     {
         // The event is recorded before the update check. A failed check ends the process.
-        new LogicaEstatistica().AdicionaEvento(51);
+        new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNDEBUGATUALIZAAPP);
         if (!ApplicationUpdater.RunUpdateCheck(_sdkGartaFen, new Action(RaiseRequestClose), true))
         {
             Environment.Exit(-1);

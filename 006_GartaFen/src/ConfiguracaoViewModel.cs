@@ -14,6 +14,7 @@ using System.Reactive.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using static Estatistica.Valores.TagsEstatistica;
 
 internal sealed class ConfiguracaoViewModel : AppViewModel
 {
@@ -253,7 +254,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
     private void AlterarSenhaLojista_Execute()
     {
         var estatistica = new Estatistica.LogicaEstatistica();
-        estatistica.AdicionaEvento(33);
+        estatistica.AdicionaEvento((int)Tags.ESTAT_BTNALTERARSENHALOJISTA);
         var viewPassword = new GartaFen.Views.DialogView(oMain.Properties.Resources.AlterarSenhaLojista, oMain.Properties.Resources.InformeSenhaAtual, mandatory: false, isPassword: true, oMain.Properties.Resources.BuscandoSenhaLojista);
         if (viewPassword.ShowDialog() == true)
         {
@@ -353,7 +354,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
             try
             {
                 IsBusy = true;
-                new Estatistica.LogicaEstatistica().AdicionaEvento(39);
+                new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNSALVARCONFIG);
 
                 try
                 {
@@ -425,7 +426,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
             try
             {
                 IsBusy = true;
-                new Estatistica.LogicaEstatistica().AdicionaEvento(39);
+                new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNSALVARCONFIG);
 
                 try
                 {
@@ -576,7 +577,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
     /// </summary>
     private void Impressao_Execute()
     {
-        new Estatistica.LogicaEstatistica().AdicionaEvento(35);
+        new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNIMPRESSAO);
 
         if (this.ImpressaoAutomaticoAtiva)
         {
@@ -622,7 +623,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
     private async Task InstalarProtecao_Execute()
     {
         _protecaoInstalada = false;
-        new Estatistica.LogicaEstatistica().AdicionaEvento(38);
+        new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNINSTALARPROTECAO);
         _mainWindow.BloquearTela();
         IsBusy = true;
         Aplicacao.PagamentoExternoInProcess = true;
@@ -765,7 +766,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
     {
         try
         {
-            new Estatistica.LogicaEstatistica().AdicionaEvento(34);
+            new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNTESTARIMPRESSAO);
 
             if (!ImpressaoValida_Execute())
             {
@@ -912,7 +913,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
     private async Task TestarPinpad_Execute()
     {
         bool result = PinpadHelper.CheckPinpad();
-        new Estatistica.LogicaEstatistica().AdicionaEvento(37);
+        new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNTESTARPINPAD);
 
         if (!result) 
             InfoDialogHelper.ShowInfoDialog(oMain.Properties.Resources.TestarPinpadOkTitle, oMain.Properties.Resources.TestarPinpadErroMsg, false, oMain.Properties.Resources.LOGO_OK, string.Empty, InfoDialogImage.NOK, false);
@@ -939,7 +940,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
     private void ZerarTerminal_Execute()
     {
         var estatistica = new Estatistica.LogicaEstatistica();
-        estatistica.AdicionaEvento(36);
+        estatistica.AdicionaEvento((int)Tags.ESTAT_BTNZERARTERMINAL);
         estatistica.TempoInicio = DateTime.UtcNow;
 
         var viewPassword = new GartaFen.Views.DialogView(oMain.Properties.Resources.InformeSenha, string.Empty, mandatory: false, isPassword: true, oMain.Properties.Resources.ValidandoSenha);
@@ -949,7 +950,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
         }
 
         estatistica.TempoFim = DateTime.UtcNow;
-        estatistica.AdicionaEvento(106);
+        estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERRESETTERMINAL);
 
         // The reset password comes from the LOGO_Senha app setting, not from the merchant password
         // in Aplicacao.
@@ -965,12 +966,12 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
         if (viewInputText.ShowDialog() == false)
         {
             estatistica.TempoFim = DateTime.UtcNow;
-            estatistica.AdicionaEvento(107);
+            estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERMOTIVORESET);
             return;
         }
 
         estatistica.TempoFim = DateTime.UtcNow;
-        estatistica.AdicionaEvento(107);
+        estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERMOTIVORESET);
 
         try
         {
@@ -1004,7 +1005,7 @@ internal sealed class ConfiguracaoViewModel : AppViewModel
             _sdkGartaFen.TerminalFisicoInsert(Aplicacao.TerminalFisicoKey, updateRequest);
 
             estatistica.TempoFim = DateTime.UtcNow;
-            estatistica.AdicionaEvento(106);
+            estatistica.AdicionaEvento((int)Tags.ESTAT_TIMERRESETTERMINAL);
 
             // The database backup happens only after the server accepts the deactivation. A thrown
             // call skips it.

@@ -5,6 +5,7 @@ using DAO.GartaFen;
 using DAO.Helpers;
 using ReactiveUI;
 using System;
+using static Estatistica.Valores.TagsEstatistica;
 
 /// <summary>
 /// Interação lógica para JanelaConfigHoraAgendamento.xam
@@ -177,7 +178,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
     {
         // Event 0 is recorded on every OK press, even when validation later rejects the date.
         Estatistica.LogicaEstatistica logicaEstatistica = new();
-        logicaEstatistica.AdicionaEvento(0);
+        logicaEstatistica.AdicionaEvento((int)Tags.ESTAT_BTNOK);
 
         var calendarDate = CalendarSelectedDate.Date;
         // Date from the calendar plus time of day from the picker; for example a 10 Mar calendar
@@ -237,7 +238,7 @@ internal sealed class ScheduleUpdateViewModel : AppViewModel
     private void Cancel()
     {
         Estatistica.LogicaEstatistica logicaEstatistica = new();
-        logicaEstatistica.AdicionaEvento(47);
+        logicaEstatistica.AdicionaEvento((int)Tags.ESTAT_BTNCANCELAR);
 
         BoolResultDialog = false;
         RaiseRequestClose();

@@ -23,6 +23,7 @@ using Zenriria.Lib.ValueObjects.Enums;
 using BO.GartaFen.Entities;
 using System.Collections.Generic;
 using Zenriria.Lib.Entities;
+using static Estatistica.Valores.TagsEstatistica;
 
 internal sealed partial class TerminalActivationViewModel : AppViewModel
 {
@@ -149,7 +150,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
             IsBusy = true;
 
             Estatistica.LogicaEstatistica estatistica = new Estatistica.LogicaEstatistica();
-            estatistica.AdicionaEvento(40);
+            estatistica.AdicionaEvento((int)Tags.ESTAT_BTNATIVAR);
 
             TerminalFisicoInstalaRequest request = null;
             TerminalFisicoInstalaPGWebLibRequest requestPGWebLib = null;
@@ -396,7 +397,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
         {
             Estatistica.LogicaEstatistica estatistica = new Estatistica.LogicaEstatistica();
             IsBusy = true;
-            estatistica.AdicionaEvento(40);
+            estatistica.AdicionaEvento((int)Tags.ESTAT_BTNATIVAR);
 
             TerminalFisicoInstalaPGWebLibRequest request = new TerminalFisicoInstalaPGWebLibRequest()
             {

@@ -17,6 +17,7 @@ using ReactiveUI;
 using SDKGartaFen;
 using SDKGartaFen.Entities;
 using static SDKGartaFen.ValueObjects.GartaFenEnums;
+using static Estatistica.Valores.TagsEstatistica;
 
 internal sealed class UpdateWindow : ConfigViewModel {
 	private System.Timers.Timer _periodicTimer;
@@ -267,7 +268,7 @@ internal sealed class UpdateWindow : ConfigViewModel {
 		/// fails, and otherwise restarts the timer.
 		/// </summary>
 		internal void ForceUpdatePGWebLib() {
-			new LogicaEstatistica().AdicionaEvento(61);
+			new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNATUALIZARVERSAOPGWEBLIB);
 
 			PauseTimer();
 

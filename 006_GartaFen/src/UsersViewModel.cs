@@ -16,6 +16,7 @@ using System.Management;
 using System.Reactive;
 using NHibernate;
 using GartaFen.Views;
+using static Estatistica.Valores.TagsEstatistica;
 
 sealed partial class UsersViewModel : AppViewModel
 {
@@ -278,7 +279,7 @@ sealed partial class UsersViewModel : AppViewModel
     {
         try
         {
-            new LogicaEstatistica().AdicionaEvento(45);
+            new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_CKBHABILITACONTROLEUSUARIOS);
             IsBusy = true;
             LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Habilitar/Desabilitar controle", "=============================" });
             // The service answers with the new control state and the local flag is taken from that
@@ -395,7 +396,7 @@ sealed partial class UsersViewModel : AppViewModel
     /// </summary>
     private void UsuarioGrava()
     {
-        new LogicaEstatistica().AdicionaEvento(44);
+        new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNSALVARUSUARIO);
         LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Salvar usuario", "=============================" });
         try
         {
@@ -412,7 +413,7 @@ sealed partial class UsersViewModel : AppViewModel
     /// </summary>
     private void UsuarioSalvarEditar()
     {
-        new LogicaEstatistica().AdicionaEvento(46);
+        new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNSALVAREDITARUSUARIOS);
         LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Salvar edicao", "=============================" });
         // Id 1 is protected from profile edits here and from removal in UsuarioRemove.
         if (id == 1)
@@ -448,7 +449,7 @@ sealed partial class UsersViewModel : AppViewModel
     {
         try
         {
-            new LogicaEstatistica().AdicionaEvento(43);
+            new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNEDITARUSUARIO);
             IsBusy = true;
             LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Editar usuario", "=============================" });
             if(SelectedCustomer == null)
@@ -483,7 +484,7 @@ sealed partial class UsersViewModel : AppViewModel
     {
         try
         {
-            new LogicaEstatistica().AdicionaEvento(42);
+            new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNADICIONARUSUARIO);
             IsBusy = true;
             LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Incluir usuario", "=============================" });
             UsuarioInputView telaInputUsuario = new UsuarioInputView(true, null);
@@ -507,7 +508,7 @@ sealed partial class UsersViewModel : AppViewModel
     /// </summary>
     private void UsuarioRemove()
     {
-        new LogicaEstatistica().AdicionaEvento(41);
+        new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNREMOVERUSUARIO);
         LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Remover usuario", "=============================" });
         if (SelectedCustomer == null) { LogHelper.Error("Nenhum usuário foi selecionado!"); InfoDialogHelper.ShowInfoDialog(Aplicacao.NomeVersao, "Selecione um usuário para remover!", false, "Ok"); return; }
         // Removal is a soft delete: the row is kept with Status Inativo, so a later save with the

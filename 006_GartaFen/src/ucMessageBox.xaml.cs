@@ -2,6 +2,7 @@ using ReactiveUI;
 using System;
 using System.Windows;
 using Common.Log;
+using static Estatistica.Valores.TagsEstatistica;
 
 /// <summary>
 /// Interação lógica para JanelaPublicaMensagemBox.xam
@@ -192,7 +193,7 @@ internal sealed class QuestionDialogViewModel : AppViewModel
     {
         // Event 0 is logged on every OK press, including rejected empty answers; Cancel logs event
         // 47.
-        new Estatistica.LogicaEstatistica().AdicionaEvento(0);
+        new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNOK);
 
         if (!Mandatory)
         {
@@ -217,7 +218,7 @@ internal sealed class QuestionDialogViewModel : AppViewModel
     /// </summary>
     private void Cancel()
     {
-        new Estatistica.LogicaEstatistica().AdicionaEvento(47);
+        new Estatistica.LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNCANCELAR);
 
         BoolResultDialog = false; RaiseRequestClose();
     }
