@@ -347,7 +347,7 @@ sealed partial class UsersViewModel : AppViewModel
                         userInativo.Nome = nomeUsuario;
                         userInativo.Dominio = dominioUsuario;
                         userInativo.Perfil = perfilUsuario;
-                        userInativo.Status = 1;
+                        userInativo.Status = (byte)StatusUsuario.Ativo;
                         // Insert is also used for the existing rows here and in the profile edit.
                         ud.Insert(userInativo);
                         EnviaControleUsuariosAlterado(userInativo);
@@ -567,7 +567,7 @@ sealed partial class UsersViewModel : AppViewModel
                 if (mostraTodos == false)
                 {
                     // pega os usuários com status 1-ativo do banco
-                    if (user.Status == 1) { listaCompleta.Add(user); }
+                    if (user.Status == (byte)StatusUsuario.Ativo) { listaCompleta.Add(user); }
                 }
                 else
                 {
@@ -601,7 +601,7 @@ sealed partial class UsersViewModel : AppViewModel
         foreach (Usuarios user in listaUser)
         {
             // Status 0 is the inactive state set by removal.
-            if (user.Nome.Equals(nomeUser) && user.Status == 0)
+            if (user.Nome.Equals(nomeUser) && user.Status == (byte)StatusUsuario.Inativo)
             {
                 userInativo = user;
                 return true;
