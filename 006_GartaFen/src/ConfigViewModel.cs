@@ -2264,7 +2264,7 @@ internal partial class ConfigViewModel : AppViewModel
 
             // A non-zero return leaves the pending transaction as it was. The payment then moves
             // on to finalization without running the operation again.
-            if (PGWebLib.PW_iConfirmation((uint)(confirmar ? 289 : 471345), reqNum, locRef, extRef, virtMerch, authSyst) != 0)
+            if (PGWebLib.PW_iConfirmation((uint)(confirmar ? PWCNF.AUTOCONF : PWCNF.AUTOREV), reqNum, locRef, extRef, virtMerch, authSyst) != 0)
             {
                 pagamentoExterno.PagamentoExternoStatusLocal = 40;
                 dao.Update(pagamentoExterno);
@@ -2430,7 +2430,7 @@ internal partial class ConfigViewModel : AppViewModel
 
             // A failed call returns without changing the status, so the loop runs this step again
             // on the next pass.
-            if (PGWebLib.PW_iConfirmation((uint)(confirmar ? 289 : 471345), reqNum, locRef, extRef, virtMerch, authSyst) != 0)
+            if (PGWebLib.PW_iConfirmation((uint)(confirmar ? PWCNF.AUTOCONF : PWCNF.AUTOREV), reqNum, locRef, extRef, virtMerch, authSyst) != 0)
             {
                 return;
             }
