@@ -751,7 +751,7 @@ internal partial class ConfigViewModel : AppViewModel
                     intencaoImpressao.Data = DateTime.Now;
                     // Status 10 is stored before printing. It is replaced by 15 once the server
                     // returns the finalized print intent.
-                    intencaoImpressao.Status = (byte)10;
+                    intencaoImpressao.Status = (byte)BO.GartaFen.ValueObjects.Enums.IntencaoImpressaoStatus.Imprimindo;
                     intencaoImpressao.Conteudo = intencaoImpressaoResponse.intencaoImpressao.conteudo;
                     new IntencaoImpressaoDAO(session).Update(intencaoImpressao);
                 }
@@ -796,7 +796,7 @@ internal partial class ConfigViewModel : AppViewModel
                     var finalizarRequest = new IntencaoImpressaoFinalizar()
                     {
                         intencaoImpressaoId = intencaoImpressao.Id,
-                        status = impressoOk ? 15 : 25
+                        status = impressoOk ? (int)BO.GartaFen.ValueObjects.Enums.IntencaoImpressaoStatus.Impresso : (int)BO.GartaFen.ValueObjects.Enums.IntencaoImpressaoStatus.ErroImpressao
                     };
                     finalizarResponse = _sdkGartaFen.IntencaoImpressaoFinalizarImpressao(Aplicacao.TerminalFisicoKey, finalizarRequest);
                 }
@@ -812,7 +812,7 @@ internal partial class ConfigViewModel : AppViewModel
                     if (intencaoImpressao != null)
                     {
                         intencaoImpressao.Data = DateTime.Now;
-                        intencaoImpressao.Status = (byte)15;
+                        intencaoImpressao.Status = (byte)BO.GartaFen.ValueObjects.Enums.IntencaoImpressaoStatus.Impresso;
                         intencaoImpressao.Conteudo = finalizarResponse.intencaoImpressao.conteudo;
                         new IntencaoImpressaoDAO(session).Update(intencaoImpressao);
                     }
