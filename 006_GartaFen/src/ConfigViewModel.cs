@@ -1909,37 +1909,37 @@ internal partial class ConfigViewModel : AppViewModel
 
                 switch (pagamentoExternoEmAndamento.PagamentoExternoStatusLocal)
                 {
-                    case 0:
+                    case (byte)PagamentoExternoStatusLocal.Begin:
                         MarkPaymentQueued(pagamentoExternoEmAndamento, session);
                         break;
-                    case 5:
+                    case (byte)PagamentoExternoStatusLocal.PESetOperacaoBegin:
                         SetPaymentInOperation(pagamentoExternoEmAndamento, session);
                         break;
-                    case 10:
+                    case (byte)PagamentoExternoStatusLocal.PESetOperacaoEnd:
                         MarkPaymentAwaitingTef(pagamentoExternoEmAndamento, session);
                         break;
-                    case 15:
+                    case (byte)PagamentoExternoStatusLocal.TEFTransactionBegin:
                         RunTefTransaction(pagamentoExternoEmAndamento, session);
                         break;
-                    case 20:
+                    case (byte)PagamentoExternoStatusLocal.TEFTransactionEnd:
                         MarkTefTransactionDone(pagamentoExternoEmAndamento, session);
                         break;
-                    case 25:
+                    case (byte)PagamentoExternoStatusLocal.TEFCheckAndResolvePendency:
                         ConfirmPaymentOnServer(pagamentoExternoEmAndamento, session);
                         break;
-                    case 40:
+                    case (byte)PagamentoExternoStatusLocal.PEFinalizarBegin:
                         FinalizePayment(pagamentoExternoEmAndamento, session);
                         break;
-                    case 45:
+                    case (byte)PagamentoExternoStatusLocal.PEFinalizarEnd:
                         EvaluateFinalization(pagamentoExternoEmAndamento, session);
                         break;
-                    case 50:
+                    case (byte)PagamentoExternoStatusLocal.TEFConfirmBegin:
                         ConfirmTefResult(pagamentoExternoEmAndamento, session);
                         break;
-                    case 55:
+                    case (byte)PagamentoExternoStatusLocal.TEFConfirmEnd:
                         MarkPaymentFailed(pagamentoExternoEmAndamento, session);
                         break;
-                    case 60:
+                    case (byte)PagamentoExternoStatusLocal.End:
                         TefStatusTransacao = null;
                         Aplicacao.PagamentoExternoInProcess = false;
                         GartaFenEvents.TelaHabilitarZenriria();
@@ -1968,7 +1968,7 @@ internal partial class ConfigViewModel : AppViewModel
         LogHelper.Trace(StringResources.GetString(-1863677881));
 
         var dao = new PagamentoExternoDAO(session);
-        pagamentoExterno.PagamentoExternoStatusLocal = 5;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PESetOperacaoBegin;
         dao.Update(pagamentoExterno);
     }
 
@@ -2085,13 +2085,13 @@ internal partial class ConfigViewModel : AppViewModel
                     lastPagamentoExterno.FinType = (byte?)pagamentoExterno.finType;
 
                     //PE Set Opecao CONCLUIDO
-                    lastPagamentoExterno.PagamentoExternoStatusLocal = 10;
+                    lastPagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PESetOperacaoEnd;
                     break;
                 }
             case 400:
                 {
                     // A 400 ends the payment at 60 and shows the server's message.
-                    lastPagamentoExterno.PagamentoExternoStatusLocal = 60;
+                    lastPagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.End;
                     InfoDialogHelper.ShowInfoDialog("Falha na Comunicação", response.Message, false, "OK", StringResources.GetString(-1863651379), InfoDialogImage.Error, false);
                     break;
                 }
@@ -2113,7 +2113,7 @@ internal partial class ConfigViewModel : AppViewModel
         LogHelper.Trace("PagamentoExternoSairComValor");
 
         var dao = new PagamentoExternoDAO(session);
-        lastPagamentoExterno.PagamentoExternoStatusLocal = 15;
+        lastPagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.TEFTransactionBegin;
         dao.Update(lastPagamentoExterno);
     }
 
@@ -2134,7 +2134,7 @@ internal partial class ConfigViewModel : AppViewModel
         if (transacao != null)
         {
             LogHelper.Trace("PagamentoExternoFazendoPagamentoExterno - PEProcessamentoComTransacao");
-            pagamentoExterno.PagamentoExternoStatusLocal = 40;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
             transacao.Recebido = BuildReceiptText(pagamentoExterno, "FLUXOCOMPLETO");
             dao.Update(pagamentoExterno);
             return;
@@ -2184,7 +2184,7 @@ internal partial class ConfigViewModel : AppViewModel
         // operation.
         HandleProtectionStatus(ret);
 
-        pagamentoExterno.PagamentoExternoStatusLocal = 20;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.TEFTransactionEnd;
 
         dao.Update(pagamentoExterno);
     }
@@ -2194,7 +2194,7 @@ internal partial class ConfigViewModel : AppViewModel
         LogHelper.Trace(StringResources.GetString(-1863678300));
 
         var dao = new PagamentoExternoDAO(session);
-        pagamentoExterno.PagamentoExternoStatusLocal = 25;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.TEFCheckAndResolvePendency;
         dao.Update(pagamentoExterno);
     }
 
@@ -2211,7 +2211,7 @@ internal partial class ConfigViewModel : AppViewModel
 
         if (transacao == null)
         {
-            pagamentoExterno.PagamentoExternoStatusLocal = 40;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
             dao.Update(pagamentoExterno);
             return;
         }
@@ -2227,7 +2227,7 @@ internal partial class ConfigViewModel : AppViewModel
         // there is nothing to resolve, and the payment goes straight to finalization (40).
         if (string.IsNullOrEmpty(reqNum) || string.IsNullOrEmpty(locRef) || string.IsNullOrEmpty(extRef) || string.IsNullOrEmpty(virtMerch) || string.IsNullOrEmpty(authSyst))
         {
-            pagamentoExterno.PagamentoExternoStatusLocal = 40;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
             dao.Update(pagamentoExterno);
             return;
         }
@@ -2241,7 +2241,7 @@ internal partial class ConfigViewModel : AppViewModel
         // 40. Only a non-null reply is counted as a server request.
         if (response == null)
         {
-            pagamentoExterno.PagamentoExternoStatusLocal = 40;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
             dao.Update(pagamentoExterno);
             return;
         }
@@ -2252,7 +2252,7 @@ internal partial class ConfigViewModel : AppViewModel
         {
             if (response.pagamentosExternos.Count == 0)
             {
-                pagamentoExterno.PagamentoExternoStatusLocal = 40;
+                pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
                 dao.Update(pagamentoExterno);
                 return;
             }
@@ -2266,7 +2266,7 @@ internal partial class ConfigViewModel : AppViewModel
             // on to finalization without running the operation again.
             if (PGWebLib.PW_iConfirmation((uint)(confirmar ? PWCNF.AUTOCONF : PWCNF.AUTOREV), reqNum, locRef, extRef, virtMerch, authSyst) != 0)
             {
-                pagamentoExterno.PagamentoExternoStatusLocal = 40;
+                pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
                 dao.Update(pagamentoExterno);
                 return;
             }
@@ -2275,12 +2275,12 @@ internal partial class ConfigViewModel : AppViewModel
             // and the status goes back to 15. RunTefTransaction then finds no transaction and runs
             // the card operation from the start.
             pagamentoExterno.Remove(transacao);
-            pagamentoExterno.PagamentoExternoStatusLocal = 15;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.TEFTransactionBegin;
             dao.Update(pagamentoExterno);
             return;
         }
 
-        pagamentoExterno.PagamentoExternoStatusLocal = 40;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
         dao.Update(pagamentoExterno);
     }
 
@@ -2332,7 +2332,7 @@ internal partial class ConfigViewModel : AppViewModel
             // reply, keeps the payment at 40, and the next pass sends the request again.
             case 200:
             case 400:
-                pagamentoExterno.PagamentoExternoStatusLocal = 45;
+                pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarEnd;
                 break;
             default:
                 return; //retry
@@ -2360,7 +2360,7 @@ internal partial class ConfigViewModel : AppViewModel
         // The FINALIZAR transaction's Retorno is written only when the server answered 200 or 400.
         // So 50 means a finalization reply was stored. Without one, the loop ends at 60 and skips
         // the TEF confirmation step.
-        pagamentoExterno.PagamentoExternoStatusLocal = (byte)(retornoFinalizacao != null ? 50 : 60);
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)(retornoFinalizacao != null ? PagamentoExternoStatusLocal.TEFConfirmBegin : PagamentoExternoStatusLocal.End);
         dao.Update(pagamentoExterno);
     }
 
@@ -2450,7 +2450,7 @@ internal partial class ConfigViewModel : AppViewModel
 
         // Status 55 leads to MarkPaymentFailed, which sets 60, so a payment that reaches this
         // point leaves the loop within the next two passes.
-        pagamentoExterno.PagamentoExternoStatusLocal = 55;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.TEFConfirmEnd;
         transacao.Recebido = string.Format(StringResources.GetString(-1863655712), PWINFO.CNFREQ, cnfReq);
         transacao.Retorno = Fluxos.Ret;
         dao.Update(pagamentoExterno);
@@ -2461,7 +2461,7 @@ internal partial class ConfigViewModel : AppViewModel
         LogHelper.Trace("PagamentoExternoError");
 
         var dao = new PagamentoExternoDAO(session);
-        pagamentoExterno.PagamentoExternoStatusLocal = 60;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.End;
         dao.Update(pagamentoExterno);
     }
 
