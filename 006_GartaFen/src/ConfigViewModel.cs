@@ -1225,11 +1225,11 @@ internal partial class ConfigViewModel : AppViewModel
         // Any other value leaves pwoper at its default.
         switch (pagamentoExterno.Tipo)
         {
-            case 5:
+            case (byte)PagamentoExternoTipo.Pagamento:
                 AddPaymentParams(pagamentoExterno);
                 pwoper = PWOPER.SALE;
                 break;
-            case 10:
+            case (byte)PagamentoExternoTipo.Cancelamento:
                 AddOriginalPaymentParams(pagamentoExterno, out originalVirtMerch);
                 pwoper = PWOPER.SALEVOID;
                 string adquirente = pagamentoExterno.Adquirente;
@@ -1242,7 +1242,7 @@ internal partial class ConfigViewModel : AppViewModel
                     pwoper = tipoCancelamento.Value;
                 }
                 break;
-            case 15:
+            case (byte)PagamentoExternoTipo.Admin:
                 pwoper = PWOPER.ADMIN;
                 break;
         }
@@ -1255,7 +1255,7 @@ internal partial class ConfigViewModel : AppViewModel
         // The merchant CPF/CNPJ is not sent for voids. The terminal's TEF identifier takes
         // precedence over the person's CPF/CNPJ, and the three resource strings are removed from
         // whichever value is used.
-        if (pagamentoExterno.Tipo != 10)
+        if (pagamentoExterno.Tipo != (byte)PagamentoExternoTipo.Cancelamento)
         {
             string identificador = pagamentoExterno.Pessoa.CpfCnpj;
             if (terminal != null && !string.IsNullOrEmpty(terminal.IdentificadorTef))
@@ -1483,14 +1483,14 @@ internal partial class ConfigViewModel : AppViewModel
                 string.Format(StringResources.GetString(-1863655712), PWINFO.RESULTMSG.ToString(), mensagem));
         }
 
-        if (pagamentoExterno.Tipo == 5)
+        if (pagamentoExterno.Tipo == (byte)PagamentoExternoTipo.Pagamento)
         {
             if (StringExtensions2.GetValue(recibo, PWINFO.INSTALLMENTS) == null)
             {
                 builder.AppendLine(string.Format(StringResources.GetString(-1863655712), PWINFO.INSTALLMENTS, string.Empty));
             }
         }
-        else if (pagamentoExterno.Tipo == 15 && StringExtensions2.GetValue(recibo, PWINFO.AUTEXTREF) == null)
+        else if (pagamentoExterno.Tipo == (byte)PagamentoExternoTipo.Admin && StringExtensions2.GetValue(recibo, PWINFO.AUTEXTREF) == null)
         {
             builder.AppendLine(string.Format(StringResources.GetString(-1863655712), PWINFO.AUTEXTREF, string.Empty));
         }
@@ -2410,19 +2410,19 @@ internal partial class ConfigViewModel : AppViewModel
                 PagamentoExternoResponse response = JsonConvert.DeserializeObject<PagamentoExternoResponse>(transacao.Recebido);
                 switch (pagamentoExterno.Tipo)
                 {
-                    case 5:
+                    case (byte)PagamentoExternoTipo.Pagamento:
                         if (response.pagamentoExterno.intencaoVenda.intencaoVendaStatus.id == 10)
                         {
                             confirmar = true;
                         }
                         break;
-                    case 10:
+                    case (byte)PagamentoExternoTipo.Cancelamento:
                         if (response.pagamentoExterno.intencaoVenda.intencaoVendaStatus.id == 20)
                         {
                             confirmar = true;
                         }
                         break;
-                    case 15:
+                    case (byte)PagamentoExternoTipo.Admin:
                         confirmar = true;
                         break;
                 }
