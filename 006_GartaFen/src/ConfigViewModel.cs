@@ -2260,7 +2260,7 @@ internal partial class ConfigViewModel : AppViewModel
             int intencaoVendaStatus = response.pagamentosExternos[0].intencaoVenda.intencaoVendaStatus.id;
             // The first PW_iConfirmation code is sent when the server's sale intent has status 10,
             // 18 or 19. Any other status sends the second code.
-            bool confirmar = intencaoVendaStatus == 10 || intencaoVendaStatus == 18 || intencaoVendaStatus == 19;
+            bool confirmar = intencaoVendaStatus == (int)SDKGartaFen.ValueObjects.GartaFenEnums.IntencaoVendaStatus.Creditado || intencaoVendaStatus == (int)SDKGartaFen.ValueObjects.GartaFenEnums.IntencaoVendaStatus.CancelamentoIniciado || intencaoVendaStatus == (int)SDKGartaFen.ValueObjects.GartaFenEnums.IntencaoVendaStatus.EmCancelamento;
 
             // A non-zero return leaves the pending transaction as it was. The payment then moves
             // on to finalization without running the operation again.
@@ -2411,13 +2411,13 @@ internal partial class ConfigViewModel : AppViewModel
                 switch (pagamentoExterno.Tipo)
                 {
                     case (byte)PagamentoExternoTipo.Pagamento:
-                        if (response.pagamentoExterno.intencaoVenda.intencaoVendaStatus.id == 10)
+                        if (response.pagamentoExterno.intencaoVenda.intencaoVendaStatus.id == (int)SDKGartaFen.ValueObjects.GartaFenEnums.IntencaoVendaStatus.Creditado)
                         {
                             confirmar = true;
                         }
                         break;
                     case (byte)PagamentoExternoTipo.Cancelamento:
-                        if (response.pagamentoExterno.intencaoVenda.intencaoVendaStatus.id == 20)
+                        if (response.pagamentoExterno.intencaoVenda.intencaoVendaStatus.id == (int)SDKGartaFen.ValueObjects.GartaFenEnums.IntencaoVendaStatus.Cancelado)
                         {
                             confirmar = true;
                         }
