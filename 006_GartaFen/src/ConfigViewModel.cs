@@ -1318,19 +1318,19 @@ internal partial class ConfigViewModel : AppViewModel
         // single installment. Example: 3 installments, TipoParcelamento 2 and FinType null give
         // FINTYPE 4. One installment with TipoParcelamento 1 gives FINTYPE 1. When no branch
         // matches, FINTYPE is not sent.
-        if (pagamentoExterno.FinType == 8)
+        if (pagamentoExterno.FinType == (byte)FinType.PreDatado)
         {
             Fluxos.ParamsAdd(PWINFO.FINTYPE, "8");
         }
-        else if (pagamentoExterno.IntencaoVenda.QuantidadeParcelas == 1 || pagamentoExterno.FinType == 1)
+        else if (pagamentoExterno.IntencaoVenda.QuantidadeParcelas == 1 || pagamentoExterno.FinType == (byte)FinType.AVista)
         {
             Fluxos.ParamsAdd(PWINFO.FINTYPE, "1");
         }
-        else if (pagamentoExterno.TipoParcelamento == 1 || pagamentoExterno.FinType == 2)
+        else if (pagamentoExterno.TipoParcelamento == (byte)ParcelamentoTipo.Admin || pagamentoExterno.FinType == (byte)FinType.ParceladoEmissor)
         {
             Fluxos.ParamsAdd(PWINFO.FINTYPE, "2");
         }
-        else if (pagamentoExterno.TipoParcelamento == 2 || pagamentoExterno.FinType == 4)
+        else if (pagamentoExterno.TipoParcelamento == (byte)ParcelamentoTipo.Loja || pagamentoExterno.FinType == (byte)FinType.ParceladoEstabelecimento)
         {
             Fluxos.ParamsAdd(PWINFO.FINTYPE, "4");
         }
