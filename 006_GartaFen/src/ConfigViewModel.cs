@@ -15,6 +15,7 @@ using Zenriria.Lib.ValueObjects.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GALMEZA.Cliente.Arquivos;
+using GALMEZA.Cliente.ValueObjects;
 using ReactiveUI;
 using SDKGartaFen.Entities;
 using System;
@@ -2469,7 +2470,7 @@ internal partial class ConfigViewModel : AppViewModel
     {
         // -2001 is the starting value. When VerificaArquivo keeps it, or returns 0 for an empty
         // transaction, nothing is shown and no response file is written.
-        int rett = -2001;
+        int rett = (int)ErroGp.GP_NOFILE;
         int et = 0;
         PGTransacao pGTransacao = new PGTransacao();
         List<Zenriria.Lib.Entities.Info> infoList = new List<Zenriria.Lib.Entities.Info>();
@@ -2537,7 +2538,7 @@ internal partial class ConfigViewModel : AppViewModel
                     // For -2599 without ZenririaSelfAtt, the result is stored and the operator decides
                     // whether to confirm it when pending resolution is enabled. Otherwise an error
                     // is shown.
-                    if (rett == -2599 && !Aplicacao.ZenririaSelfAtt)
+                    if (rett == (int)PWRET.PENDTRN && !Aplicacao.ZenririaSelfAtt)
                     {
                         LogHelper.Trace("p comando desconhecido");
 
@@ -2564,7 +2565,7 @@ internal partial class ConfigViewModel : AppViewModel
                             InfoDialogHelper.ShowInfoDialog(Aplicacao.NomeVersao, string.Format(StringResources.GetString(-1863678769)), false, "OK", StringResources.GetString(-1863651379), InfoDialogImage.Error, false);
                         }
                     }
-                    else if (rett == -2599 && Aplicacao.ZenririaSelfAtt)
+                    else if (rett == (int)PWRET.PENDTRN && Aplicacao.ZenririaSelfAtt)
                     {
                         // With ZenririaSelfAtt, the pending transaction is confirmed without asking,
                         // and the TOKEN value is shown.
@@ -2578,7 +2579,7 @@ internal partial class ConfigViewModel : AppViewModel
                     }
 
                     // -2491 leaves the protection status unchanged. Every other result updates it.
-                    if (rett != -2491)
+                    if (rett != (int)PWRET.CANCEL)
                     {
                         HandleProtectionStatus(rett);
 
@@ -2587,7 +2588,7 @@ internal partial class ConfigViewModel : AppViewModel
                         if (!pGTransacao.comando.Equals(ArquivoIntPos.TransNCN) && !pGTransacao.comando.Equals(ArquivoIntPos.TransCNF) && !pGTransacao.comando.Equals(ArquivoIntPos.TransCDP) && !pGTransacao.comando.Equals(ArquivoIntPos.TransATV))
                         {
                             applicationController.Reset();
-                            if (rett != -2599)
+                            if (rett != (int)PWRET.PENDTRN)
                             {
                                 pGTransacao.GetResult(infoList);
                             }
@@ -2620,7 +2621,7 @@ internal partial class ConfigViewModel : AppViewModel
                 }
                 GartaFenEvents.TelaHabilitarZenriria();
             }
-            else if (rett != 0 && rett != -2001)
+            else if (rett != 0 && rett != (int)ErroGp.GP_NOFILE)
             {
                 LogHelper.Trace("Erro na identificação do arquivo enviado.");
                 applicationController.ShowMessageAndWait(ErroArquivoTranduz.TraduzMsgErr(rett));
@@ -2631,9 +2632,9 @@ internal partial class ConfigViewModel : AppViewModel
         {
             // 208 is kept as the response code. Any other failure is answered with code 1, and its
             // message is shown.
-            if (rett != 208)
+            if (rett != (int)ErrPGClient.ERR_ACCESS_PDVS)
             {
-                rett = 1;
+                rett = (int)ErrPGClient.ERR_UNKNOWN;
                 applicationController.ShowMessageAndWait(ErroArquivoTranduz.TraduzMsgErr(rett));
             }
             arquivoIntPos.GeraArquivoResp(pGTransacao, rett);
