@@ -2471,7 +2471,7 @@ internal partial class ConfigViewModel : AppViewModel
         // -2001 is the starting value. When VerificaArquivo keeps it, or returns 0 for an empty
         // transaction, nothing is shown and no response file is written.
         int rett = (int)ErroGp.GP_NOFILE;
-        int et = 0;
+        int token = 0;
         PGTransacao pGTransacao = new PGTransacao();
         List<Zenriria.Lib.Entities.Info> infoList = new List<Zenriria.Lib.Entities.Info>();
         ApplicationController applicationController = new ApplicationController();
@@ -2502,11 +2502,11 @@ internal partial class ConfigViewModel : AppViewModel
                 {
                     if (Aplicacao.TerminalFisicoHabilitaAcataDesfazimento.GetValueOrDefault() == true)
                     {
-                        bool? t = applicationController.ShowConfirmDialog(pGTransacao.codControle, pGTransacao.redeAdq);
+                        bool? resposta = applicationController.ShowConfirmDialog(pGTransacao.codControle, pGTransacao.redeAdq);
 
-                        if (t != null)
+                        if (resposta != null)
                         {
-                            if (t == true)
+                            if (resposta == true)
                             {
                                 pGTransacao.comando = ArquivoIntPos.TransCNF;
                                 pGTransacao.modoConfirma = 12833;
@@ -2546,11 +2546,11 @@ internal partial class ConfigViewModel : AppViewModel
                         {
                             ApplyQuadaNexResult(pGTransacao, infoList);
 
-                            bool? t = applicationController.CaptureYesNo(pGTransacao.referenciaLocalTrn, pGTransacao.redeAdq);
+                            bool? resposta = applicationController.CaptureYesNo(pGTransacao.referenciaLocalTrn, pGTransacao.redeAdq);
 
-                            if (t != null)
+                            if (resposta != null)
                             {
-                                if ((bool)t)
+                                if ((bool)resposta)
                                 {
                                     pGTransacao.ConfirmaTransac(pGTransacao, true, true);
                                 }
@@ -2571,9 +2571,9 @@ internal partial class ConfigViewModel : AppViewModel
                         // and the TOKEN value is shown.
                         ApplyQuadaNexResult(pGTransacao, infoList);
                         pGTransacao.ConfirmaTransac(pGTransacao, true, false);
-                        et = Convert.ToInt32(PGTransacao.ProcuraItemNaListaPWInfo(PWINFO.TOKEN, infoList));
+                        token = Convert.ToInt32(PGTransacao.ProcuraItemNaListaPWInfo(PWINFO.TOKEN, infoList));
 
-                        pGTransacao.mensagemTela = string.Format(StringResources.GetString(-1863678952), et);
+                        pGTransacao.mensagemTela = string.Format(StringResources.GetString(-1863678952), token);
 
                         applicationController.ShowMessageAndWait(pGTransacao.mensagemTela);
                     }
