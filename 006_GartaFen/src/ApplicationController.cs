@@ -28,11 +28,11 @@ internal sealed class ApplicationController
     /// <summary>
     /// A null message skips the display and the 3-second pause but still suspends capture.
     /// </summary>
-    public void ShowMessageAndWait(string x)
+    public void ShowMessageAndWait(string mensagem)
     {
-        if (x != null)
+        if (mensagem != null)
         {
-            CaptureWindow.GetInstance().DisplayMessage(x, false);
+            CaptureWindow.GetInstance().DisplayMessage(mensagem, false);
 
             // Blocks the calling thread for 3 seconds so the message stays readable before capture
             // is suspended.
