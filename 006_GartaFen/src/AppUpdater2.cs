@@ -27,19 +27,19 @@ public static class AppUpdateInstaller
 	/// async void: callers cannot await this or see when it ends, and the work keeps running after
 	/// the call returns.
 	/// </summary>
-	public static async void UpdatePGWebLibSilently(AtualizacaoAppResponse e)
+	public static async void UpdatePGWebLibSilently(AtualizacaoAppResponse resposta)
 	{
 		LogHelper.Trace("Iniciando download das atualizações");
 		string text = "PGWebLibX64.exe";
 		try
 		{
-			LogHelper.Trace("Baixando nova versão da PGWebLib (" + e.PGWebLibFile.Versao + ")...");
-			string path = e.PGWebLibFile.Path;
+			LogHelper.Trace("Baixando nova versão da PGWebLib (" + resposta.PGWebLibFile.Versao + ")...");
+			string path = resposta.PGWebLibFile.Path;
 			// Assumes the last 15 characters (the length of "PGWebLibX64.exe") are the file name
 			// and swaps them. For example, "files/PGWebLibX86.exe" becomes
 			// "files/PGWebLibX64.exe". A path shorter than 15 characters makes Remove throw, which
 			// the catch then logs.
-			string pathX64 = string.Format("{0}{1}", e.PGWebLibFile.Path.Remove(e.PGWebLibFile.Path.Length - text.Length), text);
+			string pathX64 = string.Format("{0}{1}", resposta.PGWebLibFile.Path.Remove(resposta.PGWebLibFile.Path.Length - text.Length), text);
 			string fileName = Path.GetFileName(path);
 			string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, fileName);
 			string caminhoAtualizacaoX64 = Path.Combine(Aplicacao.DiretorioAtualizacoes_x64, fileName);
@@ -70,28 +70,28 @@ public static class AppUpdateInstaller
 				CaminhoAtualizacao_x64 = caminhoAtualizacaoX64,
 				ExisteAtualizacao = true
 			};
-			LogHelper.Trace("Download da nova versão da PGWebLib (" + e.Aplicativo.Versao + ") concluída!");
+			LogHelper.Trace("Download da nova versão da PGWebLib (" + resposta.Aplicativo.Versao + ") concluída!");
 			ApplicationUpdater.ConfigurePGWebLib();
 			UpdateState.Refresh();
 		}
 		catch (Exception ex2)
 		{
-			LogHelper.Error("Ao fazer o download da nova versão da PGWebLib (" + e.Aplicativo.Versao + "), aconteceu o seguinte erro:", ex2);
+			LogHelper.Error("Ao fazer o download da nova versão da PGWebLib (" + resposta.Aplicativo.Versao + "), aconteceu o seguinte erro:", ex2);
 		}
 		finally
 		{
 			// Parameters are saved on both success and failure.
-			using (ISession iSession = NHibernateHelper.OpenSession())
+			using (ISession session = NHibernateHelper.OpenSession())
 			{
-				Aplicacao.Save(new ParametroDAO(iSession));
+				Aplicacao.Save(new ParametroDAO(session));
 			}
 		}
 	}
 
-	public static void ShowManualUpdate(AtualizacaoManualResponse e)
+	public static void ShowManualUpdate(AtualizacaoManualResponse resposta)
 	{
 		LogHelper.Trace("Iniciando download das atualizações");
-		if (new DownloadView(e.Aplicativo.Path, null, false, true).ShowDialog().GetValueOrDefault())
+		if (new DownloadView(resposta.Aplicativo.Path, null, false, true).ShowDialog().GetValueOrDefault())
 		{
 			return;
 		}
@@ -99,15 +99,15 @@ public static class AppUpdateInstaller
 		InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema fazer o download de um ou mais arquivos para atualizações. Havendo falhas, tente realizar o download novamente!", false, "Sim", "Não", InfoDialogImage.Warning, false);
 	}
 
-	public static async void DownloadUpdateSilently(AtualizacaoAppResponse e, Action i)
+	public static async void DownloadUpdateSilently(AtualizacaoAppResponse resposta, Action callback)
 	{
 		LogHelper.Trace("Iniciando download das atualizações");
 		bool concluido = false;
-		string path = e.Aplicativo.Path;
+		string path = resposta.Aplicativo.Path;
 		string fileName = Path.GetFileName(path);
 		try
 		{
-			LogHelper.Trace("Baixando nova versão do Painel de Atualização (" + e.Aplicativo.Versao + ")...");
+			LogHelper.Trace("Baixando nova versão do Painel de Atualização (" + resposta.Aplicativo.Versao + ")...");
 			string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, fileName);
 			DependencyInstaller.DeleteFile(caminhoAtualizacao);
 			HttpResponseMessage result = await Aplicacao.ApplicationHttpClient.GetAsync(path);
@@ -115,7 +115,7 @@ public static class AppUpdateInstaller
 			{
 				await result.Content.CopyToAsync(fileStream);
 			}
-			LogHelper.Trace("Download da nova versão do Painel de Atualização (" + e.Aplicativo.Versao + ") concluída!");
+			LogHelper.Trace("Download da nova versão do Painel de Atualização (" + resposta.Aplicativo.Versao + ") concluída!");
 			concluido = true;
 		}
 		catch (Exception ex2)
@@ -126,58 +126,58 @@ public static class AppUpdateInstaller
 			Aplicacao.IdAplicativoParaInstalar = 0;
 			Aplicacao.NomeAplicativoParaInstalar = string.Empty;
 			Aplicacao.ExisteAtualizacaoObrigatoria = false;
-			LogHelper.Error("Ao fazer o download da nova versão da PGWebLib (" + e.Aplicativo.Versao + "), aconteceu o seguinte erro:", ex2);
+			LogHelper.Error("Ao fazer o download da nova versão da PGWebLib (" + resposta.Aplicativo.Versao + "), aconteceu o seguinte erro:", ex2);
 		}
 		finally
 		{
-			using (ISession val = NHibernateHelper.OpenSession())
+			using (ISession session = NHibernateHelper.OpenSession())
 			{
 				// When the database file is missing, the parameters are not saved; only the
 				// message is shown.
-				if (!NHibernateHelper.ExisteBanco(Aplicacao.DiretorioData + val.Connection.DataSource + ".db"))
+				if (!NHibernateHelper.ExisteBanco(Aplicacao.DiretorioData + session.Connection.DataSource + ".db"))
 				{
 					InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, string.Format("Base de dados não encontrada, o aplicativo será fechado.", Array.Empty<object>()), false, "Sim", "Não", InfoDialogImage.Warning, false);
 					LogHelper.Trace("Base de dados não encontrada, o aplicativo será fechado.");
 				}
 				else
 				{
-					Aplicacao.Save(new ParametroDAO(val));
+					Aplicacao.Save(new ParametroDAO(session));
 				}
 			}
 		}
 		// Reached only after the finally has run, and only when the file was fully written.
 		if (concluido)
 		{
-			InstallUpdate(e, i);
+			InstallUpdate(resposta, callback);
 		}
 	}
 
-	public static void DownloadUpdate(AtualizacaoAppResponse e, Action i)
+	public static void DownloadUpdate(AtualizacaoAppResponse resposta, Action callback)
 	{
 		string messageBody = "Existe uma versão mais recente da interface do Painel de Atualização." + Environment.NewLine + Environment.NewLine + "Deseja prosseguir? Caso não queira a atualização não será possível utilizar o painel.";
 		InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, messageBody, false, "Sim", "Não", InfoDialogImage.Warning, false);
 		LogHelper.Trace("Iniciando download das atualizações");
-		if (new DownloadView(e.Aplicativo.Path, null, false, false).ShowDialog().GetValueOrDefault())
+		if (new DownloadView(resposta.Aplicativo.Path, null, false, false).ShowDialog().GetValueOrDefault())
 		{
 			LogHelper.Trace("Download de arquivos para atualização concluído!");
-			InstallUpdate(e, i);
+			InstallUpdate(resposta, callback);
 			return;
 		}
 		LogHelper.Trace("Download das atualizações não concluído. Havendo falhas, tente realizar o download novamente!");
 		InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema fazer o download de um ou mais arquivos para atualizações. Havendo falhas, tente realizar o download novamente!", false, "Sim", "Não", InfoDialogImage.Warning, false);
 	}
 
-	public static void UpdatePGWebLib(AtualizacaoAppResponse e, Action i)
+	public static void UpdatePGWebLib(AtualizacaoAppResponse resposta, Action callback)
 	{
 		string text = "PGWebLibX64.exe";
-		string path = string.Format("{0}{1}", e.PGWebLibFile.Path.Remove(e.PGWebLibFile.Path.Length - text.Length), text);
+		string path = string.Format("{0}{1}", resposta.PGWebLibFile.Path.Remove(resposta.PGWebLibFile.Path.Length - text.Length), text);
 		// The x64 download goes to its own directory, which has to exist first. Creating it is a
 		// no-op if it is already there.
 		Directory.CreateDirectory(Aplicacao.DiretorioAtualizacoes_x64);
-		PGWebLib.PW_FileIsExist(out var bizCaminho, out var bizCaminho2, true);
-		DownloadView by = new DownloadView(e.PGWebLibFile.Path, Aplicacao.DiretorioAtualizacoes, true, true);
-		by.ShowDialog();
-		by.Close();
+		PGWebLib.PW_FileIsExist(out var caminhoApp, out var caminhoAppX64, true);
+		DownloadView downloadView = new DownloadView(resposta.PGWebLibFile.Path, Aplicacao.DiretorioAtualizacoes, true, true);
+		downloadView.ShowDialog();
+		downloadView.Close();
 		new DownloadView(path, Aplicacao.DiretorioAtualizacoes_x64, true, true).ShowDialog();
 		string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, text);
 		string caminhoAtualizacaoX64 = Path.Combine(Aplicacao.DiretorioAtualizacoes_x64, text);
@@ -195,8 +195,8 @@ public static class AppUpdateInstaller
 		}
 		Aplicacao.PGWebLib = new PGWebLibApp
 		{
-			CaminhoApp = bizCaminho,
-			CaminhoApp_x64 = bizCaminho2,
+			CaminhoApp = caminhoApp,
+			CaminhoApp_x64 = caminhoAppX64,
 			CaminhoAtualizacao = caminhoAtualizacao,
 			CaminhoAtualizacao_x64 = caminhoAtualizacaoX64,
 			ExisteAtualizacao = true
@@ -204,29 +204,29 @@ public static class AppUpdateInstaller
 		ApplicationUpdater.ConfigurePGWebLib();
 	}
 
-	public static void SavePendingUpdate(string e, string i, int s, bool x, bool y)
+	public static void SavePendingUpdate(string caminho, string nome, int id, bool obrigatoria, bool permiteAgendamento)
 	{
-		Aplicacao.PathAplicativoParaInstalar = e;
-		Aplicacao.NomeAplicativoParaInstalar = i;
-		Aplicacao.IdAplicativoParaInstalar = s;
-		Aplicacao.ExisteAtualizacaoObrigatoria = x;
+		Aplicacao.PathAplicativoParaInstalar = caminho;
+		Aplicacao.NomeAplicativoParaInstalar = nome;
+		Aplicacao.IdAplicativoParaInstalar = id;
+		Aplicacao.ExisteAtualizacaoObrigatoria = obrigatoria;
 		// Turning scheduling off also drops any existing schedule.
-		if (!y)
+		if (!permiteAgendamento)
 		{
 			Aplicacao.ExisteAgendamento = false;
 		}
-		Aplicacao.PermiteAgendamento = y;
+		Aplicacao.PermiteAgendamento = permiteAgendamento;
 		// For an optional update, setting the time to now lets the time check in CanInstall pass
 		// at once. A mandatory update keeps its stored time.
 		if (!Aplicacao.ExisteAtualizacaoObrigatoria)
 		{
 			Aplicacao.DataHoraAgendamento = DateTime.Now;
 		}
-		using ISession s2 = NHibernateHelper.OpenSession();
-		Aplicacao.Save(new ParametroDAO(s2));
+		using ISession session = NHibernateHelper.OpenSession();
+		Aplicacao.Save(new ParametroDAO(session));
 	}
 
-	public static void InstallUpdate(AtualizacaoAppResponse resposta, Action e)
+	public static void InstallUpdate(AtualizacaoAppResponse resposta, Action callback)
 	{
 		LogHelper.Trace("Instalado o executável do aplicativo de atualizações...");
 		// CanInstall runs first so the reason for postponing is logged even when nothing is
@@ -236,12 +236,12 @@ public static class AppUpdateInstaller
 			LogHelper.Trace("Existe executável ou confirmou a instalação do aplicativo de atualizações");
 			if (!string.IsNullOrEmpty(Aplicacao.PathAplicativoParaInstalar) && IsInstallerReady())
 			{
-				ScheduleInstall(e);
+				ScheduleInstall(callback);
 			}
 		}
 	}
 
-	public static void ScheduleInstall(Action e)
+	public static void ScheduleInstall(Action callback)
 	{
 		string text = "Existe uma atualização disponível." + Environment.NewLine + "Deseja prosseguir?";
 		bool? flag = false;
@@ -266,13 +266,13 @@ public static class AppUpdateInstaller
 						LogHelper.Trace($"Resultado do 2o questionamento sobre se vai disparar a atualização ou reagendar - {flag}");
 						if (flag.HasValue && flag.Value)
 						{
-							if (ScheduleDefaultInstall(e))
+							if (ScheduleDefaultInstall(callback))
 							{
 								return;
 							}
 							InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Ocorreu um problema ao tentar fazer a atualização do painel.", false, "Sim", "Não", InfoDialogImage.Warning, false);
 							LogHelper.Trace("Disparar a atualização agora");
-							InstallUpdate(e);
+							InstallUpdate(callback);
 							ApplicationUpdater.ExitApplication();
 						}
 						else
@@ -286,7 +286,7 @@ public static class AppUpdateInstaller
 								{
 									ApplicationUpdater.ExitApplication();
 								}
-								InstallUpdate(e);
+								InstallUpdate(callback);
 								ApplicationUpdater.ExitApplication();
 							}
 							else
@@ -294,14 +294,14 @@ public static class AppUpdateInstaller
 								// Pushes the prompt back one day. A choice made at 10:00 blocks
 								// CanInstall until 10:00 the next day.
 								Aplicacao.DataHoraAgendamento = DateTime.Now.AddDays(1.0);
-								using ISession s = NHibernateHelper.OpenSession();
-								Aplicacao.Save(new ParametroDAO(s));
+								using ISession session = NHibernateHelper.OpenSession();
+								Aplicacao.Save(new ParametroDAO(session));
 							}
 						}
 					}
 					else
 					{
-						InstallUpdate(e);
+						InstallUpdate(callback);
 						ApplicationUpdater.ExitApplication();
 					}
 				}
@@ -325,7 +325,7 @@ public static class AppUpdateInstaller
 						{
 							ApplicationUpdater.ExitApplication();
 						}
-						InstallUpdate(e);
+						InstallUpdate(callback);
 						ApplicationUpdater.ExitApplication();
 						return;
 					}
@@ -350,11 +350,11 @@ public static class AppUpdateInstaller
 						if (flag.HasValue && !flag.Value)
 						{
 							Aplicacao.DataHoraAgendamento = DateTime.Now.AddDays(1.0);
-							using ISession s2 = NHibernateHelper.OpenSession();
-							Aplicacao.Save(new ParametroDAO(s2));
+							using ISession session = NHibernateHelper.OpenSession();
+							Aplicacao.Save(new ParametroDAO(session));
 							return;
 						}
-						InstallUpdate(e);
+						InstallUpdate(callback);
 						ApplicationUpdater.ExitApplication();
 						return;
 					}
@@ -373,9 +373,9 @@ public static class AppUpdateInstaller
 			if (Aplicacao.ExisteAgendamento)
 			{
 				Aplicacao.ExisteAgendamento = false;
-				using (ISession s3 = NHibernateHelper.OpenSession())
+				using (ISession session = NHibernateHelper.OpenSession())
 				{
-					Aplicacao.Save(new ParametroDAO(s3));
+					Aplicacao.Save(new ParametroDAO(session));
 				}
 			}
 			text += " Essa versão do painel é obrigatória, para continuar é necessário atualizá-la. Qual ação deseja realizar?";
@@ -392,9 +392,9 @@ public static class AppUpdateInstaller
 			if (Aplicacao.ExisteAgendamento)
 			{
 				Aplicacao.ExisteAgendamento = false;
-				using (ISession s4 = NHibernateHelper.OpenSession())
+				using (ISession session = NHibernateHelper.OpenSession())
 				{
-					Aplicacao.Save(new ParametroDAO(s4));
+					Aplicacao.Save(new ParametroDAO(session));
 				}
 			}
 			text += "Qual ação quer realizar?";
@@ -405,12 +405,12 @@ public static class AppUpdateInstaller
 			if (flag.HasValue && !flag.Value)
 			{
 				Aplicacao.DataHoraAgendamento = DateTime.Now.AddDays(1.0);
-				using ISession s5 = NHibernateHelper.OpenSession();
-				Aplicacao.Save(new ParametroDAO(s5));
+				using ISession session = NHibernateHelper.OpenSession();
+				Aplicacao.Save(new ParametroDAO(session));
 				return;
 			}
 		}
-		InstallUpdate(e);
+		InstallUpdate(callback);
 		ApplicationUpdater.ExitApplication();
 	}
 
@@ -477,7 +477,7 @@ public static class AppUpdateInstaller
 		return result;
 	}
 
-	internal static void InstallUpdate(Action e)
+	internal static void InstallUpdate(Action callback)
 	{
 		try
 		{
@@ -487,12 +487,12 @@ public static class AppUpdateInstaller
 			Aplicacao.VersaoAnterior = Aplicacao.Versao;
 			Aplicacao.AreDependenciesInstalled = false;
 			DeleteMarkerFile();
-			using (ISession s = NHibernateHelper.OpenSession())
+			using (ISession session = NHibernateHelper.OpenSession())
 			{
-				Aplicacao.Save(new ParametroDAO(s));
+				Aplicacao.Save(new ParametroDAO(session));
 			}
-			// e may be null. It runs before the installer starts.
-			e?.Invoke();
+			// callback may be null. It runs before the installer starts.
+			callback?.Invoke();
 			LaunchInstaller();
 		}
 		catch (Exception ex)
@@ -543,9 +543,9 @@ public static class AppUpdateInstaller
 			// Cleared and saved before exiting, so the next start does not find this installer
 			// still pending.
 			Aplicacao.PathAplicativoParaInstalar = string.Empty;
-			using (ISession s = NHibernateHelper.OpenSession())
+			using (ISession session = NHibernateHelper.OpenSession())
 			{
-				Aplicacao.Save(new ParametroDAO(s));
+				Aplicacao.Save(new ParametroDAO(session));
 			}
 			// Always ends the process with code -1, whether or not the installer started. No
 			// caller ever resumes after LaunchInstaller, so anything that must persist is saved
@@ -554,12 +554,12 @@ public static class AppUpdateInstaller
 		}
 	}
 
-	internal static bool ScheduleDefaultInstall(Action e)
+	internal static bool ScheduleDefaultInstall(Action callback)
 	{
-		return ScheduleInstallWithInterval(null, e);
+		return ScheduleInstallWithInterval(null, callback);
 	}
 
-	internal static bool ScheduleInstallWithInterval(AtualizacaoAppResponse e, Action i)
+	internal static bool ScheduleInstallWithInterval(AtualizacaoAppResponse resposta, Action callback)
 	{
 		IntervaloAgendamento result;
 		if (!Aplicacao.ExisteAtualizacaoObrigatoria)
@@ -591,7 +591,7 @@ public static class AppUpdateInstaller
 			flag2 = InfoDialogHelper.ShowDialog(Aplicacao.NomeVersao, "Qual ação quer realizar?", true, "Disparar Atualização", "Agendar", InfoDialogImage.Warning, false, true);
 		}
 		while (!flag2.HasValue || !flag2.Value);
-		InstallUpdate(i);
+		InstallUpdate(callback);
 		ApplicationUpdater.ExitApplication();
 		return true;
 	}

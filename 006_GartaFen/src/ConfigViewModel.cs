@@ -15,6 +15,7 @@ using Zenriria.Lib.ValueObjects.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GALMEZA.Cliente.Arquivos;
+using GALMEZA.Cliente.ValueObjects;
 using ReactiveUI;
 using SDKGartaFen.Entities;
 using System;
@@ -32,6 +33,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
+using static Estatistica.Valores.TagsEstatistica;
 
 internal partial class ConfigViewModel : AppViewModel
 {
@@ -252,7 +254,7 @@ internal partial class ConfigViewModel : AppViewModel
         get => tefStatus;
         set
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(new Action(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(new Action(() =>
             {
                 this.RaiseAndSetIfChanged(ref tefStatus, value);
             }));
@@ -309,7 +311,7 @@ internal partial class ConfigViewModel : AppViewModel
         get => impressaoStatus;
         set
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(new Action(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(new Action(() =>
             {
                 this.RaiseAndSetIfChanged(ref impressaoStatus, value);
             }));
@@ -339,7 +341,7 @@ internal partial class ConfigViewModel : AppViewModel
         get => gartaFenStatus;
         set
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(new Action(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(new Action(() =>
             {
                 this.RaiseAndSetIfChanged(ref gartaFenStatus, value);
             }));
@@ -379,7 +381,7 @@ internal partial class ConfigViewModel : AppViewModel
         get => pinpadStatus;
         set
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(new Action(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(new Action(() =>
             {
                 this.RaiseAndSetIfChanged(ref pinpadStatus, value);
             }));
@@ -391,7 +393,7 @@ internal partial class ConfigViewModel : AppViewModel
         get => protecaoStatus;
         set
         {
-            ((ThreadInvoker)UiThreadInvoker.GetInstance()).RunByUiThread(new Action(() =>
+            UiThreadInvoker.GetInstance().RunByUiThread(new Action(() =>
             {
                 this.RaiseAndSetIfChanged(ref protecaoStatus, value, StringResources.GetString(-1863663777));
             }));
@@ -750,7 +752,7 @@ internal partial class ConfigViewModel : AppViewModel
                     intencaoImpressao.Data = DateTime.Now;
                     // Status 10 is stored before printing. It is replaced by 15 once the server
                     // returns the finalized print intent.
-                    intencaoImpressao.Status = (byte)10;
+                    intencaoImpressao.Status = (byte)BO.GartaFen.ValueObjects.Enums.IntencaoImpressaoStatus.Imprimindo;
                     intencaoImpressao.Conteudo = intencaoImpressaoResponse.intencaoImpressao.conteudo;
                     new IntencaoImpressaoDAO(session).Update(intencaoImpressao);
                 }
@@ -795,7 +797,7 @@ internal partial class ConfigViewModel : AppViewModel
                     var finalizarRequest = new IntencaoImpressaoFinalizar()
                     {
                         intencaoImpressaoId = intencaoImpressao.Id,
-                        status = impressoOk ? 15 : 25
+                        status = impressoOk ? (int)BO.GartaFen.ValueObjects.Enums.IntencaoImpressaoStatus.Impresso : (int)BO.GartaFen.ValueObjects.Enums.IntencaoImpressaoStatus.ErroImpressao
                     };
                     finalizarResponse = _sdkGartaFen.IntencaoImpressaoFinalizarImpressao(Aplicacao.TerminalFisicoKey, finalizarRequest);
                 }
@@ -811,7 +813,7 @@ internal partial class ConfigViewModel : AppViewModel
                     if (intencaoImpressao != null)
                     {
                         intencaoImpressao.Data = DateTime.Now;
-                        intencaoImpressao.Status = (byte)15;
+                        intencaoImpressao.Status = (byte)BO.GartaFen.ValueObjects.Enums.IntencaoImpressaoStatus.Impresso;
                         intencaoImpressao.Conteudo = finalizarResponse.intencaoImpressao.conteudo;
                         new IntencaoImpressaoDAO(session).Update(intencaoImpressao);
                     }
@@ -1224,11 +1226,11 @@ internal partial class ConfigViewModel : AppViewModel
         // Any other value leaves pwoper at its default.
         switch (pagamentoExterno.Tipo)
         {
-            case 5:
+            case (byte)PagamentoExternoTipo.Pagamento:
                 AddPaymentParams(pagamentoExterno);
                 pwoper = PWOPER.SALE;
                 break;
-            case 10:
+            case (byte)PagamentoExternoTipo.Cancelamento:
                 AddOriginalPaymentParams(pagamentoExterno, out originalVirtMerch);
                 pwoper = PWOPER.SALEVOID;
                 string adquirente = pagamentoExterno.Adquirente;
@@ -1241,7 +1243,7 @@ internal partial class ConfigViewModel : AppViewModel
                     pwoper = tipoCancelamento.Value;
                 }
                 break;
-            case 15:
+            case (byte)PagamentoExternoTipo.Admin:
                 pwoper = PWOPER.ADMIN;
                 break;
         }
@@ -1254,7 +1256,7 @@ internal partial class ConfigViewModel : AppViewModel
         // The merchant CPF/CNPJ is not sent for voids. The terminal's TEF identifier takes
         // precedence over the person's CPF/CNPJ, and the three resource strings are removed from
         // whichever value is used.
-        if (pagamentoExterno.Tipo != 10)
+        if (pagamentoExterno.Tipo != (byte)PagamentoExternoTipo.Cancelamento)
         {
             string identificador = pagamentoExterno.Pessoa.CpfCnpj;
             if (terminal != null && !string.IsNullOrEmpty(terminal.IdentificadorTef))
@@ -1317,19 +1319,19 @@ internal partial class ConfigViewModel : AppViewModel
         // single installment. Example: 3 installments, TipoParcelamento 2 and FinType null give
         // FINTYPE 4. One installment with TipoParcelamento 1 gives FINTYPE 1. When no branch
         // matches, FINTYPE is not sent.
-        if (pagamentoExterno.FinType == 8)
+        if (pagamentoExterno.FinType == (byte)FinType.PreDatado)
         {
             Fluxos.ParamsAdd(PWINFO.FINTYPE, "8");
         }
-        else if (pagamentoExterno.IntencaoVenda.QuantidadeParcelas == 1 || pagamentoExterno.FinType == 1)
+        else if (pagamentoExterno.IntencaoVenda.QuantidadeParcelas == 1 || pagamentoExterno.FinType == (byte)FinType.AVista)
         {
             Fluxos.ParamsAdd(PWINFO.FINTYPE, "1");
         }
-        else if (pagamentoExterno.TipoParcelamento == 1 || pagamentoExterno.FinType == 2)
+        else if (pagamentoExterno.TipoParcelamento == (byte)ParcelamentoTipo.Admin || pagamentoExterno.FinType == (byte)FinType.ParceladoEmissor)
         {
             Fluxos.ParamsAdd(PWINFO.FINTYPE, "2");
         }
-        else if (pagamentoExterno.TipoParcelamento == 2 || pagamentoExterno.FinType == 4)
+        else if (pagamentoExterno.TipoParcelamento == (byte)ParcelamentoTipo.Loja || pagamentoExterno.FinType == (byte)FinType.ParceladoEstabelecimento)
         {
             Fluxos.ParamsAdd(PWINFO.FINTYPE, "4");
         }
@@ -1482,14 +1484,14 @@ internal partial class ConfigViewModel : AppViewModel
                 string.Format(StringResources.GetString(-1863655712), PWINFO.RESULTMSG.ToString(), mensagem));
         }
 
-        if (pagamentoExterno.Tipo == 5)
+        if (pagamentoExterno.Tipo == (byte)PagamentoExternoTipo.Pagamento)
         {
             if (StringExtensions2.GetValue(recibo, PWINFO.INSTALLMENTS) == null)
             {
                 builder.AppendLine(string.Format(StringResources.GetString(-1863655712), PWINFO.INSTALLMENTS, string.Empty));
             }
         }
-        else if (pagamentoExterno.Tipo == 15 && StringExtensions2.GetValue(recibo, PWINFO.AUTEXTREF) == null)
+        else if (pagamentoExterno.Tipo == (byte)PagamentoExternoTipo.Admin && StringExtensions2.GetValue(recibo, PWINFO.AUTEXTREF) == null)
         {
             builder.AppendLine(string.Format(StringResources.GetString(-1863655712), PWINFO.AUTEXTREF, string.Empty));
         }
@@ -1908,37 +1910,37 @@ internal partial class ConfigViewModel : AppViewModel
 
                 switch (pagamentoExternoEmAndamento.PagamentoExternoStatusLocal)
                 {
-                    case 0:
+                    case (byte)PagamentoExternoStatusLocal.Begin:
                         MarkPaymentQueued(pagamentoExternoEmAndamento, session);
                         break;
-                    case 5:
+                    case (byte)PagamentoExternoStatusLocal.PESetOperacaoBegin:
                         SetPaymentInOperation(pagamentoExternoEmAndamento, session);
                         break;
-                    case 10:
+                    case (byte)PagamentoExternoStatusLocal.PESetOperacaoEnd:
                         MarkPaymentAwaitingTef(pagamentoExternoEmAndamento, session);
                         break;
-                    case 15:
+                    case (byte)PagamentoExternoStatusLocal.TEFTransactionBegin:
                         RunTefTransaction(pagamentoExternoEmAndamento, session);
                         break;
-                    case 20:
+                    case (byte)PagamentoExternoStatusLocal.TEFTransactionEnd:
                         MarkTefTransactionDone(pagamentoExternoEmAndamento, session);
                         break;
-                    case 25:
+                    case (byte)PagamentoExternoStatusLocal.TEFCheckAndResolvePendency:
                         ConfirmPaymentOnServer(pagamentoExternoEmAndamento, session);
                         break;
-                    case 40:
+                    case (byte)PagamentoExternoStatusLocal.PEFinalizarBegin:
                         FinalizePayment(pagamentoExternoEmAndamento, session);
                         break;
-                    case 45:
+                    case (byte)PagamentoExternoStatusLocal.PEFinalizarEnd:
                         EvaluateFinalization(pagamentoExternoEmAndamento, session);
                         break;
-                    case 50:
+                    case (byte)PagamentoExternoStatusLocal.TEFConfirmBegin:
                         ConfirmTefResult(pagamentoExternoEmAndamento, session);
                         break;
-                    case 55:
+                    case (byte)PagamentoExternoStatusLocal.TEFConfirmEnd:
                         MarkPaymentFailed(pagamentoExternoEmAndamento, session);
                         break;
-                    case 60:
+                    case (byte)PagamentoExternoStatusLocal.End:
                         TefStatusTransacao = null;
                         Aplicacao.PagamentoExternoInProcess = false;
                         GartaFenEvents.TelaHabilitarZenriria();
@@ -1967,7 +1969,7 @@ internal partial class ConfigViewModel : AppViewModel
         LogHelper.Trace(StringResources.GetString(-1863677881));
 
         var dao = new PagamentoExternoDAO(session);
-        pagamentoExterno.PagamentoExternoStatusLocal = 5;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PESetOperacaoBegin;
         dao.Update(pagamentoExterno);
     }
 
@@ -2084,13 +2086,13 @@ internal partial class ConfigViewModel : AppViewModel
                     lastPagamentoExterno.FinType = (byte?)pagamentoExterno.finType;
 
                     //PE Set Opecao CONCLUIDO
-                    lastPagamentoExterno.PagamentoExternoStatusLocal = 10;
+                    lastPagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PESetOperacaoEnd;
                     break;
                 }
             case 400:
                 {
                     // A 400 ends the payment at 60 and shows the server's message.
-                    lastPagamentoExterno.PagamentoExternoStatusLocal = 60;
+                    lastPagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.End;
                     InfoDialogHelper.ShowInfoDialog("Falha na Comunicação", response.Message, false, "OK", StringResources.GetString(-1863651379), InfoDialogImage.Error, false);
                     break;
                 }
@@ -2112,7 +2114,7 @@ internal partial class ConfigViewModel : AppViewModel
         LogHelper.Trace("PagamentoExternoSairComValor");
 
         var dao = new PagamentoExternoDAO(session);
-        lastPagamentoExterno.PagamentoExternoStatusLocal = 15;
+        lastPagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.TEFTransactionBegin;
         dao.Update(lastPagamentoExterno);
     }
 
@@ -2133,7 +2135,7 @@ internal partial class ConfigViewModel : AppViewModel
         if (transacao != null)
         {
             LogHelper.Trace("PagamentoExternoFazendoPagamentoExterno - PEProcessamentoComTransacao");
-            pagamentoExterno.PagamentoExternoStatusLocal = 40;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
             transacao.Recebido = BuildReceiptText(pagamentoExterno, "FLUXOCOMPLETO");
             dao.Update(pagamentoExterno);
             return;
@@ -2183,7 +2185,7 @@ internal partial class ConfigViewModel : AppViewModel
         // operation.
         HandleProtectionStatus(ret);
 
-        pagamentoExterno.PagamentoExternoStatusLocal = 20;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.TEFTransactionEnd;
 
         dao.Update(pagamentoExterno);
     }
@@ -2193,7 +2195,7 @@ internal partial class ConfigViewModel : AppViewModel
         LogHelper.Trace(StringResources.GetString(-1863678300));
 
         var dao = new PagamentoExternoDAO(session);
-        pagamentoExterno.PagamentoExternoStatusLocal = 25;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.TEFCheckAndResolvePendency;
         dao.Update(pagamentoExterno);
     }
 
@@ -2210,7 +2212,7 @@ internal partial class ConfigViewModel : AppViewModel
 
         if (transacao == null)
         {
-            pagamentoExterno.PagamentoExternoStatusLocal = 40;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
             dao.Update(pagamentoExterno);
             return;
         }
@@ -2226,7 +2228,7 @@ internal partial class ConfigViewModel : AppViewModel
         // there is nothing to resolve, and the payment goes straight to finalization (40).
         if (string.IsNullOrEmpty(reqNum) || string.IsNullOrEmpty(locRef) || string.IsNullOrEmpty(extRef) || string.IsNullOrEmpty(virtMerch) || string.IsNullOrEmpty(authSyst))
         {
-            pagamentoExterno.PagamentoExternoStatusLocal = 40;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
             dao.Update(pagamentoExterno);
             return;
         }
@@ -2240,7 +2242,7 @@ internal partial class ConfigViewModel : AppViewModel
         // 40. Only a non-null reply is counted as a server request.
         if (response == null)
         {
-            pagamentoExterno.PagamentoExternoStatusLocal = 40;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
             dao.Update(pagamentoExterno);
             return;
         }
@@ -2251,7 +2253,7 @@ internal partial class ConfigViewModel : AppViewModel
         {
             if (response.pagamentosExternos.Count == 0)
             {
-                pagamentoExterno.PagamentoExternoStatusLocal = 40;
+                pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
                 dao.Update(pagamentoExterno);
                 return;
             }
@@ -2259,13 +2261,13 @@ internal partial class ConfigViewModel : AppViewModel
             int intencaoVendaStatus = response.pagamentosExternos[0].intencaoVenda.intencaoVendaStatus.id;
             // The first PW_iConfirmation code is sent when the server's sale intent has status 10,
             // 18 or 19. Any other status sends the second code.
-            bool confirmar = intencaoVendaStatus == 10 || intencaoVendaStatus == 18 || intencaoVendaStatus == 19;
+            bool confirmar = intencaoVendaStatus == (int)SDKGartaFen.ValueObjects.GartaFenEnums.IntencaoVendaStatus.Creditado || intencaoVendaStatus == (int)SDKGartaFen.ValueObjects.GartaFenEnums.IntencaoVendaStatus.CancelamentoIniciado || intencaoVendaStatus == (int)SDKGartaFen.ValueObjects.GartaFenEnums.IntencaoVendaStatus.EmCancelamento;
 
             // A non-zero return leaves the pending transaction as it was. The payment then moves
             // on to finalization without running the operation again.
-            if (PGWebLib.PW_iConfirmation((uint)(confirmar ? 289 : 471345), reqNum, locRef, extRef, virtMerch, authSyst) != 0)
+            if (PGWebLib.PW_iConfirmation((uint)(confirmar ? PWCNF.AUTOCONF : PWCNF.AUTOREV), reqNum, locRef, extRef, virtMerch, authSyst) != 0)
             {
-                pagamentoExterno.PagamentoExternoStatusLocal = 40;
+                pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
                 dao.Update(pagamentoExterno);
                 return;
             }
@@ -2274,12 +2276,12 @@ internal partial class ConfigViewModel : AppViewModel
             // and the status goes back to 15. RunTefTransaction then finds no transaction and runs
             // the card operation from the start.
             pagamentoExterno.Remove(transacao);
-            pagamentoExterno.PagamentoExternoStatusLocal = 15;
+            pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.TEFTransactionBegin;
             dao.Update(pagamentoExterno);
             return;
         }
 
-        pagamentoExterno.PagamentoExternoStatusLocal = 40;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarBegin;
         dao.Update(pagamentoExterno);
     }
 
@@ -2331,7 +2333,7 @@ internal partial class ConfigViewModel : AppViewModel
             // reply, keeps the payment at 40, and the next pass sends the request again.
             case 200:
             case 400:
-                pagamentoExterno.PagamentoExternoStatusLocal = 45;
+                pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.PEFinalizarEnd;
                 break;
             default:
                 return; //retry
@@ -2359,7 +2361,7 @@ internal partial class ConfigViewModel : AppViewModel
         // The FINALIZAR transaction's Retorno is written only when the server answered 200 or 400.
         // So 50 means a finalization reply was stored. Without one, the loop ends at 60 and skips
         // the TEF confirmation step.
-        pagamentoExterno.PagamentoExternoStatusLocal = (byte)(retornoFinalizacao != null ? 50 : 60);
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)(retornoFinalizacao != null ? PagamentoExternoStatusLocal.TEFConfirmBegin : PagamentoExternoStatusLocal.End);
         dao.Update(pagamentoExterno);
     }
 
@@ -2409,19 +2411,19 @@ internal partial class ConfigViewModel : AppViewModel
                 PagamentoExternoResponse response = JsonConvert.DeserializeObject<PagamentoExternoResponse>(transacao.Recebido);
                 switch (pagamentoExterno.Tipo)
                 {
-                    case 5:
-                        if (response.pagamentoExterno.intencaoVenda.intencaoVendaStatus.id == 10)
+                    case (byte)PagamentoExternoTipo.Pagamento:
+                        if (response.pagamentoExterno.intencaoVenda.intencaoVendaStatus.id == (int)SDKGartaFen.ValueObjects.GartaFenEnums.IntencaoVendaStatus.Creditado)
                         {
                             confirmar = true;
                         }
                         break;
-                    case 10:
-                        if (response.pagamentoExterno.intencaoVenda.intencaoVendaStatus.id == 20)
+                    case (byte)PagamentoExternoTipo.Cancelamento:
+                        if (response.pagamentoExterno.intencaoVenda.intencaoVendaStatus.id == (int)SDKGartaFen.ValueObjects.GartaFenEnums.IntencaoVendaStatus.Cancelado)
                         {
                             confirmar = true;
                         }
                         break;
-                    case 15:
+                    case (byte)PagamentoExternoTipo.Admin:
                         confirmar = true;
                         break;
                 }
@@ -2429,7 +2431,7 @@ internal partial class ConfigViewModel : AppViewModel
 
             // A failed call returns without changing the status, so the loop runs this step again
             // on the next pass.
-            if (PGWebLib.PW_iConfirmation((uint)(confirmar ? 289 : 471345), reqNum, locRef, extRef, virtMerch, authSyst) != 0)
+            if (PGWebLib.PW_iConfirmation((uint)(confirmar ? PWCNF.AUTOCONF : PWCNF.AUTOREV), reqNum, locRef, extRef, virtMerch, authSyst) != 0)
             {
                 return;
             }
@@ -2449,9 +2451,9 @@ internal partial class ConfigViewModel : AppViewModel
 
         // Status 55 leads to MarkPaymentFailed, which sets 60, so a payment that reaches this
         // point leaves the loop within the next two passes.
-        pagamentoExterno.PagamentoExternoStatusLocal = 55;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.TEFConfirmEnd;
         transacao.Recebido = string.Format(StringResources.GetString(-1863655712), PWINFO.CNFREQ, cnfReq);
-        transacao.Retorno = (int)Fluxos.Ret;
+        transacao.Retorno = Fluxos.Ret;
         dao.Update(pagamentoExterno);
     }
 
@@ -2460,7 +2462,7 @@ internal partial class ConfigViewModel : AppViewModel
         LogHelper.Trace("PagamentoExternoError");
 
         var dao = new PagamentoExternoDAO(session);
-        pagamentoExterno.PagamentoExternoStatusLocal = 60;
+        pagamentoExterno.PagamentoExternoStatusLocal = (byte)PagamentoExternoStatusLocal.End;
         dao.Update(pagamentoExterno);
     }
 
@@ -2468,8 +2470,8 @@ internal partial class ConfigViewModel : AppViewModel
     {
         // -2001 is the starting value. When VerificaArquivo keeps it, or returns 0 for an empty
         // transaction, nothing is shown and no response file is written.
-        int rett = -2001;
-        int et = 0;
+        int rett = (int)ErroGp.GP_NOFILE;
+        int token = 0;
         PGTransacao pGTransacao = new PGTransacao();
         List<Zenriria.Lib.Entities.Info> infoList = new List<Zenriria.Lib.Entities.Info>();
         ApplicationController applicationController = new ApplicationController();
@@ -2500,11 +2502,11 @@ internal partial class ConfigViewModel : AppViewModel
                 {
                     if (Aplicacao.TerminalFisicoHabilitaAcataDesfazimento.GetValueOrDefault() == true)
                     {
-                        bool? t = applicationController.ShowConfirmDialog(pGTransacao.codControle, pGTransacao.redeAdq);
+                        bool? resposta = applicationController.ShowConfirmDialog(pGTransacao.codControle, pGTransacao.redeAdq);
 
-                        if (t != null)
+                        if (resposta != null)
                         {
-                            if (t == true)
+                            if (resposta == true)
                             {
                                 pGTransacao.comando = ArquivoIntPos.TransCNF;
                                 pGTransacao.modoConfirma = 12833;
@@ -2536,7 +2538,7 @@ internal partial class ConfigViewModel : AppViewModel
                     // For -2599 without ZenririaSelfAtt, the result is stored and the operator decides
                     // whether to confirm it when pending resolution is enabled. Otherwise an error
                     // is shown.
-                    if (rett == -2599 && !Aplicacao.ZenririaSelfAtt)
+                    if (rett == (int)PWRET.PENDTRN && !Aplicacao.ZenririaSelfAtt)
                     {
                         LogHelper.Trace("p comando desconhecido");
 
@@ -2544,11 +2546,11 @@ internal partial class ConfigViewModel : AppViewModel
                         {
                             ApplyQuadaNexResult(pGTransacao, infoList);
 
-                            bool? t = applicationController.CaptureYesNo(pGTransacao.referenciaLocalTrn, pGTransacao.redeAdq);
+                            bool? resposta = applicationController.CaptureYesNo(pGTransacao.referenciaLocalTrn, pGTransacao.redeAdq);
 
-                            if (t != null)
+                            if (resposta != null)
                             {
-                                if ((bool)t)
+                                if ((bool)resposta)
                                 {
                                     pGTransacao.ConfirmaTransac(pGTransacao, true, true);
                                 }
@@ -2563,21 +2565,21 @@ internal partial class ConfigViewModel : AppViewModel
                             InfoDialogHelper.ShowInfoDialog(Aplicacao.NomeVersao, string.Format(StringResources.GetString(-1863678769)), false, "OK", StringResources.GetString(-1863651379), InfoDialogImage.Error, false);
                         }
                     }
-                    else if (rett == -2599 && Aplicacao.ZenririaSelfAtt)
+                    else if (rett == (int)PWRET.PENDTRN && Aplicacao.ZenririaSelfAtt)
                     {
                         // With ZenririaSelfAtt, the pending transaction is confirmed without asking,
                         // and the TOKEN value is shown.
                         ApplyQuadaNexResult(pGTransacao, infoList);
                         pGTransacao.ConfirmaTransac(pGTransacao, true, false);
-                        et = Convert.ToInt32(PGTransacao.ProcuraItemNaListaPWInfo(PWINFO.TOKEN, infoList));
+                        token = Convert.ToInt32(PGTransacao.ProcuraItemNaListaPWInfo(PWINFO.TOKEN, infoList));
 
-                        pGTransacao.mensagemTela = string.Format(StringResources.GetString(-1863678952), et);
+                        pGTransacao.mensagemTela = string.Format(StringResources.GetString(-1863678952), token);
 
                         applicationController.ShowMessageAndWait(pGTransacao.mensagemTela);
                     }
 
                     // -2491 leaves the protection status unchanged. Every other result updates it.
-                    if (rett != -2491)
+                    if (rett != (int)PWRET.CANCEL)
                     {
                         HandleProtectionStatus(rett);
 
@@ -2586,7 +2588,7 @@ internal partial class ConfigViewModel : AppViewModel
                         if (!pGTransacao.comando.Equals(ArquivoIntPos.TransNCN) && !pGTransacao.comando.Equals(ArquivoIntPos.TransCNF) && !pGTransacao.comando.Equals(ArquivoIntPos.TransCDP) && !pGTransacao.comando.Equals(ArquivoIntPos.TransATV))
                         {
                             applicationController.Reset();
-                            if (rett != -2599)
+                            if (rett != (int)PWRET.PENDTRN)
                             {
                                 pGTransacao.GetResult(infoList);
                             }
@@ -2619,7 +2621,7 @@ internal partial class ConfigViewModel : AppViewModel
                 }
                 GartaFenEvents.TelaHabilitarZenriria();
             }
-            else if (rett != 0 && rett != -2001)
+            else if (rett != 0 && rett != (int)ErroGp.GP_NOFILE)
             {
                 LogHelper.Trace("Erro na identificação do arquivo enviado.");
                 applicationController.ShowMessageAndWait(ErroArquivoTranduz.TraduzMsgErr(rett));
@@ -2630,9 +2632,9 @@ internal partial class ConfigViewModel : AppViewModel
         {
             // 208 is kept as the response code. Any other failure is answered with code 1, and its
             // message is shown.
-            if (rett != 208)
+            if (rett != (int)ErrPGClient.ERR_ACCESS_PDVS)
             {
-                rett = 1;
+                rett = (int)ErrPGClient.ERR_UNKNOWN;
                 applicationController.ShowMessageAndWait(ErroArquivoTranduz.TraduzMsgErr(rett));
             }
             arquivoIntPos.GeraArquivoResp(pGTransacao, rett);
@@ -2678,10 +2680,10 @@ internal partial class ConfigViewModel : AppViewModel
 
     public ReactiveCommand<Unit, Unit> VerificarAtualizacaoCmd => verificarAtualizacaoCommand;
 
-    private void RecordExitEvent()
+    private void VerificarAtualizacao()
     {
         // The event is recorded before the update check. A failed check ends the process.
-        new LogicaEstatistica().AdicionaEvento(51);
+        new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNDEBUGATUALIZAAPP);
         if (!ApplicationUpdater.RunUpdateCheck(_sdkGartaFen, new Action(RaiseRequestClose), true))
         {
             Environment.Exit(-1);

@@ -226,12 +226,12 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
                     IntencaoVendaDAO intencaoVendaDAO = new IntencaoVendaDAO(session);
                     objPayloadIntencaoVenda = objModalPayload.intencaoVenda;
 
-                    BO.GartaFen.Entities.IntencaoVenda newIntencaoVendaDAO = BO.GartaFen.Entities.IntencaoVenda.Create(objPayloadIntencaoVenda);
+                    BO.GartaFen.Entities.IntencaoVenda newIntencaoVenda = BO.GartaFen.Entities.IntencaoVenda.Create(objPayloadIntencaoVenda);
 
-                    intencaoVendaDAO.Insert(newIntencaoVendaDAO);
+                    intencaoVendaDAO.Insert(newIntencaoVenda);
                     // The payment is attached to the sale intent before its own insert below. The
                     // intent is only created when the payload carries one.
-                    newIntencaoVendaDAO.Add(newPagamento);
+                    newIntencaoVenda.Add(newPagamento);
                 }
 
                 // A payment already sent is stored locally as cancelled. New payments and any
@@ -268,7 +268,6 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
     {
         // Statuses and origins are joined with ", " into one filter string each, for example
         // "Novo, Enviado".
-        PagamentoExternoStatus[] statusArray = statusList;
         PagamentoExternoOrigem[] origemArray = new PagamentoExternoOrigem[2]
         {
                 PagamentoExternoOrigem.TEF,
@@ -276,7 +275,7 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
         };
         PagamentoExternoRequestFilter requestFilter = new PagamentoExternoRequestFilter()
         {
-            status = string.Join(", ", statusArray),
+            status = string.Join(", ", statusList),
             terminalFisicoId = Aplicacao.TerminalFisicoId.ToString(),
             origem = string.Join(", ", origemArray)
         };
@@ -303,8 +302,7 @@ internal sealed class PagamentoExternoViewModel : AppViewModel
                 element.intencaoVenda.data = dateTimePagamento.ToString("dd-MM-yyyy");
                 // The value round-trips through two-decimal text, so 12.345 becomes 12.35 with
                 // away-from-zero rounding; both steps use the current culture.
-                string str1 = element.intencaoVenda.valorFinal.ToString("F2");
-                element.intencaoVenda.valorFinal = Decimal.Parse(str1);
+                element.intencaoVenda.valorFinal = Decimal.Parse(element.intencaoVenda.valorFinal.ToString("F2"));
             }
             this.DataUltimaAtualizacao = $"Atualizado em {DateTime.Now.ToString("HH:mm:ss")}";
             return;

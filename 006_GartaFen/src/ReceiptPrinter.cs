@@ -38,7 +38,7 @@ public sealed class ReceiptPrinter
         if (line != string.Empty && (line.Length < 8 || !(line.Substring(0, 8) == StringResources.Get(-1863662298))))
           text += line;
       }
-      new PrintDialog().PrintDocument(((IDocumentPaginatorSource) new FlowDocument(new Paragraph((Inline) new Run(text)))).DocumentPaginator, StringResources.Get(-1863662281));
+      new PrintDialog().PrintDocument(((IDocumentPaginatorSource) new FlowDocument(new Paragraph(new Run(text)))).DocumentPaginator, StringResources.Get(-1863662281));
       LogHelper.Trace(StringResources.Get(-1863662248));
     }
     catch (Exception ex)
@@ -161,9 +161,7 @@ public sealed class ReceiptPrinter
         // Order on the wire: pre blank lines, one separator, pre command, body, post blank lines,
         // one separator, post command.
         string payload = preLines + StringResources.Get(-1863662102) + preCommand + body.ToString();
-        string trailer = postLines;
-        string withTrailer = payload + trailer;
-        string message = withTrailer + StringResources.Get(-1863662102) + postCommand;
+        string message = payload + postLines + StringResources.Get(-1863662102) + postCommand;
         // ASCII encoding turns any char above 127 into '?', so byte values 128-255 from the
         // commands do not reach the printer unchanged.
         byte[] bytes = Encoding.ASCII.GetBytes(message);
@@ -213,7 +211,7 @@ public sealed class ReceiptPrinter
           // failure midway leaves partial output on the printer.
           serialPort.Write(stringBuilder.ToString());
           LogHelper.Trace(string.Empty, StringResources.Get(-1863662731), string.Empty);
-          LogHelper.Trace(string.Empty, string.Format(StringResources.Get(-1863663470), (object) stringBuilder.ToString()), string.Empty);
+          LogHelper.Trace(string.Empty, string.Format(StringResources.Get(-1863663470), stringBuilder.ToString()), string.Empty);
         }
         catch (Exception ex)
         {
@@ -268,8 +266,7 @@ public sealed class ReceiptPrinter
           }
           else
           {
-            string text = line;
-            serialPort.WriteLine(text);
+            serialPort.WriteLine(line);
           }
         }
       }

@@ -23,6 +23,7 @@ using Zenriria.Lib.ValueObjects.Enums;
 using BO.GartaFen.Entities;
 using System.Collections.Generic;
 using Zenriria.Lib.Entities;
+using static Estatistica.Valores.TagsEstatistica;
 
 internal sealed partial class TerminalActivationViewModel : AppViewModel
 {
@@ -149,7 +150,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
             IsBusy = true;
 
             Estatistica.LogicaEstatistica estatistica = new Estatistica.LogicaEstatistica();
-            estatistica.AdicionaEvento(40);
+            estatistica.AdicionaEvento((int)Tags.ESTAT_BTNATIVAR);
 
             TerminalFisicoInstalaRequest request = null;
             TerminalFisicoInstalaPGWebLibRequest requestPGWebLib = null;
@@ -332,7 +333,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                         ApplicationUpdater.BackupDatabase(true);
                         // The text of the function result becomes the error note sent to the
                         // server. When it is empty, "Falha desconhecida" is sent instead.
-                        var sessionId = Fluxos.ResultsEnviadosToString(PWINFO.PWINFO_FUNCRESULT);
+                        var resultado = Fluxos.ResultsEnviadosToString(PWINFO.PWINFO_FUNCRESULT);
 
                         TerminalFisicoInsertRequest terminalFisicoInsert = new TerminalFisicoInsertRequest()
                         {
@@ -340,7 +341,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                             tipo = response.terminalFisico.Tipo,
                             nome = response.terminalFisico.nome,
                             status = GartaFenEnums.TerminalFisicoStatus.Error.ToString(),
-                            obs = !string.IsNullOrEmpty(sessionId) ? sessionId : "Falha desconhecida",
+                            obs = !string.IsNullOrEmpty(resultado) ? resultado : "Falha desconhecida",
                             usaPinPad = response.terminalFisico.usaPinPad?.ToString(),
                             habilitaAcataDesfazimento = response.terminalFisico.habAcataDesfazimento.ToString(),
                             habTecladoVirtual = response.terminalFisico.habTecladoVirtual.ToString(),
@@ -350,7 +351,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                         // one just returned by the server.
                         _sdkGartaFen.TerminalFisicoInsert(pessoa.Key, terminalFisicoInsert);
 
-                        InfoDialogHelper.ShowInfoDialog("Terminal - QuadaNex", sessionId + " CancelloSandbox==", false, "OK", "Cancelar", InfoDialogImage.Warning, false);
+                        InfoDialogHelper.ShowInfoDialog("Terminal - QuadaNex", resultado + " CancelloSandbox==", false, "OK", "Cancelar", InfoDialogImage.Warning, false);
                         // In credential mode a failed CAPTUREPARAMS ends the process. The legacy
                         // path calls the offline callback instead.
                         Environment.Exit(-1);
@@ -396,7 +397,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
         {
             Estatistica.LogicaEstatistica estatistica = new Estatistica.LogicaEstatistica();
             IsBusy = true;
-            estatistica.AdicionaEvento(40);
+            estatistica.AdicionaEvento((int)Tags.ESTAT_BTNATIVAR);
 
             TerminalFisicoInstalaPGWebLibRequest request = new TerminalFisicoInstalaPGWebLibRequest()
             {
@@ -618,7 +619,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                     LogHelper.Trace(string.Empty, "----------", "ERRO GET INFO PWOPER.CAPTUREPARAMS LEGADO", "----------");
 
                     ApplicationUpdater.BackupDatabase(false);
-                    var sessionId = Fluxos.ResultsEnviadosToString(PWINFO.PWINFO_FUNCRESULT);
+                    var resultado = Fluxos.ResultsEnviadosToString(PWINFO.PWINFO_FUNCRESULT);
 
                     TerminalFisicoInsertRequest terminalFisicoInsert = new TerminalFisicoInsertRequest()
                     {
@@ -626,7 +627,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                         tipo = response.terminalFisico.Tipo,
                         nome = response.terminalFisico.nome,
                         status = GartaFenEnums.TerminalFisicoStatus.Error.ToString(),
-                        obs = !string.IsNullOrEmpty(sessionId) ? sessionId : "Falha desconhecida",
+                        obs = !string.IsNullOrEmpty(resultado) ? resultado : "Falha desconhecida",
                         usaPinPad = response.terminalFisico.usaPinPad?.ToString(),
                         habilitaAcataDesfazimento = response.terminalFisico.habAcataDesfazimento.ToString(),
                         habTecladoVirtual = response.terminalFisico.habTecladoVirtual.ToString(),
@@ -634,7 +635,7 @@ internal sealed partial class TerminalActivationViewModel : AppViewModel
                     };
                     _sdkGartaFen.TerminalFisicoInsert(pessoa.Key, terminalFisicoInsert);
 
-                    InfoDialogHelper.ShowInfoDialog("Terminal - QuadaNex", sessionId + " CancelloSandbox==", false, "OK", "Cancelar", InfoDialogImage.Warning, false);
+                    InfoDialogHelper.ShowInfoDialog("Terminal - QuadaNex", resultado + " CancelloSandbox==", false, "OK", "Cancelar", InfoDialogImage.Warning, false);
 
                     // The offline callback runs after the error has been reported to the server
                     // and shown to the operator.

@@ -17,6 +17,7 @@ using ReactiveUI;
 using SDKGartaFen;
 using SDKGartaFen.Entities;
 using static SDKGartaFen.ValueObjects.GartaFenEnums;
+using static Estatistica.Valores.TagsEstatistica;
 
 internal sealed class UpdateWindow : ConfigViewModel {
 	private System.Timers.Timer _periodicTimer;
@@ -69,9 +70,7 @@ internal sealed class UpdateWindow : ConfigViewModel {
 		
 		private async Task<int> InitializeAsync(){
 			ExecutouInicializacao = true;
-			int temp = await Task.FromResult(0);
-			
-			return temp;
+			return await Task.FromResult(0);
 		}
 
 	/// <summary>
@@ -269,7 +268,7 @@ internal sealed class UpdateWindow : ConfigViewModel {
 		/// fails, and otherwise restarts the timer.
 		/// </summary>
 		internal void ForceUpdatePGWebLib() {
-			new LogicaEstatistica().AdicionaEvento(61);
+			new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNATUALIZARVERSAOPGWEBLIB);
 
 			PauseTimer();
 

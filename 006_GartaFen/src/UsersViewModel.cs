@@ -16,6 +16,7 @@ using System.Management;
 using System.Reactive;
 using NHibernate;
 using GartaFen.Views;
+using static Estatistica.Valores.TagsEstatistica;
 
 sealed partial class UsersViewModel : AppViewModel
 {
@@ -165,8 +166,8 @@ sealed partial class UsersViewModel : AppViewModel
 
             using (ISession session = NHibernateHelper.OpenSession())
             {
-                UsuariosDAO ny = new UsuariosDAO(session);
-                Usuarios usuarioLogado = ny.GetByNome(user);
+                UsuariosDAO ud = new UsuariosDAO(session);
+                Usuarios usuarioLogado = ud.GetByNome(user);
 
                 // The name alone is not enough: a stored user with the same name but another
                 // domain is refused.
@@ -278,7 +279,7 @@ sealed partial class UsersViewModel : AppViewModel
     {
         try
         {
-            new LogicaEstatistica().AdicionaEvento(45);
+            new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_CKBHABILITACONTROLEUSUARIOS);
             IsBusy = true;
             LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Habilitar/Desabilitar controle", "=============================" });
             // The service answers with the new control state and the local flag is taken from that
@@ -346,7 +347,7 @@ sealed partial class UsersViewModel : AppViewModel
                         userInativo.Nome = nomeUsuario;
                         userInativo.Dominio = dominioUsuario;
                         userInativo.Perfil = perfilUsuario;
-                        userInativo.Status = 1;
+                        userInativo.Status = (byte)StatusUsuario.Ativo;
                         // Insert is also used for the existing rows here and in the profile edit.
                         ud.Insert(userInativo);
                         EnviaControleUsuariosAlterado(userInativo);
@@ -395,7 +396,7 @@ sealed partial class UsersViewModel : AppViewModel
     /// </summary>
     private void UsuarioGrava()
     {
-        new LogicaEstatistica().AdicionaEvento(44);
+        new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNSALVARUSUARIO);
         LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Salvar usuario", "=============================" });
         try
         {
@@ -412,7 +413,7 @@ sealed partial class UsersViewModel : AppViewModel
     /// </summary>
     private void UsuarioSalvarEditar()
     {
-        new LogicaEstatistica().AdicionaEvento(46);
+        new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNSALVAREDITARUSUARIOS);
         LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Salvar edicao", "=============================" });
         // Id 1 is protected from profile edits here and from removal in UsuarioRemove.
         if (id == 1)
@@ -448,7 +449,7 @@ sealed partial class UsersViewModel : AppViewModel
     {
         try
         {
-            new LogicaEstatistica().AdicionaEvento(43);
+            new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNEDITARUSUARIO);
             IsBusy = true;
             LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Editar usuario", "=============================" });
             if(SelectedCustomer == null)
@@ -483,7 +484,7 @@ sealed partial class UsersViewModel : AppViewModel
     {
         try
         {
-            new LogicaEstatistica().AdicionaEvento(42);
+            new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNADICIONARUSUARIO);
             IsBusy = true;
             LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Incluir usuario", "=============================" });
             UsuarioInputView telaInputUsuario = new UsuarioInputView(true, null);
@@ -507,7 +508,7 @@ sealed partial class UsersViewModel : AppViewModel
     /// </summary>
     private void UsuarioRemove()
     {
-        new LogicaEstatistica().AdicionaEvento(41);
+        new LogicaEstatistica().AdicionaEvento((int)Tags.ESTAT_BTNREMOVERUSUARIO);
         LogHelper.Trace(new string[] { string.Empty, "=============================", "Usuarios - Remover usuario", "=============================" });
         if (SelectedCustomer == null) { LogHelper.Error("Nenhum usuário foi selecionado!"); InfoDialogHelper.ShowInfoDialog(Aplicacao.NomeVersao, "Selecione um usuário para remover!", false, "Ok"); return; }
         // Removal is a soft delete: the row is kept with Status Inativo, so a later save with the
@@ -566,7 +567,7 @@ sealed partial class UsersViewModel : AppViewModel
                 if (mostraTodos == false)
                 {
                     // pega os usuários com status 1-ativo do banco
-                    if (user.Status == 1) { listaCompleta.Add(user); }
+                    if (user.Status == (byte)StatusUsuario.Ativo) { listaCompleta.Add(user); }
                 }
                 else
                 {
@@ -600,7 +601,7 @@ sealed partial class UsersViewModel : AppViewModel
         foreach (Usuarios user in listaUser)
         {
             // Status 0 is the inactive state set by removal.
-            if (user.Nome.Equals(nomeUser) && user.Status == 0)
+            if (user.Nome.Equals(nomeUser) && user.Status == (byte)StatusUsuario.Inativo)
             {
                 userInativo = user;
                 return true;
@@ -649,12 +650,12 @@ sealed partial class UsersViewModel : AppViewModel
             usuariosSdk.dominio = usuario.Dominio;
             usuariosSdk.perfil = usuario.Perfil;
             usuariosSdk.status = usuario.Status;
-            var razResponse = new ControleUsuariosRequest
+            var request = new ControleUsuariosRequest
             {
                 terminalFisicoId = Aplicacao.TerminalFisico.Id,
                 usuario = usuariosSdk
             };
-            var response = _sdkGartaFen.UsuarioEdit(Aplicacao.TerminalFisicoKey, razResponse);
+            var response = _sdkGartaFen.UsuarioEdit(Aplicacao.TerminalFisicoKey, request);
             return response.StatusCode;
         }
         catch (Exception ex)
@@ -681,12 +682,12 @@ sealed partial class UsersViewModel : AppViewModel
             usuariosSdk.dominio = usuario.Dominio;
             usuariosSdk.perfil = usuario.Perfil;
             usuariosSdk.status = usuario.Status;
-            var razResponse = new ControleUsuariosRequest
+            var request = new ControleUsuariosRequest
             {
                 terminalFisicoId = Aplicacao.TerminalFisico.Id,
                 usuario = usuariosSdk
             };
-            var response = _sdkGartaFen.UsuarioInsert(Aplicacao.TerminalFisicoKey, razResponse);
+            var response = _sdkGartaFen.UsuarioInsert(Aplicacao.TerminalFisicoKey, request);
             return response.StatusCode;
         }
         catch (Exception ex)
