@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 011_CommTestePGWin run as the program runs (its entry point), against the API stand-in.
+    /// CommTestePGWin run as the program runs (its entry point), against the API stand-in.
     /// </summary>
     [Collection("Console")]
     public class CommTesteTests

@@ -1,6 +1,6 @@
 // Stand-in for the remote API the programs call (not the real service): one ASP.NET Core app on
 // 127.0.0.1 that keeps its state in memory (ApiStandIn.Estado) while it runs. Written from the callers:
-// 011_CommTestePGWin (CommTeste/GetIPs) and the calls of 002_SDKGartaFen (routes below, key in ?key=).
+// CommTestePGWin (CommTeste/GetIPs) and the calls of SDKGartaFen (routes below, key in ?key=).
 //   - installation is a sign-in: only an installation id (and password) it was started with is accepted
 //     (--instalacao/--senha or STUB_API_INSTALACAO/STUB_API_SENHA); it answers with a new key and the
 //     terminal; any other call with a key it never gave answers 401

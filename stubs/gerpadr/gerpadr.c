@@ -1,6 +1,6 @@
 /*
  * Stand-in for the native GerPadr library (GerPadr.dll / libGerPadr.so), which can't be had.
- * Written from its callers in 009_Cliente (Arquivos/GerPadr.cs, ArquivoIntPos.cs): it reads and
+ * Written from its callers in Cliente (Arquivos/GerPadr.cs, ArquivoIntPos.cs): it reads and
  * writes the IntPos exchange files, one field a line as "NNN-NNN = value" (field id - sequence),
  * closed by the trailer line 999-999. Return codes are those of ErroGp (PGClientObjects.cs).
  * Build: gcc -shared -fPIC -o libGerPadr.so gerpadr.c

@@ -9,7 +9,7 @@ using SDKGartaFen.Services;
 
 /// <summary>
 /// Address check of the settings screen: the API lists the hosts and ports this environment must
-/// reach (the list 011_CommTestePGWin checks), and each one is tried over TCP.
+/// reach (the list CommTestePGWin checks), and each one is tried over TCP.
 /// </summary>
 internal static class ConexaoHelper
 {
