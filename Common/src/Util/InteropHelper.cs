@@ -112,32 +112,32 @@ namespace Common.Util
                 // are set.
                 if ((lpdwFlags & 1) == 1)
                 {
-                    result = "LAN";
+                    result = "Modem";
                 }
                 else if ((lpdwFlags & 2) == 2)
                 {
-                    result = "WAN";
+                    result = "LAN";
                 }
                 else if ((lpdwFlags & 4) == 4)
                 {
-                    result = "Modem";
+                    result = "Proxy";
                 }
                 else if ((lpdwFlags & 8) == 8)
                 {
-                    result = "Proxy";
+                    result = "Modem_Busy";
                 }
                 else if ((lpdwFlags & 16) == 16)
                 {
-                    result = "Modem_Busy";
+                    result = "RAS_Installed";
                 }
                 else if ((lpdwFlags & 32) == 32)
                 {
-                    // Configured and offline states return at once without the IP suffix.
-                    return $"Connection_Configured";
+                    // Offline and configured states return at once without the IP suffix.
+                    return $"Connection_Offline";
                 }
                 else if ((lpdwFlags & 64) == 64)
                 {
-                    return $"Connection_Offline";
+                    return $"Connection_Configured";
                 }
 
                 // The IP lookup has its own catch so a DNS failure still returns the connection
