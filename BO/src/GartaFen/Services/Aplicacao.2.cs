@@ -914,11 +914,11 @@ namespace BO.GartaFen.Services
             switch (Common.Util.ConvertEx.ToStringNullSafe(value))
             {
                 case "true":
-                    _zenririaSelfAtt = false;
+                    _zenririaSelfAtt = true;
                     break;
 
                 case "false":
-                    _zenririaSelfAtt = true;
+                    _zenririaSelfAtt = false;
                     break;
 
                 default:
