@@ -9,6 +9,7 @@ using Estatistica;
 using SDKGartaFen.ValueObjects.Enums;
 using Stubs.Api;
 using Xunit;
+using static Estatistica.Valores.TagsEstatistica;
 
 namespace Tests
 {
@@ -42,10 +43,13 @@ namespace Tests
             var estatistica = new LogicaEstatistica();
             Assert.True(estatistica.AdicionaEvento(60));
             Assert.True(estatistica.AdicionaEvento(60));
+            // The progress bar and the activation screen count apart.
+            Assert.True(estatistica.AdicionaEvento((int)Tags.ESTAT_PROGRESSBAR));
+            Assert.True(estatistica.AdicionaEvento((int)Tags.ESTAT_VIEWATIVATERMINAL));
             estatistica.TempoInicio = new DateTime(2026, 1, 1, 10, 0, 0);
             estatistica.TempoFim = estatistica.TempoInicio.AddSeconds(150.9);
             Assert.True(estatistica.AdicionaEvento(106));
-            var contadores = new Dictionary<string, long> { ["ESTAT_BTNXCLOSE"] = 2, ["ESTAT_TIMERRESETTERMINAL"] = 150 };
+            var contadores = new Dictionary<string, long> { ["ESTAT_BTNXCLOSE"] = 2, ["ESTAT_PROGRESSBAR"] = 1, ["ESTAT_VIEWATIVATERMINAL"] = 1, ["ESTAT_TIMERRESETTERMINAL"] = 150 };
 
             LogicaEstatistica.EnviaEstatistica(new SDKGartaFen.SDKGartaFen(GARTAFEN_AMBIENTE.INTEGRACAO), Aplicacao.TerminalFisicoKey, Aplicacao.TerminalFisicoId);
 

@@ -10,10 +10,10 @@ namespace Estatistica.Valores
         /// <summary>
         /// The numbers are what callers pass in; the member names are what the database stores and
         /// the service receives. Renaming a member orphans its stored row, because lookups are by
-        /// name. Values 0 to 59 are simple event counts. Every value of 100 or more is treated as a
+        /// name. Values 0 to 59 and 62 are simple event counts. Every value of 100 or more is treated as a
         /// timed step and adds seconds instead of one, because AdicionaEvento compares against
         /// ESTAT_TIMERVWCAPTURADIGITADA. A new counting tag must stay below 100, and a new timed
-        /// tag must be 100 or above. Values between 60 and 99 are rejected by Enum.IsDefined until
+        /// tag must be 100 or above. Other values between 60 and 99 are rejected by Enum.IsDefined until
         /// a member is declared for them. Each Description repeats the member name exactly. The
         /// shown code reads names through Enum.GetName, not through these attributes, so editing a
         /// Description alone changes nothing that is stored or sent.
@@ -80,13 +80,8 @@ namespace Estatistica.Valores
             [Description("ESTAT_CAPDISPLAY")]
             ESTAT_CAPDISPLAY = 19,
 
-            /// <summary>
-            /// ESTAT_VIEWATIVATERMINAL on the next line shares the number 20, so both members
-            /// resolve to one value. Enum.GetName returns only one of the two names for that value,
-            /// so events for either are counted under a single stored tag.
-            /// </summary>
             [Description("ESTAT_PROGRESSBAR")]
-            ESTAT_PROGRESSBAR = 20,
+            ESTAT_PROGRESSBAR = 62,
 
             [Description("ESTAT_VIEWATIVATERMINAL")]
             ESTAT_VIEWATIVATERMINAL = 20,

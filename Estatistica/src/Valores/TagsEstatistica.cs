@@ -58,7 +58,7 @@ namespace Estatistica.Valores
             [Description("ESTAT_CAPDISPLAY")]
             ESTAT_CAPDISPLAY,
             [Description("ESTAT_PROGRESSBAR")]
-            ESTAT_PROGRESSBAR,
+            ESTAT_PROGRESSBAR = 62,
             [Description("ESTAT_VIEWATIVATERMINAL")]
             ESTAT_VIEWATIVATERMINAL = 20,
             [Description("ESTAT_VIEWCONFIG")]
@@ -142,8 +142,9 @@ namespace Estatistica.Valores
             [Description("ESTAT_BTNXCLOSE")]
             ESTAT_BTNXCLOSE,
             /// <summary>
-            /// The last counted member has value 61, so new counters can be appended up to 99. A
-            /// member at 100 or more would be summed as seconds instead of counted.
+            /// The last counted member has value 61 and ESTAT_PROGRESSBAR has 62, so a new counter
+            /// takes a value from 63 up to 99. A member at 100 or more would be summed as seconds
+            /// instead of counted.
             /// </summary>
             [Description("ESTAT_BTNATUALIZARVERSAOPGWEBLIB")]
             ESTAT_BTNATUALIZARVERSAOPGWEBLIB,
