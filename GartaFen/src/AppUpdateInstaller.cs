@@ -179,7 +179,7 @@ public static class AppUpdateInstaller
 		downloadView.ShowDialog();
 		downloadView.Close();
 		new DownloadView(path, Aplicacao.DiretorioAtualizacoes_x64, true, true).ShowDialog();
-		string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, text);
+		string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, Path.GetFileName(resposta.PGWebLibFile.Path));
 		string caminhoAtualizacaoX64 = Path.Combine(Aplicacao.DiretorioAtualizacoes_x64, text);
 		try
 		{
