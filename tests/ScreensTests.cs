@@ -214,5 +214,44 @@ namespace Tests
 
             Assert.Equal(zip, File.ReadAllBytes(Path.Combine(Aplicacao.DiretorioTemas, nome)));
         }
+
+        // The installer checked is the one the last update check saved, also after an earlier one.
+        [Fact]
+        public void Update_InstallerIsTheLastOneSaved()
+        {
+            string nome = "setup-" + Guid.NewGuid().ToString("N") + ".exe";
+            AppUpdateInstaller.SavePendingUpdate("/arquivos/anterior.exe", "anterior.exe", 1, false, true);
+            Assert.False(AppUpdateInstaller.IsInstallerReady());
+            Directory.CreateDirectory(Aplicacao.DiretorioAtualizacoes);
+            File.WriteAllBytes(Path.Combine(Aplicacao.DiretorioAtualizacoes, nome), new byte[] { 1 });
+
+            AppUpdateInstaller.SavePendingUpdate("/arquivos/" + nome, nome, 2, false, true);
+
+            Assert.True(AppUpdateInstaller.IsInstallerReady());
+        }
+
+        // A version the server doesn't have (404) is not kept as the installer: the pending update is
+        // dropped, in memory and in the database.
+        [Fact]
+        public async Task Update_DownloadRefused_DropsThePendingUpdate()
+        {
+            string nome = "setup-" + Guid.NewGuid().ToString("N") + ".exe";
+            string url = Environment.GetEnvironmentVariable("GARTAFEN_API_URL") + "/arquivos/" + nome;
+            AppUpdateInstaller.SavePendingUpdate(url, nome, 3, true, false);
+            Directory.CreateDirectory(Aplicacao.DiretorioAtualizacoes);
+
+            AppUpdateInstaller.DownloadUpdateSilently(new AtualizacaoAppResponse { Aplicativo = new Aplicativo { Path = url, Versao = "9.9.9" } }, null);
+
+            string guardado = nome;
+            for (int i = 0; i < 100 && !string.IsNullOrEmpty(guardado); i++)
+            {
+                await Task.Delay(100);
+                using (var session = NHibernateHelper.OpenSession())
+                    guardado = new ParametroDAO(session).GetAll().Single(p => p.Nome == "NomeAplicativoParaInstalar").Valor;
+            }
+            Assert.Equal(string.Empty, Aplicacao.NomeAplicativoParaInstalar);
+            Assert.True(string.IsNullOrEmpty(guardado));
+            Assert.False(File.Exists(Path.Combine(Aplicacao.DiretorioAtualizacoes, nome)));
+        }
     }
 }

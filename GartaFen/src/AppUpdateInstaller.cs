@@ -18,10 +18,10 @@ using System.Net.Http;
 public static class AppUpdateInstaller
 {
 	/// <summary>
-	/// Evaluated once, when AppUpdateInstaller is first used. Later changes to
-	/// Aplicacao.NomeAplicativoParaInstalar, such as in SetPendingInstall, do not change this path.
+	/// Evaluated at each use, so it follows Aplicacao.NomeAplicativoParaInstalar as SavePendingUpdate
+	/// sets it.
 	/// </summary>
-	public static string InstallerPath = Path.Combine(Aplicacao.DiretorioAtualizacoes, Aplicacao.NomeAplicativoParaInstalar);
+	public static string InstallerPath => Path.Combine(Aplicacao.DiretorioAtualizacoes, Aplicacao.NomeAplicativoParaInstalar);
 
 	/// <summary>
 	/// async void: callers cannot await this or see when it ends, and the work keeps running after
@@ -111,6 +111,7 @@ public static class AppUpdateInstaller
 			string caminhoAtualizacao = Path.Combine(Aplicacao.DiretorioAtualizacoes, fileName);
 			DependencyInstaller.DeleteFile(caminhoAtualizacao);
 			HttpResponseMessage result = await Aplicacao.ApplicationHttpClient.GetAsync(path);
+			result.EnsureSuccessStatusCode();
 			using (FileStream fileStream = new FileStream(caminhoAtualizacao, FileMode.Create))
 			{
 				await result.Content.CopyToAsync(fileStream);
