@@ -270,5 +270,29 @@ namespace Tests
                 }
             }
         }
+
+        // The print handler's network printer (TCP port 9100): the template's command bytes and the
+        // accented text reach it unchanged.
+        [Fact]
+        public void PrintIntent_ReachesTheNetworkPrinterByteForByte()
+        {
+            var impressora = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 9100);
+            impressora.Start();
+            var recebido = System.Threading.Tasks.Task.Run(() =>
+            {
+                using var cliente = impressora.AcceptTcpClient();
+                var bytes = new MemoryStream();
+                cliente.GetStream().CopyTo(bytes);
+                return bytes.ToArray();
+            });
+            var intencao = new GartaFenIntencaoImpressao { conteudo = "Café", impressora = new Impressora { impressoraTemplate = new ImpressoraTemplate { comandoPre = "27;200" } } };
+
+            Assert.True(ReceiptPrinter.PrintToTcpPrinter(intencao, "127.0.0.1"));
+
+            Assert.True(recebido.Wait(10000));
+            impressora.Stop();
+            // Latin-1 maps each byte to the char of the same number: 27, 200, then "Café" with é as 0xE9.
+            Assert.Contains("\u001b\u00c8Café", System.Text.Encoding.Latin1.GetString(recebido.Result));
+        }
     }
 }

@@ -36,7 +36,7 @@ public sealed class ReceiptPrinter
         // Lines starting with the 8-character command marker carry raw bytes, which a dialog
         // cannot print, so they are dropped here; empty lines are dropped too.
         if (line != string.Empty && (line.Length < 8 || !(line.Substring(0, 8) == StringResources.Get(-1863662298))))
-          text += line;
+          text += line + Environment.NewLine;
       }
       new PrintDialog().PrintDocument(((IDocumentPaginatorSource) new FlowDocument(new Paragraph(new Run(text)))).DocumentPaginator, StringResources.Get(-1863662281));
       LogHelper.Trace(StringResources.Get(-1863662248));
@@ -162,9 +162,9 @@ public sealed class ReceiptPrinter
         // one separator, post command.
         string payload = preLines + StringResources.Get(-1863662102) + preCommand + body.ToString();
         string message = payload + postLines + StringResources.Get(-1863662102) + postCommand;
-        // ASCII encoding turns any char above 127 into '?', so byte values 128-255 from the
-        // commands do not reach the printer unchanged.
-        byte[] bytes = Encoding.ASCII.GetBytes(message);
+        // Latin-1 turns each char 0-255 into the byte of the same value, so the command bytes and
+        // accented text reach the printer unchanged.
+        byte[] bytes = Encoding.Latin1.GetBytes(message);
         tcpClient.GetStream().Write(bytes, 0, bytes.Length);
         tcpClient.Close();
         LogHelper.Trace(StringResources.Get(-1863662593));
@@ -185,9 +185,11 @@ public sealed class ReceiptPrinter
     {
       string conteudo = intent.conteudo;
       LogHelper.Trace(string.Empty, StringResources.Get(-1863662316) + conteudo, string.Empty);
-      // The port uses SerialPort defaults apart from the write timeout; the IsOpen check is always
-      // true on a new instance.
-      SerialPort serialPort = new SerialPort(portName);
+      // The port uses SerialPort defaults apart from the write timeout and the encoding; the IsOpen
+      // check is always true on a new instance. The using closes it also when a write throws.
+      using SerialPort serialPort = new SerialPort(portName);
+      // Latin-1, as on the TCP path: chars 0-255 are written as the bytes of the same value.
+      serialPort.Encoding = Encoding.Latin1;
       if (!serialPort.IsOpen)
       {
         serialPort.Open();
@@ -306,8 +308,6 @@ public sealed class ReceiptPrinter
           throw ex;
         }
       }
-      // Close is reached only when every write succeeds; on an exception the port is left to the
-      // garbage collector.
       serialPort.Close();
     }
     catch (Exception ex)
