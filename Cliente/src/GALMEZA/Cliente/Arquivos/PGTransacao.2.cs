@@ -440,8 +440,8 @@ namespace GALMEZA.Cliente.Arquivos
 				{
 					transacaoFin.identificacaoPortadorCarteiraDig = ProcuraItemNaListaPWInfo(PWINFO.PWINFO_WALLETUSERIDTYPE, resultado) == null ? identificacaoPortadorCarteiraDig : Convert.ToInt32(ProcuraItemNaListaPWInfo(PWINFO.PWINFO_WALLETUSERIDTYPE, resultado));
 				}
-				// Without the extended NSU capability, nsuOrigital is cut to 12 characters. A value
-				// shorter than 12 characters throws.
+				// Without the extended NSU capability, nsuOrigital is cut to 12 characters. A shorter
+				// value is kept as it is.
 				if (nsuOrigital != null)
 				{
 					if (object.Equals((PGO_AUTCAP)(capacidadeAutomacao & (long)PGO_AUTCAP.PGO_AUTCAP_EXTNSU), PGO_AUTCAP.PGO_AUTCAP_EXTNSU))
@@ -450,7 +450,7 @@ namespace GALMEZA.Cliente.Arquivos
 					}
 					else
 					{
-						transacaoFin.nsuOrigital = nsuOrigital.Substring(0, 12);
+						transacaoFin.nsuOrigital = nsuOrigital.Length > 12 ? nsuOrigital.Substring(0, 12) : nsuOrigital;
 					}
 				}
 				if (entidadeCliente != '\0')
