@@ -55,5 +55,14 @@ namespace Tests
             var finalizada = _sdk.IntencaoImpressaoFinalizarImpressao(instalado.key, new IntencaoImpressaoFinalizar { intencaoImpressaoId = id, status = 25 });
             Assert.Equal(25, finalizada.intencaoImpressao.intencaoImpressaoStatus.id);
         }
+
+        // The library file entry of the update check carries its description under "descricao", as
+        // the application entry does.
+        [Fact]
+        public void LibraryFileDescriptionTravelsAsDescricao()
+        {
+            Assert.Contains("\"descricao\":\"Nova\"", Newtonsoft.Json.JsonConvert.SerializeObject(new PGWebLibFile { Descricao = "Nova" }));
+            Assert.Equal("Nova", Newtonsoft.Json.JsonConvert.DeserializeObject<PGWebLibFile>("{\"descricao\":\"Nova\"}").Descricao);
+        }
     }
 }

@@ -36,7 +36,7 @@ namespace SDKGartaFen.Entities
         /// The wire name is the attribute value shown here. Changing it breaks the mapping with the
         /// service.
         /// </summary>
-        [JsonProperty("vescricao", NullValueHandling = NullValueHandling.Ignore)]
+        [JsonProperty("descricao", NullValueHandling = NullValueHandling.Ignore)]
         public string Descricao
         {
             get { return this._Descricao; }

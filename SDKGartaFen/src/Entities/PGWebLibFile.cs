@@ -18,7 +18,7 @@ namespace SDKGartaFen.Entities
         [JsonProperty(PropertyName = "versao", NullValueHandling = NullValueHandling.Ignore)]
         public string Versao { get; set; }
 
-        [JsonProperty(PropertyName = "vescricao", NullValueHandling = NullValueHandling.Ignore)]
+        [JsonProperty(PropertyName = "descricao", NullValueHandling = NullValueHandling.Ignore)]
         public string Descricao { get; set; }
 
         [JsonProperty(PropertyName = "path", NullValueHandling = NullValueHandling.Ignore)]
