@@ -127,6 +127,13 @@ namespace Tests
             Assert.Equal("15082030", Le(Resp)["024-000"]);
         }
 
+        // An optional field sent empty, as the payment type (749) may be, is taken as absent.
+        [Fact]
+        public void CrtWithAnEmptyPaymentType_GoesThrough()
+        {
+            Assert.Equal(0, Processa("000-000 = CRT\n001-000 = 43\n003-000 = 1500\n731-000 = 1\n732-000 = 1\n749-000 = \n"));
+        }
+
         // The CNF carries the FINALIZACAO of the sale: with it the library's pending sale is
         // confirmed (the next sale goes through); with another code it is refused (104) and stays
         // pending.

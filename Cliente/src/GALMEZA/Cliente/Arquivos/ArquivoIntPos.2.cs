@@ -1086,7 +1086,7 @@ namespace GALMEZA.Cliente.Arquivos
 
             #region GPID_FORMADEPAGAMENTO 749 [Opcional] TEF_CLISITEF_TIPO_TRANSACAO
             _status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_FORMADEPAGAMENTO | GerPadr.GP_OPTIONAL, 0, out _txtField);
-            if (_status == 0)
+            if (_status == 0 && !string.IsNullOrEmpty(_txtField))
             {
                 transacao.formaDePagamento = Convert.ToInt32(_txtField);
             }

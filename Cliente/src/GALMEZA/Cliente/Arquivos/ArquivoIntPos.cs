@@ -812,7 +812,7 @@ namespace GALMEZA.Cliente.Arquivos
             }
 
             Status = GerPadr.GP_iGetField((uint)CAMPOS.GPID_PAYMNTTYPE | GerPadr.GP_OPTIONAL, 0, out inValue);
-            if (Status == 0)
+            if (Status == 0 && !string.IsNullOrEmpty(inValue))
             {
                 NovaTransac.formaDePagamento = Convert.ToInt32(inValue);
             }
