@@ -69,11 +69,11 @@ namespace BO.GartaFen.Entities
 
         /// <summary>
         /// Returned upper-cased whatever case was stored, so a value written and read back may
-        /// differ in case. Reading throws NullReferenceException while no value has been set.
+        /// differ in case. Reading gives null while no value has been set.
         /// </summary>
         public virtual string Senha
         {
-            get => _senha.ToUpper();
+            get => _senha == null ? null : _senha.ToUpper();
             set => _senha = value;
         }
 
