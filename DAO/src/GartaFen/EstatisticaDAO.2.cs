@@ -36,7 +36,7 @@ namespace DAO.GartaFen
         /// </summary>
         public void CleanTable()
         {
-            var q = Session.CreateSQLQuery("delete  from DadoEstatistica");
+            var q = Session.CreateSQLQuery("delete  from dado_estatistica");
 
             q.ExecuteUpdate();
         }
